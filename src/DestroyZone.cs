@@ -1,0 +1,19 @@
+using UnityEngine;
+
+//オブジェクトを捨てるゾーン
+public class DestroyZone : MonoBehaviour
+{
+    private void OnCollisionEnter(Collision other)
+    {
+        DebugManager.LogWarning( other.gameObject.name + "を削除(DESTROY ZONE)");
+        Destroy(other.gameObject);
+
+        // Clears the pet's follow target so FollowObj keeps no reference to the destroyed object.
+        // This only happens in Main.
+        if (Application.loadedLevelName == "Main")
+        {
+            SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetObj = null;
+            SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetPos = new Vector3(0, 0, 0);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+//浮く空に浮かぶオブジェクトに付けるスクリプト
+public class GodFloatSky : MonoBehaviour {
+    public float floatValue;
+
+	void Update () 
+	{
+		// Moves up by floatValue and back, two seconds each way.
+		iTween.MoveBy(gameObject, iTween.Hash("y", floatValue, "easeType", "easeInOutQuad", "loopType", "pingPong", "time", 2));
+	}
+}

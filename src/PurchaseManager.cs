@@ -1,0 +1,125 @@
+using UnityEngine;
+
+/// <summary>
+/// 課金アイテム情報を管理する
+/// </summary>
+public class PurchaseManager : SingletonMonoBehaviour<PurchaseManager>
+{
+  public const string PRODUCT_ID_COIN5000 = "net.mivanix.ojipockle2.5000coin";
+  public const string PRODUCT_ID_COIN28000 = "net.mivanix.ojipockle2.28000coin";
+  public const string PRODUCT_ID_COIN60000 = "net.mivanix.ojipockle2.60000coin";
+
+  private static bool IsInitialized = false;
+
+  private void Awake()
+  {
+    Initialize();
+  }
+  public static void Initialize()
+  {
+  }
+
+  public void PurchaseCoin5000()
+  {
+  }
+
+  public void PurchaseCoin28000()
+  {
+  }
+
+  public void PurchaseCoin60000()
+  {
+  }
+
+  /// <summary>
+  /// Unlocks the purchased coin pack.
+  /// </summary>
+  private static void UnlockProducts(string productIdentifier)
+  {
+    switch (productIdentifier)
+    {
+      case PRODUCT_ID_COIN5000:
+        SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_coin);
+        SingletonMonoBehaviour<DataManager>.Instance.AddCoin(5000);
+        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmPopupBG.SetActive(true);
+        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmBtnOK.SetActive(true);
+        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmText.text = "おじコインが 5000枚\n追加されたぞい！\nどうもありがとうございますのじゃ！";
+        SingletonMonoBehaviour<AnalyticsManager>.Instance.SendEvent("PurchaseUser_Android", PlayerPrefs.GetString("MY_CODE"), "5000Coin", 1);
+        break;
+      case PRODUCT_ID_COIN28000:
+        SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_coin);
+        SingletonMonoBehaviour<DataManager>.Instance.AddCoin(28000);
+        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmPopupBG.SetActive(true);
+        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmBtnOK.SetActive(true);
+        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmText.text = "おじコインが 28000枚\n追加されたぞい！\nどうもありがとうございますのじゃ！";
+        SingletonMonoBehaviour<AnalyticsManager>.Instance.SendEvent("PurchaseUser_Android", PlayerPrefs.GetString("MY_CODE"), "28000Coin", 1);
+        break;
+      case PRODUCT_ID_COIN60000:
+        SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_coin);
+        SingletonMonoBehaviour<DataManager>.Instance.AddCoin(60000);
+        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmPopupBG.SetActive(true);
+        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmBtnOK.SetActive(true);
+        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmText.text = "おじコインが 60000枚\n追加されたぞい！\nどうもありがとうございますのじゃ！";
+        SingletonMonoBehaviour<AnalyticsManager>.Instance.SendEvent("PurchaseUser_Android", PlayerPrefs.GetString("MY_CODE"), "60000Coin", 1);
+        break;
+    }
+
+    SingletonMonoBehaviour<ShopScript>.Instance.coinText.text = SingletonMonoBehaviour<DataManager>.Instance.myCoin + "";
+  }
+
+  /// <summary>
+  /// Reports the status of Store Kit initialization.
+  /// </summary>
+  /// <param name="result">Result.</param>
+  private static void OnStoreKitInitComplete(ISN_Result result)
+  {
+    if (result.IsSucceeded)
+    {
+      DebugManager.Log("StoreKit Init Succeeded Available products count: " + IOSInAppPurchaseManager.Instance.Products.Count);
+      if (IOSInAppPurchaseManager.Instance.IsStoreLoaded && SingletonMonoBehaviour<CSVManager>.Instance.isEnableInAppPurchase)
+      {
+        if (Application.internetReachability != NetworkReachability.NotReachable)
+        {
+          SingletonMonoBehaviour<ShopScript>.Instance.btnPurchaseCoin.SetActive(true);
+        }
+      }
+    }
+    else
+    {
+      DebugManager.Log("Error code: " + result.Error.Code + "\n"
+          + "Error description:" + result.Error.Description);
+
+      SingletonMonoBehaviour<ShopScript>.Instance.btnPurchaseCoin.SetActive(false);
+    }
+  }
+
+  /// <summary>
+  /// Reports transaction result.
+  /// </summary>
+  /// <param name="result">Result.</param>
+  private static void OnTransactionComplete(IOSStoreKitResult result)
+  {
+    DebugManager.Log("OnTransactionComplete: " + result.ProductIdentifier);
+    DebugManager.Log("OnTransactionComplete: state: " + result.State.ToString());
+
+    switch (result.State)
+    {
+      case InAppPurchaseState.Purchased:
+      case InAppPurchaseState.Restored:
+        UnlockProducts(result.ProductIdentifier);
+        break;
+
+      case InAppPurchaseState.Deferred:
+        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmPanel.SetActive(false);
+        DebugManager.Log("InAppPurchaseState.Deferred");
+        break;
+
+      case InAppPurchaseState.Failed:
+        DebugManager.Log("Transaction failed with error, code: " + result.Error.Code);
+        DebugManager.Log("Transaction failed with error, description: " + result.Error.Description);
+
+        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmPanel.SetActive(false);
+        break;
+    }
+  }
+}
