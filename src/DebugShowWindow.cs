@@ -1,5 +1,4 @@
 using UnityEngine;
-using Entity_Character;
 
 /// <summary>
 /// Debug grid that builds every character from the "Character" sheet with its textures and parts.

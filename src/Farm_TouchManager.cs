@@ -1,5 +1,4 @@
 using UnityEngine;
-using Entity_Food;
 
 /// <summary>
 /// Handles dragging flowers loose to harvest them, and tosses the flower away on release.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Entity_Food;
 
 /// <summary>
 /// One flower slot: grows from a bud until goalTime, then blooms and shows its food's name.

@@ -236,7 +236,7 @@ public class TextMethod : SingletonMonoBehaviour<TextMethod>
 	{
 		// The index is drawn over nameList.Count. An empty result picks one of five built-in
 		// names, so the pet always gets a non-empty name here.
-		string name = CSVManager.Instance.GetText("name", UnityEngine.Random.Range(0, CSVManager.Instance.nameList.Count));
+		string name = CSVManager.Instance.GetText("name", UnityEngine.Random.Range(0, CSVManager.Instance.nameList.Count), 0);
 		if(name == string.Empty)
 		{
 			// Range with ints excludes the upper bound, so 0 to 4 covers exactly the five cases.
@@ -397,7 +397,7 @@ public class TextMethod : SingletonMonoBehaviour<TextMethod>
 		PlayerPrefs.SetFloat("MY_LOVE_PT", DataManager.Instance.myLovePt);
 		DataManager.Instance.sleepPoint = 100;
 		PlayerPrefs.SetInt("SLEEP_POINT", DataManager.Instance.sleepPoint);
-		DataManager.Instance.SaveSleepData();
+		DataManager.Instance.SaveSleepData(false);
 
 		// ポックルの種族名取得
 		DataManager.Instance.myPockleName_Ja = DataManager.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[0].Name_Ja;

@@ -1045,7 +1045,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
             // keeps it white.
             if (feeling <= 0)
             {
-                Color.TryParseHexString("00CAFFFF", ref feelingColor);
+                Color.TryParseHexString("00CAFFFF", out feelingColor);
                 feelingImage.color = feelingColor;
             }
             else
@@ -1113,7 +1113,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
                         name = DataManager.Instance.achieveSheet.sheets[0].list[achievementId].Title_Ja;
                         achievementListText[i].transform.parent.GetComponent<Image>().color = Color.white;
                         Color color = default(Color);
-                        Color.TryParseHexString("#59391FFF", ref color);
+                        Color.TryParseHexString("#59391FFF", out color);
                         achievementListText[i].color = color;
                     }
                     else
@@ -1538,5 +1538,13 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
 
         // The pet that is called back always starts awake, whatever state it was saved in.
         PlayerPrefsEx.SetBool("IS_SLEEP", false);
+    }
+
+    /// <summary>
+    /// iTweenのoncomplete: 渡されたオブジェクトを隠す
+    /// </summary>
+    public void HiddenGameObject(GameObject _obj)
+    {
+        _obj.SetActive(false);
     }
 }

@@ -1,0 +1,14 @@
+// Stand-in for Everyplay, the gameplay video recorder: keeps the recording state only; nothing is
+// recorded, played or shown.
+public static class Everyplay
+{
+	static bool recording;
+
+	public static bool IsSupported() { return true; }
+	public static bool IsRecordingSupported() { return true; }
+	public static bool IsRecording() { return recording; }
+	public static void StartRecording() { recording = true; }
+	public static void StopRecording() { recording = false; }
+	public static void PlayLastRecording() { }
+	public static void Show() { }
+}

@@ -1,0 +1,76 @@
+// Stand-in for IT_Gesture, the input gesture plugin: raises onDraggingE from mouse drags with the
+// left button (onMFDraggingE and onPinchE are never raised: there is no multi-touch here).
+using UnityEngine;
+
+public delegate void DragHandler(DragInfo dragInfo);
+public delegate void PinchHandler(PinchInfo pinchInfo);
+
+public class DragInfo
+{
+	public bool isMouse;
+	public int index;
+	public Vector2 delta;
+
+	public DragInfo(bool isMouse, int index, Vector2 delta)
+	{
+		this.isMouse = isMouse;
+		this.index = index;
+		this.delta = delta;
+	}
+}
+
+public class PinchInfo
+{
+	public float magnitude;
+}
+
+public static class IT_Gesture
+{
+	static DragHandler dragging;
+	static IT_GestureDriver driver;
+
+	public static event DragHandler onDraggingE
+	{
+		add { StartDriver(); dragging += value; }
+		remove { dragging -= value; }
+	}
+	public static event DragHandler onMFDraggingE;
+	public static event PinchHandler onPinchE;
+
+	public static float GetDPIFactor()
+	{
+		return 1f;
+	}
+
+	static void StartDriver()
+	{
+		if (driver != null) return;
+		GameObject go = new GameObject("IT_Gesture");
+		Object.DontDestroyOnLoad(go);
+		driver = go.AddComponent<IT_GestureDriver>();
+	}
+
+	internal static void Drag(DragInfo dragInfo)
+	{
+		if (dragging != null) dragging(dragInfo);
+	}
+}
+
+// Each frame the left button stays held and the mouse has moved, raises a drag of that delta.
+public class IT_GestureDriver : MonoBehaviour
+{
+	bool held;
+	Vector3 last;
+
+	void Update()
+	{
+		Vector3 pos = Input.mousePosition;
+		if (Input.GetMouseButton(0))
+		{
+			if (held && pos != last) IT_Gesture.Drag(new DragInfo(true, 0, new Vector2(pos.x - last.x, pos.y - last.y)));
+			held = true;
+		}
+		else held = false;
+		last = pos;
+	}
+}

@@ -1,0 +1,14 @@
+// Stand-in for SocialConnector, the native share sheet: records what was shared, shows nothing.
+public static class SocialConnector
+{
+	public static int shareCount;
+	public static string sharedText, sharedUrl, sharedImagePath;
+
+	public static void Share(string text, string url, string imagePath)
+	{
+		shareCount++;
+		sharedText = text;
+		sharedUrl = url;
+		sharedImagePath = imagePath;
+	}
+}

@@ -1,0 +1,66 @@
+// Stand-in for UniWebView, the native web view: loads and shows nothing. It records the URL and
+// whether it is shown, answers each Load with OnLoadComplete (success), asks for insets on Show,
+// and passes a raw "uniwebview://" message handed to ReceivedMessage on to OnReceivedMessage.
+using UnityEngine;
+
+public class UniWebView : MonoBehaviour
+{
+	public delegate void LoadCompleteDelegate(UniWebView webView, bool success, string errorMessage);
+	public delegate bool WebViewShouldCloseDelegate(UniWebView webView);
+	public delegate UniWebViewEdgeInsets InsetsForScreenOrientationDelegate(UniWebView webView, UniWebViewOrientation orientation);
+	public delegate void ReceivedMessageDelegate(UniWebView webView, UniWebViewMessage message);
+
+	public event LoadCompleteDelegate OnLoadComplete;
+	public event WebViewShouldCloseDelegate OnWebViewShouldClose;
+	public event InsetsForScreenOrientationDelegate InsetsForScreenOreitation;
+	public event ReceivedMessageDelegate OnReceivedMessage;
+
+	public string url;
+	public bool isShowing;
+	public UniWebViewEdgeInsets insets = new UniWebViewEdgeInsets(0, 0, 0, 0);
+
+	public void Load()
+	{
+		if (OnLoadComplete != null) OnLoadComplete(this, true, null);
+	}
+
+	public void Reload()
+	{
+		Load();
+	}
+
+	public void GoBack()
+	{
+	}
+
+	public void Show()
+	{
+		isShowing = true;
+		if (InsetsForScreenOreitation != null)
+			insets = InsetsForScreenOreitation(this, Screen.width > Screen.height ? UniWebViewOrientation.LandScape : UniWebViewOrientation.Portrait);
+	}
+
+	public void Hide()
+	{
+		isShowing = false;
+	}
+
+	// What the page does when it opens a "uniwebview://path?key=value" URL.
+	public void ReceivedMessage(string rawMessage)
+	{
+		if (OnReceivedMessage != null) OnReceivedMessage(this, new UniWebViewMessage(rawMessage));
+	}
+}
+
+public class UniWebViewEdgeInsets
+{
+	public int top, left, bottom, right;
+
+	public UniWebViewEdgeInsets(int top, int left, int bottom, int right)
+	{
+		this.top = top;
+		this.left = left;
+		this.bottom = bottom;
+		this.right = right;
+	}
+}

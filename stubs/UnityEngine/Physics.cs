@@ -1,0 +1,251 @@
+// Stand-in engine: colliders as world boxes, rays tested against them, and overlap-based
+// OnTrigger*/OnCollision* messages between enabled colliders (one of the pair has a body).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum RigidbodyConstraints { None = 0, FreezePositionY = 4, FreezeRotation = 112, FreezeAll = 126 }
+    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public Material material { get; set; }
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        protected virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.one); }
+        // the world box around this collider's local box
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds l = LocalBox(), w = new Bounds(transform.TransformPoint(l.center), Vector3.zero);
+                for (int i = 0; i < 8; i++)
+                    w.Encapsulate(transform.TransformPoint(l.center + Vector3.Scale(l.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1))));
+                return w;
+            }
+        }
+        public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+        {
+            hit = new RaycastHit();
+            float d;
+            if (!enabled || !bounds.IntersectRay(ray, out d) || d > maxDistance) return false;
+            hit = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
+            return true;
+        }
+    }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        protected override Bounds LocalBox() { return new Bounds(center, size); }
+    }
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        protected override Bounds LocalBox() { return new Bounds(center, Vector3.one * radius * 2); }
+    }
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2;
+        protected override Bounds LocalBox() { return new Bounds(center, new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2)); }
+    }
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh { get; set; }
+        public bool convex { get; set; }
+        protected override Bounds LocalBox() { MeshFilter f = GetComponent<MeshFilter>(); return sharedMesh != null ? sharedMesh.bounds : f != null ? f.mesh.bounds : base.LocalBox(); }
+    }
+
+    // Moves as asked, without sweeping; reports what it overlaps through OnControllerColliderHit
+    public class CharacterController : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2;
+        public float slopeLimit { get; set; } = 45;
+        public float stepOffset { get; set; } = 0.3f;
+        public bool isGrounded { get; private set; } = true;
+        public Vector3 velocity { get; private set; }
+        protected override Bounds LocalBox() { return new Bounds(center, new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2)); }
+        public CollisionFlags Move(Vector3 motion)
+        {
+            transform.position += motion;
+            velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
+            foreach (Collider c in Physics.Overlapping(this))
+                if (!c.isTrigger)
+                    gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = c, point = c.transform.position, moveDirection = motion.normalized, moveLength = motion.magnitude }, SendMessageOptions.DontRequireReceiver);
+            return CollisionFlags.Below;
+        }
+        public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return true; }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public bool detectCollisions { get; set; } = true;
+        public float mass { get; set; } = 1;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public RigidbodyConstraints constraints { get; set; }
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
+        public void AddForce(Vector3 f, ForceMode mode) { velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? f / (mode == ForceMode.Impulse ? mass : 1) : f * Time.deltaTime; }
+        public void AddTorque(Vector3 t) { angularVelocity += t * Time.deltaTime; }
+        public void MovePosition(Vector3 p) { transform.position = p; }
+        public void MoveRotation(Quaternion r) { transform.rotation = r; }
+        public void Sleep() { velocity = Vector3.zero; }
+        public void WakeUp() { }
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+        public Vector3 relativeVelocity { get; internal set; }
+    }
+
+    public class ControllerColliderHit
+    {
+        public CharacterController controller { get; internal set; }
+        public Collider collider { get; internal set; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+        public Vector3 point { get; internal set; }
+        public Vector3 normal { get; internal set; }
+        public Vector3 moveDirection { get; internal set; }
+        public float moveLength { get; internal set; }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public Vector3 point { get; internal set; }
+        public Vector3 normal { get; internal set; }
+        public float distance { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+    }
+
+    public struct LayerMask
+    {
+        public int value;
+        public static implicit operator int(LayerMask m) { return m.value; }
+        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+        public static int NameToLayer(string name) { return name == "Default" ? 0 : name == "UI" ? 5 : name == "Ignore Raycast" ? 2 : -1; }
+        public static string LayerToName(int layer) { return layer == 0 ? "Default" : layer == 5 ? "UI" : ""; }
+        public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = -5;
+        public const int IgnoreRaycastLayer = 4;
+        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+        static readonly HashSet<long> ignoredLayers = new HashSet<long>();
+        static readonly HashSet<string> touching = new HashSet<string>();
+
+        public static void IgnoreLayerCollision(int a, int b) { IgnoreLayerCollision(a, b, true); }
+        public static void IgnoreLayerCollision(int a, int b, bool ignore)
+        {
+            long k = Math.Min(a, b) * 64L + Math.Max(a, b);
+            if (ignore) ignoredLayers.Add(k); else ignoredLayers.Remove(k);
+        }
+        static bool Ignored(int a, int b) { return ignoredLayers.Contains(Math.Min(a, b) * 64L + Math.Max(a, b)); }
+
+        static IEnumerable<Collider> Active()
+        {
+            return EngineLoop.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled);
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (Collider c in Active())
+            {
+                RaycastHit h;
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out h, maxDistance)) hits.Add(h);
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return RaycastAll(new Ray(origin, direction), maxDistance); }
+        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
+        {
+            RaycastHit[] all = RaycastAll(ray, maxDistance, layerMask);
+            hit = all.FirstOrDefault();
+            return all.Length > 0;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast(new Ray(origin, direction), out hit, maxDistance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(origin, direction, Mathf.Infinity); }
+        public static Collider[] OverlapSphere(Vector3 p, float r) { var b = new Bounds(p, Vector3.one * r * 2); return Active().Where(c => c.bounds.Intersects(b)).ToArray(); }
+
+        internal static IEnumerable<Collider> Overlapping(Collider c)
+        {
+            Bounds b = c.bounds;
+            return Active().Where(o => o.gameObject != c.gameObject && !Ignored(o.gameObject.layer, c.gameObject.layer) && o.bounds.Intersects(b)).ToList();
+        }
+
+        static bool HasBody(Collider c) { return c.attachedRigidbody != null || c is CharacterController; }
+
+        // Enter / Stay / Exit messages for every pair of overlapping colliders
+        internal static void Step(List<GameObject> scene)
+        {
+            List<Collider> all = Active().ToList();
+            var now = new HashSet<string>();
+            var pairs = new Dictionary<string, Collider[]>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    Collider a = all[i], b = all[j];
+                    if (a.gameObject == b.gameObject || Ignored(a.gameObject.layer, b.gameObject.layer)) continue;
+                    if (!(HasBody(a) || HasBody(b)) || !a.bounds.Intersects(b.bounds)) continue;
+                    string key = a.GetInstanceID() + ":" + b.GetInstanceID();
+                    now.Add(key);
+                    pairs[key] = new[] { a, b };
+                }
+            foreach (string key in now)
+                Send(pairs[key][0], pairs[key][1], touching.Contains(key) ? "Stay" : "Enter");
+            foreach (string key in touching.Where(k => !now.Contains(k)).ToList())
+            {
+                string[] ids = key.Split(':');
+                Collider a = all.FirstOrDefault(c => c.GetInstanceID().ToString() == ids[0]), b = all.FirstOrDefault(c => c.GetInstanceID().ToString() == ids[1]);
+                if (a != null && b != null) Send(a, b, "Exit");
+            }
+            touching.Clear();
+            touching.UnionWith(now);
+        }
+        static void Send(Collider a, Collider b, string phase)
+        {
+            if (a.isTrigger || b.isTrigger)
+            {
+                a.gameObject.SendMessage("OnTrigger" + phase, b, SendMessageOptions.DontRequireReceiver);
+                if (!b.destroyed && !a.destroyed) b.gameObject.SendMessage("OnTrigger" + phase, a, SendMessageOptions.DontRequireReceiver);
+            }
+            else
+            {
+                a.gameObject.SendMessage("OnCollision" + phase, new Collision { collider = b }, SendMessageOptions.DontRequireReceiver);
+                if (!b.destroyed && !a.destroyed) b.gameObject.SendMessage("OnCollision" + phase, new Collision { collider = a }, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+    }
+}
