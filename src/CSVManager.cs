@@ -301,8 +301,7 @@ public class CSVManager : SingletonMonoBehaviour<CSVManager>
 	/// <param name="_list">List.</param>
 	void GetResourceList(string _key, List<string> _list)
 	{
-		// textData is set only on the resource branch. When the prefs key already exists, nothing
-		// is added here, so the list stays empty until GetWWWList runs.
+		// textData comes from the prefs copy when one is kept, else from the bundled resource.
 		string textData = string.Empty;
 		
 		//保存されたPrefがない場合、リソースフォルダから取得
@@ -346,8 +345,7 @@ public class CSVManager : SingletonMonoBehaviour<CSVManager>
 			//リソースフォルダから読み込み済みの場合PrefファイルにそのCSVテキストを保存する
 			if (csv != null)
 			{
-				// The bundled text is cached under the same key. Later launches therefore skip
-				// this branch and depend on the network refresh to fill the list.
+				// The bundled text is cached under the same key, and later launches read it from there.
 				PlayerPrefs.SetString(_key, csv.text);
 				textData = csv.text;
 				DebugManager.Log("【リソースフォルダ取得】[" + _key + "]  データがなかったので、リソースフォルダからテキストデータを取得しました\n" + textData);
@@ -356,6 +354,11 @@ public class CSVManager : SingletonMonoBehaviour<CSVManager>
 			{
 				DebugManager.LogError("リスースフォルダにテキストがありません");
 			}
+		}
+		else
+		{
+			//保存されたPrefから取得
+			textData = PlayerPrefs.GetString(_key);
 		}
 
 		if (textData != string.Empty)

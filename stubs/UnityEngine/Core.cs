@@ -55,7 +55,12 @@ namespace UnityEngine
         public static void OpenURL(string url) { openedURLs.Add(url); Debug.Log("OpenURL " + url); }
         public static void Quit() { quitRequested = true; }
         public static void CaptureScreenshot(string file) { File.WriteAllBytes(Path.IsPathRooted(file) ? file : Path.Combine(persistentDataPath, file), new Texture2D(Screen.width, Screen.height).EncodeToPNG()); }
-        internal static void Reset() { loadedLevelName = ""; targetFrameRate = -1; openedURLs.Clear(); quitRequested = false; }
+        internal static void Reset()
+        {
+            loadedLevelName = ""; targetFrameRate = -1; openedURLs.Clear(); quitRequested = false;
+            internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Screen.SetResolution(750, 1334, true);
+        }
     }
 
     public static class Debug
@@ -118,6 +123,13 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
+        // every key with its value as text, for the host to print
+        public static SortedDictionary<string, string> Snapshot()
+        {
+            var all = new SortedDictionary<string, string>(StringComparer.Ordinal);
+            foreach (var kv in Values) all[kv.Key] = kv.Value[1];
+            return all;
+        }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);

@@ -26,7 +26,24 @@ namespace UnityEngine
 
         class Timer { public MonoBehaviour owner; public string method; public float at, rate; }
 
-        internal static void Register(GameObject go) { objects.Add(go); }
+        static List<GameObject> sceneBatch;
+
+        internal static void Register(GameObject go) { objects.Add(go); if (sceneBatch != null) sceneBatch.Add(go); }
+
+        // Builds a scene's objects as a scene file would: fields are set first, then Awake and
+        // OnEnable run for every active object
+        public static void BuildScene(Action build)
+        {
+            sceneBatch = new List<GameObject>();
+            try { build(); }
+            finally
+            {
+                List<GameObject> batch = sceneBatch;
+                sceneBatch = null;
+                foreach (GameObject go in batch)
+                    if (!go.destroyed && go.transform.parent == null && go.activeInHierarchy) ActivationChanged(go, true);
+            }
+        }
         internal static List<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToList(); }
 
         // Builds an object that is an asset (a prefab template), outside the scene
@@ -47,6 +64,7 @@ namespace UnityEngine
 
         internal static void ActivationChanged(GameObject root, bool nowActive)
         {
+            if (sceneBatch != null) return;
             foreach (GameObject go in Subtree(root, false).ToList())
                 foreach (MonoBehaviour m in Behaviours(go))
                 {
@@ -64,7 +82,7 @@ namespace UnityEngine
         internal static void Awaken(Component c)
         {
             var m = c as MonoBehaviour;
-            if (m == null) return;
+            if (m == null || sceneBatch != null) return;
             if (!m.awoken) { m.awoken = true; Call(m, "Awake"); }
             if (m.enabled && !m.destroyed && m.gameObject.activeInHierarchy && !m.onEnableCalled)
             {
@@ -75,6 +93,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(MonoBehaviour m, bool on)
         {
+            if (sceneBatch != null) return;
             if (on) Awaken(m);
             else if (m.onEnableCalled) { m.onEnableCalled = false; Call(m, "OnDisable"); }
         }
@@ -307,12 +326,22 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) Step();
         }
 
+        // The player quits: OnApplicationQuit reaches every script, and the save is written
+        public static void Quit()
+        {
+            foreach (GameObject go in SceneObjects())
+                foreach (MonoBehaviour m in Behaviours(go)) if (!m.destroyed) Call(m, "OnApplicationQuit");
+            PlayerPrefs.Save();
+        }
+
         // Ends a launch: every object goes, and the clock, input and save cache start again
         public static void Reset()
         {
             foreach (GameObject go in SceneObjects()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); Errors.Clear();
             pendingLevel = null;
+            AudioSource.playedAtPoint.Clear();
+            Camera.current = null;
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Unload();

@@ -1,0 +1,118 @@
+// The host example's scenes: the objects each scene file would hold, with the game's scripts,
+// their references, named children and tags. Art is blank; references a scene leaves empty stay null.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    public static void Build(string scene)
+    {
+        EngineLoop.BuildScene(() =>
+        {
+            switch (scene)
+            {
+                case "Title": Title(); break;
+            }
+        });
+    }
+
+    // ----- building blocks -----
+
+    public static GameObject Obj(string name, Transform parent = null, params Type[] components)
+    {
+        var go = new GameObject(name, components);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    public static GameObject UI(string name, Transform parent, params Type[] components)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        if (parent != null) go.transform.SetParent(parent, false);
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    public static GameObject Hidden(GameObject go)
+    {
+        go.SetActive(false);
+        return go;
+    }
+
+    public static Sprite Blank(string name)
+    {
+        var tex = new Texture2D(4, 4) { name = name };
+        var s = Sprite.Create(tex, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+        s.name = name;
+        return s;
+    }
+
+    // Every AudioClip field gets a blank clip named as the field; arrays get `count` clips
+    static void Clips(object target, int count)
+    {
+        foreach (FieldInfo f in target.GetType().GetFields())
+        {
+            if (f.FieldType == typeof(AudioClip)) f.SetValue(target, new AudioClip { name = f.Name });
+            if (f.FieldType == typeof(AudioClip[]))
+            {
+                var clips = new AudioClip[count];
+                for (int i = 0; i < count; i++) clips[i] = new AudioClip { name = f.Name + i };
+                f.SetValue(target, clips);
+            }
+        }
+    }
+
+    // ----- what every scene holds -----
+
+    public static Transform Canvas;
+
+    static void Common()
+    {
+        GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(AudioListener));
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0, 1, -10);
+        Obj("EventSystem", null, typeof(EventSystem));
+        Canvas = UI("Canvas", null, typeof(Canvas)).transform;
+
+        GameObject transition = UI("Transition", Canvas, typeof(CanvasGroup), typeof(Image), typeof(TransitionControll));
+        var tc = transition.GetComponent<TransitionControll>();
+        tc.white = Blank("white"); tc.red = Blank("red"); tc.blue = Blank("blue"); tc.green = Blank("green");
+        Obj("SystemManager").AddComponent<SystemManager>().Transition = transition;
+
+        var sound = Obj("SoundManager").AddComponent<SoundManager>();
+        sound.audioBGM = Obj("BGM", sound.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+        sound.audioSE = Obj("SE", sound.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+        Clips(sound, 5);
+
+        var data = Obj("DataManager").AddComponent<DataManager>();
+        data.novelSheet = Resources.Load<Entity_Novel>("Sheets/Entity_Novel");
+        data.foodSheet = Resources.Load<Entity_Food>("Sheets/Entity_Food");
+        data.characterSheet = Resources.Load<Entity_Character>("Sheets/Entity_Character");
+        data.achieveSheet = Resources.Load<Entity_Achieve>("Sheets/Entity_Achieve");
+
+        Obj("CSVManager").AddComponent<CSVManager>();
+        Obj("AssetBundleManager").AddComponent<AssetBundleManager>();
+
+        var web = Obj("WebViewManager").AddComponent<WebViewManager>();
+        web.webPanel = Hidden(UI("WebPanel", Canvas));
+        UI("TopBar", web.webPanel.transform);
+        web.webViewTitle = UI("WebViewTitle", web.webPanel.transform, typeof(Text)).GetComponent<Text>();
+
+        Obj("AdManager").AddComponent<AdManager>();
+        GameObject analytics = Obj("AnalyticsManager", null, typeof(CGoogleAnalytics));
+        analytics.AddComponent<AnalyticsManager>().GA = analytics.GetComponent<CGoogleAnalytics>();
+    }
+
+    // ----- Title -----
+
+    static void Title()
+    {
+        Common();
+        var title = Obj("Title").AddComponent<TitleScript>();
+        title.logo = UI("Logo", Canvas, typeof(Image));
+        title.ColorCover = UI("ColorCover", Canvas, typeof(Image));
+    }
+}
