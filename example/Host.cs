@@ -28,10 +28,13 @@ public static class Host
         EngineLoop.LoadNow("Title");
     }
 
-    static string FindUp(string relative)
+    // A folder of the project, looked for above the program, the current folder and the project's root
+    public static string FindUp(string relative)
     {
-        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            if (Directory.Exists(Path.Combine(dir.FullName, relative))) return Path.Combine(dir.FullName, relative);
+        string root = typeof(Host).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ProjectRoot").Value;
+        foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory(), root })
+            for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                if (Directory.Exists(Path.Combine(dir.FullName, relative))) return Path.Combine(dir.FullName, relative);
         return Path.GetFullPath(relative);
     }
 

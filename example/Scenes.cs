@@ -10,13 +10,10 @@ public static partial class Scenes
 {
     public static void Build(string scene)
     {
-        EngineLoop.BuildScene(() =>
-        {
-            switch (scene)
-            {
-                case "Title": Title(); break;
-            }
-        });
+        // each scene's builder is the method of that name (Title, Main, Room, Shop, Farm...);
+        // a scene without one is empty
+        MethodInfo builder = typeof(Scenes).GetMethod(scene, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+        EngineLoop.BuildScene(() => { if (builder != null) builder.Invoke(null, null); });
     }
 
     // ----- building blocks -----
@@ -69,7 +66,7 @@ public static partial class Scenes
 
     public static Transform Canvas;
 
-    static void Common()
+    public static void Common()
     {
         GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(AudioListener));
         cam.tag = "MainCamera";

@@ -24,7 +24,7 @@ public static class Launch
     // A copy of the server stand-in whose files can be changed
     public static string Server()
     {
-        string from = Path.GetFullPath(Path.Combine(System.AppContext.BaseDirectory, "../../../../../stubs/server"));
+        string from = Host.FindUp("stubs/server");
         string to = NewSave();
         foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
         {

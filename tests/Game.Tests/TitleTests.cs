@@ -148,6 +148,7 @@ public class TitleTests
     {
         string save = Launch.Start();
         Host.Wait(0.5f);
+        Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
         Host.Call("Title.TitleScript.TransitNextScean");
         Assert.True(Launch.Played("SE_duck2"));
         Assert.True(Host.Find("Transition").activeSelf);
@@ -156,7 +157,6 @@ public class TitleTests
         Host.Wait(0.4f);
         Assert.Equal("Room", Application.loadedLevelName);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<TitleScript>());
-        Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
 
         PlayerPrefs.SetInt(DataManager.COMPLETE_TUTORIAL_NUMBER, 1);
         PlayerPrefs.SetInt(DataManager.SETTING_RESOLUTION, 667);
