@@ -12,7 +12,7 @@ using UnityEngine.EventSystems;
 
 public static class Host
 {
-    static readonly string[] verbs = { "load", "wait", "call", "tap", "drag", "key", "type", "print", "prefs" };
+    static readonly string[] verbs = { "load", "wait", "call", "tap", "drag", "wheel", "key", "type", "print", "prefs" };
 
     // A fresh launch: a new engine, the game's static fields as at start, the Title scene
     public static void Launch(string dataDir = null, string server = null)
@@ -53,6 +53,12 @@ public static class Host
 
     public static void Wait(float seconds) { EngineLoop.Steps(seconds); }
 
+    public static void Load(string scene)
+    {
+        Application.LoadLevel(scene);
+        EngineLoop.Step();
+    }
+
     // Runs the commands; ends as the player quitting
     public static void Run(IList<string> args)
     {
@@ -71,11 +77,12 @@ public static class Host
     {
         switch (verb)
         {
-            case "load": Application.LoadLevel(a[0]); EngineLoop.Step(); break;
+            case "load": Load(a[0]); break;
             case "wait": Wait(float.Parse(a[0], CultureInfo.InvariantCulture)); break;
             case "call": Call(a[0], a.Skip(1).ToArray()); break;
             case "tap": Tap(Find(a[0])); break;
-            case "drag": Drag(a[0], a[1]); break;
+            case "drag": Drag(a[0], a[1], a.Count > 2 ? int.Parse(a[2]) : 0); break;
+            case "wheel": Wheel(float.Parse(a[0], CultureInfo.InvariantCulture)); break;
             case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), a[0], true)); break;
             case "type": Type(string.Join(" ", a)); break;
             case "print": Console.WriteLine(a[0] + " = " + Show(Get(a[0]))); break;
@@ -228,8 +235,9 @@ public static class Host
         return ScreenPoint(Find(s));
     }
 
-    // A pointer drag from an object (or a screen point) to a screen point, over half a second
-    public static void Drag(string from, string to)
+    // A pointer drag from an object (or a screen point) to a screen point, over half a second, with
+    // the left mouse button (or button 1, the right)
+    public static void Drag(string from, string to, int button = 0)
     {
         GameObject go = from.Contains(",") ? null : Find(from);
         bool ui = go != null && go.transform is RectTransform;
@@ -237,7 +245,7 @@ public static class Host
         MarkUnder(ui ? go : null);
         PointerEventData data = Pointer(a);
         Input.mousePosition = a;
-        Input.SetMouseButton(0, true);
+        Input.SetMouseButton(button, true);
         if (ui) Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
         EngineLoop.Step();
         if (ui) Send<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag(d));
@@ -251,7 +259,7 @@ public static class Host
             if (ui) Send<IDragHandler>(go, data, (h, d) => h.OnDrag(d));
             EngineLoop.Step();
         }
-        Input.SetMouseButton(0, false);
+        Input.SetMouseButton(button, false);
         if (ui)
         {
             Send<IEndDragHandler>(go, data, (h, d) => h.OnEndDrag(d));
@@ -259,6 +267,15 @@ public static class Host
         }
         EngineLoop.Step();
         MarkUnder(null);
+    }
+
+    // A turn of the mouse wheel: the scroll axis for one frame
+    public static void Wheel(float delta)
+    {
+        Input.SetAxis("Mouse ScrollWheel", delta);
+        EngineLoop.Step();
+        Input.SetAxis("Mouse ScrollWheel", 0);
+        EngineLoop.Step();
     }
 
     public static void Key(KeyCode key)

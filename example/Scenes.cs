@@ -16,7 +16,51 @@ public static partial class Scenes
         EngineLoop.BuildScene(() => { if (builder != null) builder.Invoke(null, null); });
     }
 
+    // the project's layer settings
+    static Scenes()
+    {
+        LayerMask.names[8] = "Floor";
+        LayerMask.names[9] = "Pockle";
+        LayerMask.names[10] = "Coin";
+        LayerMask.names[13] = "Hunter";
+    }
+
     // ----- building blocks -----
+
+    // Every empty public reference of a script gets a blank placeholder named as its field: UI
+    // objects (with the UI component asked for) under `parent`, materials, sprites, textures;
+    // arrays get `count` of them
+    public static void Wire(Component target, Transform parent, int count = 10)
+    {
+        foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+        {
+            object v = f.GetValue(target);
+            if (f.FieldType.IsArray)
+            {
+                if (v != null && ((Array)v).Length > 0) continue;
+                Type t = f.FieldType.GetElementType();
+                Array items = Array.CreateInstance(t, count);
+                for (int i = 0; i < count; i++) items.SetValue(Placeholder(t, f.Name + i, parent), i);
+                if (items.Length > 0 && items.GetValue(0) != null) f.SetValue(target, items);
+            }
+            else if (v == null || (v is UnityEngine.Object && !(UnityEngine.Object)v))
+            {
+                object p = Placeholder(f.FieldType, f.Name, parent);
+                if (p != null) f.SetValue(target, p);
+            }
+        }
+    }
+
+    static object Placeholder(Type t, string name, Transform parent)
+    {
+        if (t == typeof(GameObject)) return UI(name, parent);
+        if (t == typeof(Transform) || t == typeof(RectTransform)) return UI(name, parent).transform;
+        if (t.Namespace == "UnityEngine.UI" || t == typeof(CanvasGroup)) return UI(name, parent, t).GetComponent(t);
+        if (t == typeof(Material)) return new Material(name);
+        if (t == typeof(Sprite)) return Blank(name);
+        if (t == typeof(Texture) || t == typeof(Texture2D)) return new Texture2D(4, 4) { name = name };
+        return null;
+    }
 
     public static GameObject Obj(string name, Transform parent = null, params Type[] components)
     {

@@ -77,6 +77,12 @@ public class FarmCameraManager : SingletonMonoBehaviour<FarmCameraManager> {
 
   void OnDragging(DragInfo dragInfo)
   {
+    // Farm_TouchManager turns this off while a flower is held, so pulling it does not also move
+    // the camera.
+    if (!enableMoveCam)
+    {
+      return;
+    }
     // A mouse drag with button index 1 pans instead of orbiting.
     if (dragInfo.isMouse && dragInfo.index == 1)
     {

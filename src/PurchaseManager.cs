@@ -17,18 +17,35 @@ public class PurchaseManager : SingletonMonoBehaviour<PurchaseManager>
   }
   public static void Initialize()
   {
+    // The products and callbacks are registered and the store is loaded once per launch.
+    if (!IsInitialized)
+    {
+      IOSInAppPurchaseManager.Instance.AddProductId(PRODUCT_ID_COIN5000);
+      IOSInAppPurchaseManager.Instance.AddProductId(PRODUCT_ID_COIN28000);
+      IOSInAppPurchaseManager.Instance.AddProductId(PRODUCT_ID_COIN60000);
+
+      IOSInAppPurchaseManager.OnStoreKitInitComplete += OnStoreKitInitComplete;
+      IOSInAppPurchaseManager.OnTransactionComplete += OnTransactionComplete;
+
+      IsInitialized = true;
+
+      IOSInAppPurchaseManager.Instance.LoadStore();
+    }
   }
 
   public void PurchaseCoin5000()
   {
+    IOSInAppPurchaseManager.Instance.BuyProduct(PRODUCT_ID_COIN5000);
   }
 
   public void PurchaseCoin28000()
   {
+    IOSInAppPurchaseManager.Instance.BuyProduct(PRODUCT_ID_COIN28000);
   }
 
   public void PurchaseCoin60000()
   {
+    IOSInAppPurchaseManager.Instance.BuyProduct(PRODUCT_ID_COIN60000);
   }
 
   /// <summary>

@@ -683,7 +683,12 @@ public class ShopScript : SingletonMonoBehaviour<ShopScript>
 				nowDic.Remove(assetName);
 			}
 		}
-		PlayerPrefsEx.SetDictionary(key, nowDic);
+		// SetDictionary writes nothing for an empty dictionary, so the category's last sale deletes the key.
+		if (nowDic.Count == 0) {
+			PlayerPrefs.DeleteKey(key);
+		} else {
+			PlayerPrefsEx.SetDictionary(key, nowDic);
+		}
 
 		// Furniture cards are removed only when no copy is left; wall and floor cards are removed
 		// on every sale.

@@ -1,5 +1,6 @@
 // Stand-in for IT_Gesture, the input gesture plugin: raises onDraggingE from mouse drags with the
-// left button (onMFDraggingE and onPinchE are never raised: there is no multi-touch here).
+// left button (index 0) or the right (index 1) (onMFDraggingE and onPinchE are never raised: there
+// is no multi-touch here).
 using UnityEngine;
 
 public delegate void DragHandler(DragInfo dragInfo);
@@ -56,21 +57,25 @@ public static class IT_Gesture
 	}
 }
 
-// Each frame the left button stays held and the mouse has moved, raises a drag of that delta.
+// Each frame a button stays held and the mouse has moved, raises a drag of that delta with the
+// button as its index.
 public class IT_GestureDriver : MonoBehaviour
 {
-	bool held;
+	bool[] held = new bool[2];
 	Vector3 last;
 
 	void Update()
 	{
 		Vector3 pos = Input.mousePosition;
-		if (Input.GetMouseButton(0))
+		for (int b = 0; b < held.Length; b++)
 		{
-			if (held && pos != last) IT_Gesture.Drag(new DragInfo(true, 0, new Vector2(pos.x - last.x, pos.y - last.y)));
-			held = true;
+			if (Input.GetMouseButton(b))
+			{
+				if (held[b] && pos != last) IT_Gesture.Drag(new DragInfo(true, b, new Vector2(pos.x - last.x, pos.y - last.y)));
+				held[b] = true;
+			}
+			else held[b] = false;
 		}
-		else held = false;
 		last = pos;
 	}
 }

@@ -1,6 +1,7 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): reaches no network, so no ad is ever ready
-// and a Show answers Failed.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): reaches no network; once initialized an ad
+// is ready, and a Show shows nothing, records its zone and answers Failed.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
 {
@@ -14,17 +15,23 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
+		static bool initialized;
+		// the zone of every Show, in order
+		public static readonly List<string> shown = new List<string>();
+
 		public static void Initialize(string appId, bool testMode)
 		{
+			initialized = true;
 		}
 
 		public static bool isReady()
 		{
-			return false;
+			return initialized;
 		}
 
 		public static void Show(string zoneId, ShowOptions options)
 		{
+			shown.Add(zoneId);
 			if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Failed);
 		}
 	}

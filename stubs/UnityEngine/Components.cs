@@ -277,7 +277,14 @@ namespace UnityEngine
         public int fullPathHash { get { return (state ?? "").GetHashCode(); } }
         public int shortNameHash { get { return fullPathHash; } }
     }
-    public class RuntimeAnimatorController : Object { }
+    // An animator controller. Its clips' root motion, as the art sets it: the float parameter whose
+    // value moves the root forward (units a second for each unit of it) and the one that turns it
+    // (degrees a second for each unit of it); unset, the root stays where it is
+    public class RuntimeAnimatorController : Object
+    {
+        public string speedParameter, directionParameter;
+        public float unitsPerSpeed, degreesPerDirection;
+    }
 
     // Parameters are stored and read back; Play and triggers record the state asked for
     public class Animator : Behaviour
@@ -304,6 +311,18 @@ namespace UnityEngine
         public void Rebind() { }
         public Vector3 rootPosition { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rootRotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        // one frame of root motion: the root turns and moves as the controller's clips would, through
+        // its CharacterController when it has one
+        internal void RootMotion()
+        {
+            RuntimeAnimatorController c = runtimeAnimatorController;
+            if (!applyRootMotion || c == null || !isActiveAndEnabled) return;
+            if (c.directionParameter != null) transform.Rotate(0, GetFloat(c.directionParameter) * c.degreesPerDirection * Time.deltaTime, 0, Space.World);
+            Vector3 step = c.speedParameter == null ? Vector3.zero : transform.forward * (GetFloat(c.speedParameter) * c.unitsPerSpeed * Time.deltaTime);
+            if (step == Vector3.zero) return;
+            CharacterController cc = GetComponent<CharacterController>();
+            if (cc != null && cc.enabled) cc.Move(step); else transform.position += step;
+        }
     }
 
     public class Animation : Behaviour

@@ -24,7 +24,7 @@ namespace UnityEngine
         static bool pendingAdditive;
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        class Timer { public MonoBehaviour owner; public string method; public float at, rate; }
+        class Timer { public MonoBehaviour owner; public string method; public float at, rate; public int frame; }
 
         static List<GameObject> sceneBatch;
 
@@ -46,10 +46,14 @@ namespace UnityEngine
         }
         internal static List<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToList(); }
 
-        // Builds an object that is an asset (a prefab template), outside the scene
-        public static GameObject CreateAsset(string name)
+        public static GameObject CreateAsset(string name) { return BuildAsset(() => new GameObject(name)); }
+
+        // Builds an asset (a prefab template, with its children) outside the scene
+        public static GameObject BuildAsset(Func<GameObject> build)
         {
-            return new GameObject(name, true);
+            buildingAsset = true;
+            try { return build(); }
+            finally { buildingAsset = false; }
         }
 
         static IEnumerable<MonoBehaviour> Behaviours(GameObject go) { return go.components.OfType<MonoBehaviour>().ToArray(); }
@@ -194,7 +198,7 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour m, string method, float time, float rate)
         {
-            invokes.Add(new Timer { owner = m, method = method, at = Time.time + time, rate = rate });
+            invokes.Add(new Timer { owner = m, method = method, at = Time.time + time, rate = rate, frame = Time.frameCount });
         }
         internal static void CancelInvoke(MonoBehaviour m, string method)
         {
@@ -209,7 +213,8 @@ namespace UnityEngine
             foreach (Timer t in invokes.ToList())
             {
                 if (t.owner.destroyed) { invokes.Remove(t); continue; }
-                if (Time.time < t.at - 1e-5f || !invokes.Contains(t)) continue;
+                // an invoke runs on a later frame than the one that asked for it
+                if (Time.time < t.at - 1e-5f || Time.frameCount <= t.frame || !invokes.Contains(t)) continue;
                 if (t.rate >= 0) t.at += Math.Max(t.rate, Time.deltaTime); else invokes.Remove(t);
                 Invoke(t.owner, t.method);
             }
@@ -291,6 +296,8 @@ namespace UnityEngine
             EachStarted(scene, "Update");
             RunCoroutines(false);
             RunInvokes();
+            foreach (GameObject go in scene)
+                foreach (Animator a in go.components.OfType<Animator>().ToList()) if (!go.destroyed) a.RootMotion();
             EachStarted(scene, "LateUpdate");
             Camera.current = Camera.main;
             foreach (GameObject go in scene)

@@ -64,7 +64,8 @@ namespace UnityEngine
         protected override Bounds LocalBox() { MeshFilter f = GetComponent<MeshFilter>(); return sharedMesh != null ? sharedMesh.bounds : f != null ? f.mesh.bounds : base.LocalBox(); }
     }
 
-    // Moves as asked, without sweeping; reports what it overlaps through OnControllerColliderHit
+    // Moves as asked, without sweeping, unless that takes it into a solid without a body (a wall) it
+    // was not touching: then it stays; reports what it overlaps through OnControllerColliderHit
     public class CharacterController : Collider
     {
         public Vector3 center { get; set; }
@@ -77,11 +78,14 @@ namespace UnityEngine
         protected override Bounds LocalBox() { return new Bounds(center, new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2)); }
         public CollisionFlags Move(Vector3 motion)
         {
+            var before = new HashSet<Collider>(Physics.Overlapping(this));
             transform.position += motion;
-            velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
-            foreach (Collider c in Physics.Overlapping(this))
-                if (!c.isTrigger)
-                    gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = c, point = c.transform.position, moveDirection = motion.normalized, moveLength = motion.magnitude }, SendMessageOptions.DontRequireReceiver);
+            List<Collider> hits = Physics.Overlapping(this).Where(c => !c.isTrigger).ToList();
+            bool blocked = hits.Any(c => !before.Contains(c) && c.attachedRigidbody == null && !(c is CharacterController));
+            if (blocked) transform.position -= motion;
+            velocity = Time.deltaTime > 0 && !blocked ? motion / Time.deltaTime : Vector3.zero;
+            foreach (Collider c in hits)
+                gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = c, point = c.transform.position, moveDirection = motion.normalized, moveLength = motion.magnitude }, SendMessageOptions.DontRequireReceiver);
             return CollisionFlags.Below;
         }
         public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return true; }
@@ -146,8 +150,10 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) { return m.value; }
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-        public static int NameToLayer(string name) { return name == "Default" ? 0 : name == "UI" ? 5 : name == "Ignore Raycast" ? 2 : -1; }
-        public static string LayerToName(int layer) { return layer == 0 ? "Default" : layer == 5 ? "UI" : ""; }
+        // the project's layers by number, as its settings name them; the host adds its own
+        public static readonly Dictionary<int, string> names = new Dictionary<int, string> { { 0, "Default" }, { 2, "Ignore Raycast" }, { 5, "UI" } };
+        public static int NameToLayer(string name) { foreach (var kv in names) if (kv.Value == name) return kv.Key; return -1; }
+        public static string LayerToName(int layer) { string n; return names.TryGetValue(layer, out n) ? n : ""; }
         public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
 
