@@ -108,7 +108,22 @@ public static partial class Scenes
         Wire(main, ui.mainPanel.transform);
         main.god = null;
         main.god_wand = null;
+
+        // the parts each area of the scene adds (Scenes.Main.<Area>.cs)
+        MainTouch(ui, main, touch);
+        MainRearrange(ui, main, touch);
+        MainMenu(ui, main);
+        MainStory(ui, main);
+        MainServices(ui, main);
+        MainSmallParts(ui, main);
     }
+
+    static partial void MainTouch(UIManager ui, MainScript main, TouchManager touch);
+    static partial void MainRearrange(UIManager ui, MainScript main, TouchManager touch);
+    static partial void MainMenu(UIManager ui, MainScript main);
+    static partial void MainStory(UIManager ui, MainScript main);
+    static partial void MainServices(UIManager ui, MainScript main);
+    static partial void MainSmallParts(UIManager ui, MainScript main);
 
     // a camera over the canvas that maps canvas positions to the same screen points
     static Camera UICamera()
