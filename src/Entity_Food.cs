@@ -1,20 +1,8 @@
-using System.Collections.Generic;
-using UnityEngine;
-
 /// <summary>
-/// The Food sheet: named sheets, each a list of rows (Param).
+/// The Food sheet.
 /// </summary>
-public class Entity_Food : ScriptableObject
+public class Entity_Food : EntitySheet<Entity_Food.Param>
 {
-    public List<Sheet> sheets = new List<Sheet>();
-
-    [System.Serializable]
-    public class Sheet
-    {
-        public string name = string.Empty;
-        public List<Param> list = new List<Param>();
-    }
-
     [System.Serializable]
     public class Param
     {
