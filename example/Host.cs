@@ -12,7 +12,7 @@ using UnityEngine.EventSystems;
 
 public static class Host
 {
-    static readonly string[] verbs = { "load", "wait", "call", "tap", "drag", "wheel", "key", "type", "print", "prefs" };
+    static readonly string[] verbs = { "load", "wait", "call", "tap", "drag", "hold", "wheel", "key", "type", "print", "prefs" };
 
     // A fresh launch: a new engine, the game's static fields as at start, the Title scene
     public static void Launch(string dataDir = null, string server = null)
@@ -69,6 +69,7 @@ public static class Host
             var rest = new List<string>();
             while (i + 1 < args.Count && !verbs.Contains(args[i + 1])) rest.Add(args[++i]);
             Do(verb, rest);
+            if (Application.quitRequested) break;   // the game quit itself
         }
         EngineLoop.Quit();
     }
@@ -82,6 +83,7 @@ public static class Host
             case "call": Call(a[0], a.Skip(1).ToArray()); break;
             case "tap": Tap(Find(a[0])); break;
             case "drag": Drag(a[0], a[1], a.Count > 2 ? int.Parse(a[2]) : 0); break;
+            case "hold": Drag(a[0], a.Count > 2 ? a[2] : a[0], 0, float.Parse(a[1], CultureInfo.InvariantCulture)); break;
             case "wheel": Wheel(float.Parse(a[0], CultureInfo.InvariantCulture)); break;
             case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), a[0], true)); break;
             case "type": Type(string.Join(" ", a)); break;
@@ -150,7 +152,7 @@ public static class Host
         string obj, comp, member;
         Split(path, out obj, out comp, out member);
         Component c = Component(obj, comp);
-        const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         for (Type t = c.GetType(); t != null; t = t.BaseType)
         {
             FieldInfo f = t.GetField(member, all);
@@ -204,11 +206,20 @@ public static class Host
         if (ui != null) es.underPointer.Add(ui);
     }
 
+    // Whether a UI object takes the pointer: a raycast filter on it or above it may let it through
+    static bool Hit(GameObject go, Vector3 at)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+            foreach (Component c in t.GetComponents<Component>())
+                if (c is ICanvasRaycastFilter && (!(c is Behaviour) || ((Behaviour)c).enabled) && !((ICanvasRaycastFilter)c).IsRaycastLocationValid(at, null)) return false;
+        return true;
+    }
+
     // Presses and releases the mouse over a scene object
     public static void Tap(GameObject go)
     {
-        bool ui = go.transform is RectTransform;
         Vector3 at = ScreenPoint(go);
+        bool ui = go.transform is RectTransform && Hit(go, at);
         Input.mousePosition = at;
         MarkUnder(ui ? go : null);
         PointerEventData data = Pointer(at);
@@ -236,18 +247,19 @@ public static class Host
     }
 
     // A pointer drag from an object (or a screen point) to a screen point, over half a second, with
-    // the left mouse button (or button 1, the right)
-    public static void Drag(string from, string to, int button = 0)
+    // the left mouse button (or button 1, the right); `hold` seconds still at the start first
+    public static void Drag(string from, string to, int button = 0, float hold = 0)
     {
         GameObject go = from.Contains(",") ? null : Find(from);
-        bool ui = go != null && go.transform is RectTransform;
         Vector3 a = Point(from), b = Point(to);
+        bool ui = go != null && go.transform is RectTransform && Hit(go, a);
         MarkUnder(ui ? go : null);
         PointerEventData data = Pointer(a);
         Input.mousePosition = a;
         Input.SetMouseButton(button, true);
         if (ui) Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
         EngineLoop.Step();
+        if (hold > 0) Wait(hold);
         if (ui) Send<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag(d));
         const int steps = 15;
         for (int i = 1; i <= steps; i++)

@@ -73,6 +73,7 @@ public static partial class Scenes
         farm.god_model = EngineLoop.CreateAsset("god");
         farm.god_model.AddComponent<GodFloatSky>();
         FarmNovel();
+        FarmSmallParts(farm);
     }
 
     static Button FarmButton(string name, Transform parent)

@@ -10,8 +10,9 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     // a pet model PockleManager copies: the rig with the bones the scripts look up, moved by its
-    // animator's root motion (a blend tree on Speed and Direction, scaled with the model)
-    static GameObject RoomPockle(string name, float scale, float unitsPerSpeed, params Type[] scripts)
+    // animator's root motion (a blend tree on Speed and Direction, scaled with the model; the states
+    // of the `still` bools do not move)
+    static GameObject RoomPockle(string name, float scale, float unitsPerSpeed, string[] still, params Type[] scripts)
     {
         return EngineLoop.BuildAsset(() =>
         {
@@ -22,7 +23,8 @@ public static partial class Scenes
             animator.applyRootMotion = true;
             animator.runtimeAnimatorController = new RuntimeAnimatorController
             {
-                name = name, speedParameter = "Speed", directionParameter = "Direction", unitsPerSpeed = unitsPerSpeed, degreesPerDirection = 360
+                name = name, speedParameter = "Speed", directionParameter = "Direction", unitsPerSpeed = unitsPerSpeed, degreesPerDirection = 720,
+                stillParameters = still
             };
             var body = pet.GetComponent<CharacterController>();
             body.radius = 0.3f / scale;
@@ -71,8 +73,8 @@ public static partial class Scenes
         var escape = cam.AddComponent<EscapeGame>();
         escape.enabled = false;
 
-        // the room (scaled by MY_ROOM_SCALE): the floor (layer Floor), the walls (layer 12, which the
-        // escape camera keeps inside), the TV with its advert
+        // the room (scaled by MY_ROOM_SCALE): the floor (layer Floor), the walls (taps pass them: layer
+        // Ignore Raycast, which the escape camera keeps inside), the TV with its advert
         var room = Obj("Room").AddComponent<RoomScript>();
         room.box = Obj("RoomBox");
         GameObject floor = Obj("Floor", room.box.transform, typeof(BoxCollider), typeof(MeshRenderer));
@@ -83,7 +85,7 @@ public static partial class Scenes
         for (int i = 0; i < 4; i++)
         {
             GameObject wall = Obj("Wall" + i, room.box.transform, typeof(BoxCollider), typeof(MeshRenderer));
-            wall.layer = 12;
+            wall.layer = 2;
             wall.transform.localPosition = Quaternion.Euler(0, 90 * i, 0) * new Vector3(0, 5, 15.5f);
             wall.transform.localEulerAngles = new Vector3(0, 90 * i, 0);
             wall.GetComponent<BoxCollider>().size = new Vector3(32, 10, 1);
@@ -114,10 +116,10 @@ public static partial class Scenes
         // the pets: the visitor walks freely; the escape game's runner and hunters (layer 13)
         var pockles = Obj("PockleManager").AddComponent<PockleManager>();
         pockles.pockleBox = Obj("PockleBox");
-        room.freewalk_model = RoomPockle("freewalk", 1, 2, typeof(freewalk));
-        escape.escaperModel = RoomPockle("Escaper", 0.1f, 2, typeof(EscaperScript));
+        room.freewalk_model = RoomPockle("freewalk", 1, 2, new[] { "Sleep", "Sit", "Relax" }, typeof(freewalk));
+        escape.escaperModel = RoomPockle("Escaper", 0.1f, 2, new[] { "Tumble" }, typeof(EscaperScript));
         escape.escaperModel.GetComponent<EscaperScript>().sweatParticle = EngineLoop.BuildAsset(() => Hidden(Obj("Sweat", escape.escaperModel.transform, typeof(ParticleSystem))));
-        escape.hunterModel = RoomPockle("Hunter", 0.1f, 2, typeof(HunterScript));
+        escape.hunterModel = RoomPockle("Hunter", 0.1f, 2, new string[0], typeof(HunterScript));
         escape.hunterModel.layer = 13;
         escape.coin_model = Model("coin", "Coin", 10, 0.2f, typeof(SphereCollider), typeof(MeshRenderer), typeof(Rigidbody), typeof(CoinScript));
         escape.drink_model = Model("drink", "Drink", 10, 0.3f, typeof(BoxCollider), typeof(MeshRenderer), typeof(Rigidbody), typeof(drinkScropt));
@@ -125,17 +127,17 @@ public static partial class Scenes
         escape.coinBox = Obj("CoinBox");
         escape.pointer = Hidden(Obj("Pointer", null, typeof(MeshRenderer)));
         escape.touchableLayer = 1 << 8;
-        escape.camAvoidLayer = 1 << 12;
+        escape.camAvoidLayer = 1 << 2;
         escape.pointerRange = 3;
 
-        // the prologue: the god, the flower pot the player sprays (its flower is tagged Flower), the
-        // baby that comes out of it, the soil washed by each spray
+        // the prologue: the god, the flower pot the player sprays (its flower is tagged Flower) where
+        // the camera is put for it, the baby that comes out of it, the soil washed by each spray
         room.prologueBox = Obj("PrologueBox");
         room.god_model = EngineLoop.CreateAsset("god");
         room.god_model.AddComponent<Animator>();
         room.particle_spray = EngineLoop.BuildAsset(() => new GameObject("spray", typeof(ParticleSystem)));
         room.flowerPot = Obj("FlowerPot", null, typeof(Animator), typeof(FlowerAnimation));
-        room.flowerPot.transform.position = new Vector3(0, 0, -4);
+        room.flowerPot.transform.position = new Vector3(12.5f, 0, 9);
         var flower = room.flowerPot.GetComponent<FlowerAnimation>();
         flower.Leaf_R = Obj("Leaf_R", room.flowerPot.transform, typeof(Animator));
         flower.Leaf_L = Obj("Leaf_L", room.flowerPot.transform, typeof(Animator));
@@ -162,6 +164,7 @@ public static partial class Scenes
         room.btnAddTicket = Hidden(RoomButton("BtnAddTicket", room.roomPanel.transform, () => room.OpenAddTicketPanel(true)));
         room.myCoinText = RoomText("MyCoinText", room.roomPanel.transform);
         room.presentText = RoomText("PresentText", room.roomPanel.transform);
+        Hidden(room.presentText.gameObject);
 
         // the stars and tickets (the top bar), and the escape game's score in their place
         room.top_bar = UI("TopBar", Canvas);
@@ -229,5 +232,6 @@ public static partial class Scenes
         text.God_BG = Blank("God_BG");
         text.Satoko_BG = Blank("Satoko_BG");
         text.Other_BG = Blank("Other_BG");
+        RoomSmallParts(room);
     }
 }

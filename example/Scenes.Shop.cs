@@ -67,6 +67,7 @@ public static partial class Scenes
         shop.sell_image = Blank("sell_image");
 
         Obj("PurchaseManager").AddComponent<PurchaseManager>();
+        ShopSmallParts(shop);
     }
 
     // A button of the shop and what its onClick calls

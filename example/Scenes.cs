@@ -135,7 +135,8 @@ public static partial class Scenes
         data.achieveSheet = Resources.Load<Entity_Achieve>("Sheets/Entity_Achieve");
 
         Obj("CSVManager").AddComponent<CSVManager>();
-        Obj("AssetBundleManager").AddComponent<AssetBundleManager>();
+        // a public array the scene file serializes empty
+        Obj("AssetBundleManager").AddComponent<AssetBundleManager>().gameObjectArray = new GameObject[0];
 
         var web = Obj("WebViewManager").AddComponent<WebViewManager>();
         web.webPanel = Hidden(UI("WebPanel", Canvas));
@@ -143,6 +144,7 @@ public static partial class Scenes
         web.webViewTitle = UI("WebViewTitle", web.webPanel.transform, typeof(Text)).GetComponent<Text>();
 
         Obj("AdManager").AddComponent<AdManager>();
+        Obj("AdfurikunUtility", null, typeof(AdfurikunUtility));
         GameObject analytics = Obj("AnalyticsManager", null, typeof(CGoogleAnalytics));
         analytics.AddComponent<AnalyticsManager>().GA = analytics.GetComponent<CGoogleAnalytics>();
     }
@@ -155,5 +157,7 @@ public static partial class Scenes
         var title = Obj("Title").AddComponent<TitleScript>();
         title.logo = UI("Logo", Canvas, typeof(Image));
         title.ColorCover = UI("ColorCover", Canvas, typeof(Image));
+        // the ad switch reads the server's ad file
+        Obj("AdSwitch").AddComponent<AdSwitch>().url_android_ad = AssetBundleManager.MivanixServerPath + "CSV/Ad_Android.csv";
     }
 }

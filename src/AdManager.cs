@@ -1,12 +1,18 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
+using GoogleMobileAds.Api;
 
 public class AdManager : SingletonMonoBehaviour<AdManager>
 {
 	public const string UNITYADS_IOS = "YOUR_UNITYADS_IOS_GAME_ID";
 	public const string UNITUADS_ANDROID = "YOUR_UNITYADS_ANDROID_GAME_ID";
+	public const string ADMOB_BANNER_ANDROID = "YOUR_ADMOB_BANNER_ANDROID_UNIT_ID";
+	public const string ADMOB_INTERS_ANDROID = "YOUR_ADMOB_INTERS_ANDROID_UNIT_ID";
 
 	bool initializedAdfuriCustum;
+	BannerView bannerView;
+	BannerView smartBannerView;
+	InterstitialAd interstitial;
 	[ReadOnly] public bool isDisplayBanner;
 
 	void Update(){
@@ -197,20 +203,50 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 
 	public void ShowBannerAdMob(){
 
+		// The banner is made and loaded once; later calls show it again.
+		if(bannerView == null){
+			bannerView = new BannerView(ADMOB_BANNER_ANDROID, AdSize.Banner, AdPosition.Top);
+			bannerView.LoadAd(new AdRequest.Builder().Build());
+		}
+		bannerView.Show();
 	}
 
 	public void HideBannerAdMob(){
 
+		if(bannerView != null){
+			bannerView.Hide();
+		}
 	}
 
 	public void ShowSmartBannerAdMob(){
 
+		if(smartBannerView == null){
+			smartBannerView = new BannerView(ADMOB_BANNER_ANDROID, AdSize.SmartBanner, AdPosition.Bottom);
+			smartBannerView.LoadAd(new AdRequest.Builder().Build());
+		}
+		smartBannerView.Show();
 	}
 	
 	public void HideSmartBannerAdMob(){
+
+		if(smartBannerView != null){
+			smartBannerView.Hide();
+		}
 	}
 	
 	public void ShowIntersAdMob(){
+
+		// Each call loads a fresh interstitial and shows it once it has loaded.
+		if(interstitial != null){
+			interstitial.Destroy();
+		}
+		interstitial = new InterstitialAd(ADMOB_INTERS_ANDROID);
+		interstitial.AdLoaded += HandleIntersAdMobLoaded;
+		interstitial.LoadAd(new AdRequest.Builder().Build());
+	}
+
+	void HandleIntersAdMobLoaded(object sender, System.EventArgs args){
+		interstitial.Show();
 	}
 
 	public void ShowBannerAdfuri(){

@@ -247,6 +247,12 @@ public class CameraManager : SingletonMonoBehaviour<CameraManager>
 
 	void OnDragging(DragInfo dragInfo)
 	{
+		// TouchManager turns this off while the UI, a pet or a food is held, so dragging them does
+		// not also move the camera.
+		if (!enableMoveCam)
+		{
+			return;
+		}
 		// A mouse drag with index 1 is treated as a multi-finger drag and pans the view.
 		if (dragInfo.isMouse && dragInfo.index == 1)
 		{

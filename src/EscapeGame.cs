@@ -402,7 +402,7 @@ public class EscapeGame : MonoBehaviour {
         #endregion
         //解析
 
-        AnalyticsManager.Instance.SendEvent("Game", getCoin + "pt", "GetCoin", (int)DataManager.Instance.myPockleScale * 10);
+        AnalyticsManager.Instance.SendEvent("Game", getCoin + "pt", "GetCoin", (int)(DataManager.Instance.myPockleScale * 10));
 
     }
 

@@ -65,6 +65,12 @@ public class FollowObj : MonoBehaviour
             Per1Sec();
         }
 
+        //持ち上げが終わったら床に下りる
+        if (!isPickUp && transform.position.y > 0)
+        {
+            transform.position = new Vector3(transform.position.x, Mathf.Max(transform.position.y - 10f * Time.deltaTime, 0), transform.position.z);
+        }
+
         if (!isMoving) return;
 
         if (TargetObj != null)

@@ -56,6 +56,10 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
     {
         DataManager data = SingletonMonoBehaviour<DataManager>.Instance;
 
+        //BGM
+        SoundManager sound = SingletonMonoBehaviour<SoundManager>.Instance;
+        sound.PlayBGM(data.isSleeping ? sound.BGM_sleep : sound.BGM_main);
+
         //ポックル生成
         myPockle = SingletonMonoBehaviour<PockleManager>.Instance.CreatePockle(data.myPockleName_En, pockleModel, data.myPockleScale);
         // A sleeping or newborn pet starts where ChangeScean saved it.
@@ -187,6 +191,33 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
         long lastPettingTime = System.Convert.ToInt64(PlayerPrefs.GetString(DataManager.LAST_PETTING_TIME));
         lonelyPoint = Mathf.Clamp((int)((System.DateTime.UtcNow.Ticks - lastPettingTime) / 10000000L / LonelyInterval), 0, MaxLonelyPoint);
         lonelySlot.fillAmount = (float)lonelyPoint / MaxLonelyPoint;
+    }
+    #endregion
+
+    #region 睡眠
+    /// <summary>
+    /// 電球ボタン: 電気を消して寝かせる、つけて起こす
+    /// </summary>
+    public void SwitchSleep()
+    {
+        DataManager data = SingletonMonoBehaviour<DataManager>.Instance;
+        data.isSleeping = !data.isSleeping;
+        //睡眠値の回復・減少はここから数え直す
+        data.sleepLessTime = 0;
+        data.SaveSleepData(data.isSleeping);
+
+        //部屋の電気は寝ている間だけ消す
+        WeatherManager weather = SingletonMonoBehaviour<WeatherManager>.Instance;
+        if (weather.roomLight.activeSelf == data.isSleeping)
+        {
+            weather.LightOff();
+        }
+        weather.ChangeWeather();
+        SingletonMonoBehaviour<UIManager>.Instance.ChangeLightImage();
+
+        SoundManager sound = SingletonMonoBehaviour<SoundManager>.Instance;
+        sound.PlaySE(sound.SE_switch);
+        sound.PlayBGM(data.isSleeping ? sound.BGM_sleep : sound.BGM_main);
     }
     #endregion
 

@@ -882,6 +882,9 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 			SingletonMonoBehaviour<DataManager>.Instance.AddGameTicket(-1);
 		}
 
+		//スコアに応じたコインをもらう
+		SingletonMonoBehaviour<DataManager>.Instance.AddCoin(Camera.main.GetComponent<EscapeGame>().getCoin);
+
 		ReturnRoom();
 	}
 
@@ -889,9 +892,6 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	public void ReturnRoom()
 	{
 		Time.timeScale = 1;
-
-		//スコアに応じたコインをもらう
-		SingletonMonoBehaviour<DataManager>.Instance.AddCoin(Camera.main.GetComponent<EscapeGame>().getCoin);
 
 		//リザルトで徐々に増えるコインを表示したのが０になるように
 		Camera.main.GetComponent<EscapeGame>().getCoin = 0;

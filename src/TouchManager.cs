@@ -533,7 +533,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                 for (int i = 1; i < SingletonMonoBehaviour<MainScript>.Instance.FoodBox.transform.childCount; i++)
                 {
                     if (firstFoodID != SingletonMonoBehaviour<MainScript>.Instance.FoodBox.transform.GetChild(i).GetComponent<FoodInfo>().foodId)
-                        break;
+                        return;
                 }
                 if (firstFoodID < 5)
                     SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(12);

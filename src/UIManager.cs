@@ -671,9 +671,9 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
             // Fifty-two catalogue entries at six per page comes to 9 pages.
             maxPage_zukan = Mathf.CeilToInt(52 / 6f);
 
-            // One page dot is made per generation, and the list is added to each time the book
-            // opens.
-            for (int n = 0; n < DataManager.Instance.latestPockleGeneration; n++)
+            // One page dot is made per generation. Dots made at an earlier opening are kept and
+            // reused.
+            for (int n = ListPageDot.Count; n < DataManager.Instance.latestPockleGeneration; n++)
             {
                 Image dotImage = Instantiate(pageDotModel);
                 dotImage.transform.SetParent(pageDotBox.transform, false);
@@ -1215,6 +1215,8 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         }
         else
         {
+            BtnNext_PocketBook.SetActive(true);
+            BtnBack_PocketBook.SetActive(true);
             DisplayArrow();
             ClearMonoPockle();
         }
@@ -1537,6 +1539,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         MainScript.Instance.SaveLonelyData();
 
         // The pet that is called back always starts awake, whatever state it was saved in.
+        DataManager.Instance.isSleeping = false;
         PlayerPrefsEx.SetBool("IS_SLEEP", false);
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for Adfurikun, the ad network plugin (AdfurikunUtility component, AdfurikunBannerAd):
-// no ad is ever shown or requested; calls only record what was asked to be shown.
+// no ad is ever shown or requested; calls only record what was asked to be shown. An interstitial
+// asked for stays "open" until the player's close (CloseIntersAd) sends its callback to the caller.
 using UnityEngine;
 
 public class AdfurikunUtility : MonoBehaviour
@@ -8,11 +9,17 @@ public class AdfurikunUtility : MonoBehaviour
 
 	public float androidDensity = 1f;
 	public string customSizeAppId;
+	public float customSizeX, customSizeY;
 	public bool bannerShown, customSizeShown;
+	// the interstitial open (-1: none) and whom its close is sent to
+	public int intersShown = -1;
+	GameObject intersTarget;
 
 	public void addCustomSizeAd(string appId, float x, float y, AdSize size, AdfurikunBannerAd.AndroidTransition transition)
 	{
 		customSizeAppId = appId;
+		customSizeX = x;
+		customSizeY = y;
 	}
 
 	public void showBannerAd(int index) { bannerShown = true; }
@@ -20,8 +27,21 @@ public class AdfurikunUtility : MonoBehaviour
 	public void showCustomSizeAd(int index) { customSizeShown = true; }
 	public void hideCustomSizeAd(int index) { customSizeShown = false; }
 
-	// No interstitial appears, so none closes and the caller's close callbacks are never sent.
-	public void showIntersAd(GameObject callbackTarget, int index) { }
+	public void showIntersAd(GameObject callbackTarget, int index)
+	{
+		intersShown = index;
+		intersTarget = callbackTarget;
+	}
+
+	// The player closes the open interstitial: with its close button (AdfurikunIntersAdClose) or with
+	// its custom button (AdfurikunIntersAdCustomClose), the index as argument
+	public void CloseIntersAd(bool custom)
+	{
+		if (intersShown < 0) return;
+		int index = intersShown;
+		intersShown = -1;
+		if (intersTarget != null) intersTarget.SendMessage(custom ? "AdfurikunIntersAdCustomClose" : "AdfurikunIntersAdClose", index);
+	}
 }
 
 public class AdfurikunBannerAd

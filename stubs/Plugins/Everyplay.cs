@@ -1,14 +1,16 @@
-// Stand-in for Everyplay, the gameplay video recorder: keeps the recording state only; nothing is
-// recorded, played or shown.
+// Stand-in for Everyplay, the gameplay video recorder: keeps the recording state and counts the
+// playbacks asked for and whether its window was asked to show; nothing is recorded, played or shown.
 public static class Everyplay
 {
 	static bool recording;
+	public static int playCount;
 
 	public static bool IsSupported() { return true; }
 	public static bool IsRecordingSupported() { return true; }
 	public static bool IsRecording() { return recording; }
 	public static void StartRecording() { recording = true; }
 	public static void StopRecording() { recording = false; }
-	public static void PlayLastRecording() { }
-	public static void Show() { }
+	public static void PlayLastRecording() { playCount++; }
+	public static bool shown;
+	public static void Show() { shown = true; }
 }

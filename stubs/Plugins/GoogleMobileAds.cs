@@ -1,12 +1,93 @@
-// Stand-in for the Google Mobile Ads plugin's AdSize and AdRequest, which the game's
-// GoogleMobileAds.Common client interface names; nothing in the scripts builds either.
+// Stand-in for the Google Mobile Ads plugin (AdSize, AdRequest and its Builder, BannerView,
+// InterstitialAd): reaches no network and shows nothing. A LoadAd loads at once (AdLoaded), and each
+// view records its unit id, size, position, request and whether it was asked to show; the views made
+// are listed in order.
+using System;
+using System.Collections.Generic;
+
 namespace GoogleMobileAds.Api
 {
 	public class AdSize
 	{
+		public static readonly AdSize Banner = new AdSize("Banner");
+		public static readonly AdSize SmartBanner = new AdSize("SmartBanner");
+
+		readonly string name;
+
+		AdSize(string name) { this.name = name; }
+
+		public override string ToString() { return name; }
 	}
 
 	public class AdRequest
 	{
+		AdRequest() { }
+
+		public class Builder
+		{
+			public AdRequest Build() { return new AdRequest(); }
+		}
+	}
+
+	public class BannerView
+	{
+		public static readonly List<BannerView> made = new List<BannerView>();
+
+		public event EventHandler<EventArgs> AdLoaded;
+
+		public string adUnitId;
+		public AdSize adSize;
+		public AdPosition position;
+		public AdRequest request;
+		public bool isShowing, destroyed;
+
+		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+		{
+			this.adUnitId = adUnitId;
+			this.adSize = adSize;
+			this.position = position;
+			made.Add(this);
+		}
+
+		public void LoadAd(AdRequest request)
+		{
+			this.request = request;
+			if (AdLoaded != null) AdLoaded(this, EventArgs.Empty);
+		}
+
+		public void Show() { isShowing = true; }
+		public void Hide() { isShowing = false; }
+		public void Destroy() { isShowing = false; destroyed = true; }
+
+		public override string ToString() { return adUnitId + " " + adSize + " " + position + (isShowing ? " shown" : " hidden"); }
+	}
+
+	public class InterstitialAd
+	{
+		public static readonly List<InterstitialAd> made = new List<InterstitialAd>();
+
+		public event EventHandler<EventArgs> AdLoaded;
+
+		public string adUnitId;
+		public AdRequest request;
+		public bool shown, destroyed;
+
+		public InterstitialAd(string adUnitId)
+		{
+			this.adUnitId = adUnitId;
+			made.Add(this);
+		}
+
+		public void LoadAd(AdRequest request)
+		{
+			this.request = request;
+			if (AdLoaded != null) AdLoaded(this, EventArgs.Empty);
+		}
+
+		public bool IsLoaded() { return request != null; }
+		public void Show() { shown = true; }
+		public void Destroy() { destroyed = true; }
+
+		public override string ToString() { return adUnitId + (shown ? " shown" : " loaded"); }
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): reaches no network; once initialized an ad
-// is ready, and a Show shows nothing, records its zone and answers Failed.
+// is ready, and a Show shows nothing, records its zone and answers with result (Failed unless a
+// test's own call sets it).
 using System;
 using System.Collections.Generic;
 
@@ -18,6 +19,8 @@ namespace UnityEngine.Advertisements
 		static bool initialized;
 		// the zone of every Show, in order
 		public static readonly List<string> shown = new List<string>();
+		// what every Show answers
+		public static ShowResult result = ShowResult.Failed;
 
 		public static void Initialize(string appId, bool testMode)
 		{
@@ -32,7 +35,7 @@ namespace UnityEngine.Advertisements
 		public static void Show(string zoneId, ShowOptions options)
 		{
 			shown.Add(zoneId);
-			if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Failed);
+			if (options != null && options.resultCallback != null) options.resultCallback(result);
 		}
 	}
 }

@@ -99,11 +99,18 @@ public class iTween : MonoBehaviour
 	void Begin()
 	{
 		started = true;
-		// A newer tween of the same kind takes over from one already running on the object.
+		// A newer tween of the same kind takes over from one already running on the object, unless
+		// it is the same tween again (one called every frame): then the newer one gives way.
 		foreach (iTween other in GetComponents<iTween>())
 		{
 			if (other != this && other.started && !other.done && other.type == type)
 			{
+				if (type != "value" && Same(other.args, args))
+				{
+					done = true;
+					Destroy(this);
+					return;
+				}
 				other.done = true;
 				Destroy(other);
 			}
@@ -124,6 +131,14 @@ public class iTween : MonoBehaviour
 		}
 	}
 
+	static bool Same(Hashtable a, Hashtable b)
+	{
+		if (a.Count != b.Count) return false;
+		foreach (DictionaryEntry e in b)
+			if (!a.Contains(e.Key) || !Equals(a[e.Key], e.Value)) return false;
+		return true;
+	}
+
 	static float ShortAngle(float d)
 	{
 		return d - 360f * (float)System.Math.Floor((d + 180f) / 360f);
@@ -138,6 +153,7 @@ public class iTween : MonoBehaviour
 			return;
 		}
 		if (!started) Begin();
+		if (done) return;
 
 		elapsed += Time.deltaTime;
 		float p = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;

@@ -278,12 +278,14 @@ namespace UnityEngine
         public int shortNameHash { get { return fullPathHash; } }
     }
     // An animator controller. Its clips' root motion, as the art sets it: the float parameter whose
-    // value moves the root forward (units a second for each unit of it) and the one that turns it
-    // (degrees a second for each unit of it); unset, the root stays where it is
+    // value moves the root forward (units a second for each unit of it, at scale 1) and the one that
+    // turns it (degrees a second for each unit of it), and the bool parameters whose states hold it
+    // still; unset, the root stays where it is
     public class RuntimeAnimatorController : Object
     {
         public string speedParameter, directionParameter;
         public float unitsPerSpeed, degreesPerDirection;
+        public string[] stillParameters = new string[0];
     }
 
     // Parameters are stored and read back; Play and triggers record the state asked for
@@ -316,9 +318,9 @@ namespace UnityEngine
         internal void RootMotion()
         {
             RuntimeAnimatorController c = runtimeAnimatorController;
-            if (!applyRootMotion || c == null || !isActiveAndEnabled) return;
+            if (!applyRootMotion || c == null || !isActiveAndEnabled || Array.Exists(c.stillParameters, GetBool)) return;
             if (c.directionParameter != null) transform.Rotate(0, GetFloat(c.directionParameter) * c.degreesPerDirection * Time.deltaTime, 0, Space.World);
-            Vector3 step = c.speedParameter == null ? Vector3.zero : transform.forward * (GetFloat(c.speedParameter) * c.unitsPerSpeed * Time.deltaTime);
+            Vector3 step = c.speedParameter == null ? Vector3.zero : transform.forward * (GetFloat(c.speedParameter) * c.unitsPerSpeed * transform.lossyScale.y * Time.deltaTime);
             if (step == Vector3.zero) return;
             CharacterController cc = GetComponent<CharacterController>();
             if (cc != null && cc.enabled) cc.Move(step); else transform.position += step;

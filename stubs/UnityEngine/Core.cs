@@ -53,11 +53,11 @@ namespace UnityEngine
         public static void LoadLevel(string name) { EngineLoop.LoadLevel(name, false); }
         public static void LoadLevelAdditive(string name) { EngineLoop.LoadLevel(name, true); }
         public static void OpenURL(string url) { openedURLs.Add(url); Debug.Log("OpenURL " + url); }
-        public static void Quit() { quitRequested = true; }
+        public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
         public static void CaptureScreenshot(string file) { File.WriteAllBytes(Path.IsPathRooted(file) ? file : Path.Combine(persistentDataPath, file), new Texture2D(Screen.width, Screen.height).EncodeToPNG()); }
         internal static void Reset()
         {
-            loadedLevelName = ""; targetFrameRate = -1; openedURLs.Clear(); quitRequested = false;
+            loadedLevelName = ""; targetFrameRate = -1; openedURLs.Clear(); quitRequested = false; Caching.cleaned = false;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Screen.SetResolution(750, 1334, true);
         }

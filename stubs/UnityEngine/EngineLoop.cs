@@ -1,5 +1,6 @@
 // Stand-in engine: the player loop the host steps frame by frame (Start, Update, coroutines,
-// Invoke timers, LateUpdate, OnWillRenderObject, trigger/collision messages, destroys, level loads).
+// Invoke timers, LateUpdate, UI rebuilds, OnWillRenderObject, OnRenderObject, trigger/collision
+// messages, destroys, level loads).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -299,10 +300,16 @@ namespace UnityEngine
             foreach (GameObject go in scene)
                 foreach (Animator a in go.components.OfType<Animator>().ToList()) if (!go.destroyed) a.RootMotion();
             EachStarted(scene, "LateUpdate");
+            // the canvases rebuild the graphics they draw
+            foreach (GameObject go in scene)
+                if (!go.destroyed && go.activeInHierarchy)
+                    foreach (UI.Graphic g in go.components.OfType<UI.Graphic>().ToList())
+                        if (g.enabled && !g.destroyed) try { g.Rebuild(); } catch (Exception e) { Report(e); }
             Camera.current = Camera.main;
             foreach (GameObject go in scene)
                 if (!go.destroyed && go.activeInHierarchy && go.components.Any(c => c is Renderer && ((Renderer)c).enabled))
                     foreach (MonoBehaviour m in Behaviours(go)) if (m.isActiveAndEnabled) Call(m, "OnWillRenderObject");
+            EachStarted(scene, "OnRenderObject");
             Camera.current = null;
             Physics.Step(scene);
             RunCoroutines(true);

@@ -217,14 +217,17 @@ namespace UnityEngine
         internal static void Step(List<GameObject> scene)
         {
             List<Collider> all = Active().ToList();
+            // each collider's box and whether it has a body, once a step
+            Bounds[] box = all.Select(c => c.bounds).ToArray();
+            bool[] body = all.Select(HasBody).ToArray();
             var now = new HashSet<string>();
             var pairs = new Dictionary<string, Collider[]>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (a.gameObject == b.gameObject || Ignored(a.gameObject.layer, b.gameObject.layer)) continue;
-                    if (!(HasBody(a) || HasBody(b)) || !a.bounds.Intersects(b.bounds)) continue;
+                    if (!(body[i] || body[j]) || a.gameObject == b.gameObject || Ignored(a.gameObject.layer, b.gameObject.layer)) continue;
+                    if (!box[i].Intersects(box[j])) continue;
                     string key = a.GetInstanceID() + ":" + b.GetInstanceID();
                     now.Add(key);
                     pairs[key] = new[] { a, b };

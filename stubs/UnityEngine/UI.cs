@@ -36,6 +36,9 @@ namespace UnityEngine
         public float GetAlpha() { return alpha; }
         public void SetAlpha(float a) { alpha = a; }
         float alpha = 1;
+        // what is drawn for the graphic: its vertices after its object's vertex effects
+        public List<UIVertex> vertices { get; private set; } = new List<UIVertex>();
+        public void SetVertices(List<UIVertex> v) { vertices = v; }
     }
     public struct UIVertex
     {
@@ -146,9 +149,17 @@ namespace UnityEngine.EventSystems
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> results)
         {
             foreach (GameObject go in underPointer)
-                if (go && go.activeInHierarchy) results.Add(new RaycastResult { gameObject = go });
+                if (go && go.activeInHierarchy && Hits(go, eventData.position)) results.Add(new RaycastResult { gameObject = go });
         }
-        public bool IsPointerOverGameObject() { return underPointer.Exists(g => g && g.activeInHierarchy); }
+        public bool IsPointerOverGameObject() { return underPointer.Exists(g => g && g.activeInHierarchy && Hits(g, Input.mousePosition)); }
+        // an object is hit unless an enabled raycast filter on it or above it turns the point down
+        static bool Hits(GameObject go, Vector2 at)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+                foreach (Component c in t.GetComponents<Component>())
+                    if (c is ICanvasRaycastFilter && (!(c is Behaviour) || ((Behaviour)c).enabled) && !((ICanvasRaycastFilter)c).IsRaycastLocationValid(at, null)) return false;
+            return true;
+        }
         public bool IsPointerOverGameObject(int pointerId) { return IsPointerOverGameObject(); }
     }
 
@@ -172,6 +183,17 @@ namespace UnityEngine.UI
         public virtual void SetMaterialDirty() { }
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Color c = color; c.a = alpha; color = c; }
         public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { color = target; }
+        // Before drawing, the canvas rebuilds the graphic: its own vertices, then each vertex
+        // effect on its object in order
+        internal void Rebuild()
+        {
+            var verts = new List<UIVertex>();
+            OnFillVBO(verts);
+            foreach (Component c in GetComponents<Component>())
+                if (c is IVertexModifier) ((IVertexModifier)c).ModifyVertices(verts);
+            canvasRenderer.SetVertices(verts);
+        }
+        protected virtual void OnFillVBO(List<UIVertex> vbo) { }
     }
     public class MaskableGraphic : Graphic
     {
@@ -192,6 +214,23 @@ namespace UnityEngine.UI
         public VerticalWrapMode verticalOverflow { get; set; }
         public float preferredWidth { get { return text.Length * fontSize; } }
         public float preferredHeight { get { return fontSize * lineSpacing * (text.Split('\n').Length); } }
+        // a fontSize square of four vertices for each character (a newline too), along its line
+        protected override void OnFillVBO(List<UIVertex> vbo)
+        {
+            int column = 0, line = 0;
+            foreach (char ch in text ?? "")
+            {
+                float x = column * fontSize, y = -line * fontSize * lineSpacing;
+                foreach (Vector2 corner in new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, -1), new Vector2(0, -1) })
+                {
+                    UIVertex v = UIVertex.simpleVert;
+                    v.position = new Vector3(x + corner.x * fontSize, y + corner.y * fontSize, 0);
+                    v.color = color;
+                    vbo.Add(v);
+                }
+                if (ch == '\n') { line++; column = 0; } else column++;
+            }
+        }
     }
 
     public class Image : MaskableGraphic
@@ -251,7 +290,7 @@ namespace UnityEngine.UI
         public float minValue { get; set; }
         public float maxValue { get; set; } = 1;
         float v;
-        public float value { get { return v; } set { v = Mathf.Clamp(value, minValue, maxValue); onValueChanged.Invoke(v); } }
+        public float value { get { return v; } set { float n = Mathf.Clamp(value, minValue, maxValue); if (n == v) return; v = n; onValueChanged.Invoke(v); } }
     }
 
     public class InputField : Selectable

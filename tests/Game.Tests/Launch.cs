@@ -10,6 +10,8 @@ public static class Launch
     public static string Start(string save = null, string server = null)
     {
         save = save ?? NewSave();
+        // the same random choices each run, so that the pet's wandering repeats
+        UnityEngine.Random.seed = 1;
         Host.Launch(save, server);
         return save;
     }
@@ -18,6 +20,7 @@ public static class Launch
     public static void Restart(string save, string server = null)
     {
         EngineLoop.Quit();
+        UnityEngine.Random.seed = 1;
         Host.Launch(save, server);
     }
 

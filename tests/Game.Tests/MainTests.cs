@@ -71,6 +71,8 @@ public class MainTests
     {
         string save = Launch.Start();
         PlayerPrefs.SetString(DataManager.LAST_MEAL_TIME, Ago(2));
+        // the pet stands off the room's centre, where a food dropped above no floor falls
+        PlayerPrefsEx.SetVector3(DataManager.MY_POCKLE_SLEEP_POS, new Vector3(2, 0, -2));
         Launch.Restart(save);
         Host.Load("Main");
         Host.Wait(0.5f);
