@@ -142,12 +142,14 @@ public class RearrangeTests
         Hold(pieces[0], "150,650");
         Vector3 moved = pieces[0].transform.position;
         Assert.InRange(moved.x, -5f, -2f);
+        // a table keeps to the grid: a 1-unit piece is centred on a half unit
+        Assert.Equal(new[] { 0.5f, 0.5f }, new[] { moved.x - Mathf.Floor(moved.x), moved.z - Mathf.Floor(moved.z) });
         Assert.Equal("table,table_01,0," + moved.x.ToString("f1") + ",0.0," + moved.z.ToString("f1") + "|", Layout());
 
         Launch.Restart(save);
         Host.Load("Main");
         Host.Wait(1);
-        Assert.True(Vector3.Distance(moved, Assert.Single(Placed()).transform.position) < 0.06f);
+        Assert.Equal(moved, Assert.Single(Placed()).transform.position);
         Assert.Equal(1, MainScript.Instance.DictSetInterior["table_01"]);
         Assert.Empty(EngineLoop.Errors);
     }
