@@ -72,32 +72,12 @@ public static partial class Scenes
         farm.hand_point = Hidden(UI("hand_point", Canvas, typeof(Image)));
         farm.god_model = EngineLoop.CreateAsset("god");
         farm.god_model.AddComponent<GodFloatSky>();
-        FarmNovel();
+        Novel(2);
         FarmSmallParts(farm);
     }
 
     static Button FarmButton(string name, Transform parent)
     {
         return UI(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
-    }
-
-    // The novel box: TextManager with TextMethod beside it (the sheet's Method cells); a tap on the
-    // panel shows the next line
-    static void FarmNovel()
-    {
-        GameObject go = Obj("TextManager");
-        var text = go.AddComponent<TextManager>();
-        go.AddComponent<TextMethod>();
-        text.NovelPanel = Hidden(UI("NovelPanel", Canvas, typeof(Image), typeof(Button)));
-        text.NovelPanel.GetComponent<Button>().onClick.AddListener(text.NextText);
-        Transform box = UI("NovelBox", text.NovelPanel.transform).transform;
-        text.NovelBackground = UI("Background", box, typeof(Image)).GetComponent<Image>();
-        text.NovelText = UI("Text", box, typeof(Text)).GetComponent<Text>();
-        text.NovelName_satoko = Hidden(UI("Name_satoko", box, typeof(Image)));
-        text.NovelName_god = Hidden(UI("Name_god", box, typeof(Image)));
-        text.NovelArrow = Hidden(UI("Arrow", box, typeof(Image)));
-        text.God_BG = Blank("God_BG");
-        text.Satoko_BG = Blank("Satoko_BG");
-        text.Other_BG = Blank("Other_BG");
     }
 }

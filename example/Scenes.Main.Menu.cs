@@ -196,10 +196,5 @@ public static partial class Scenes
         MenuButton(UI("BtnTwitter", preview), preview, 0, -400, shot.ShareTwitter);
         MenuButton(UI("BtnInstagram", preview), preview, 200, -400, shot.ShareInstagram);
         MenuButton(UI("BtnClose", preview), preview, 0, 400, shot.TakePicture);
-
-        // The novel box is the story's part (MainStory); until that is built, the menu's own
-        // certificate reward line needs one
-        if (typeof(Scenes).GetMethod("MainStory", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic) == null)
-            FarmNovel();
     }
 }

@@ -59,6 +59,13 @@ public static partial class Scenes
         return UI(name, parent, typeof(Text)).GetComponent<Text>();
     }
 
+    static void RoomPath(RoomScript room, string name, params Vector3[] nodes)
+    {
+        var path = Obj(name, room.prologueBox.transform).AddComponent<iTweenPath>();
+        path.pathName = name;
+        path.nodes.AddRange(nodes);
+    }
+
     static void Room()
     {
         Common();
@@ -151,6 +158,26 @@ public static partial class Scenes
         room.flowerCol = bud.GetComponent<BoxCollider>();
         room.mudMat = new Material("mud");
         Obj("Mud", room.flowerPot.transform, typeof(MeshRenderer)).GetComponent<MeshRenderer>().material = room.mudMat;
+        // the pot's clip plays while it is sprayed (a second a spray): the bud grows, blooms, the baby
+        // comes out
+        room.flowerPot.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController
+        {
+            name = "FlowerPot",
+            events = new[]
+            {
+                new AnimationEvent { time = 2, functionName = "SurprisedGrowth" },
+                new AnimationEvent { time = 3.5f, functionName = "BloomFlower" },
+                new AnimationEvent { time = 4.5f, functionName = "ApperPockle" }
+            }
+        };
+        // the paths of the prologue: the camera to the god, to the pot and up it, the baby and the
+        // camera into the room
+        Vector3 atGod = new Vector3(3.4f, 1.8f, 1.5f), atPot = new Vector3(9.2f, 3.98f, 9);
+        RoomPath(room, "CamToGod", new Vector3(10, 6, -10), new Vector3(7, 4, -5), atGod);
+        RoomPath(room, "CamToFlower", atGod, new Vector3(6.5f, 3, 5.5f), atPot);
+        RoomPath(room, "CamToFlowerTop", atPot, new Vector3(9.4f, 4.4f, 9), new Vector3(9.6f, 4.8f, 9));
+        RoomPath(room, "BabyToBox", new Vector3(12.5f, 0.5f, 9), new Vector3(10, 3, 6), Vector3.zero);
+        RoomPath(room, "CamToBox", atPot, new Vector3(6, 4, 2), new Vector3(0, 3, -6));
 
         var weather = Obj("WeatherManager").AddComponent<WeatherManager>();
         weather.sunLight = Obj("SunLight", null, typeof(Light));
@@ -213,25 +240,10 @@ public static partial class Scenes
         // the prologue's UI: the tap mark over the flower, the naming choices (TextMethod's)
         room.tapMark = Hidden(UI("TapMark", Canvas, typeof(Image)));
         room.selectNameBox = Hidden(UI("SelectNameBox", Canvas));
-        room.godSelectText = RoomText("Text", UI("BtnGodSelect", room.selectNameBox.transform, typeof(Image), typeof(Button)).transform);
-        room.selfSelectText = RoomText("Text", UI("BtnSelfSelect", room.selectNameBox.transform, typeof(Image), typeof(Button)).transform);
-        room.decideText = RoomText("Text", UI("BtnDecide", room.selectNameBox.transform, typeof(Image), typeof(Button)).transform);
-
-        // the novel box: TextManager with TextMethod beside it; a tap on the panel shows the next line
-        GameObject novel = Obj("TextManager");
-        var text = novel.AddComponent<TextManager>();
-        novel.AddComponent<TextMethod>();
-        text.NovelPanel = Hidden(UI("NovelPanel", Canvas, typeof(Image), typeof(Button)));
-        text.NovelPanel.GetComponent<Button>().onClick.AddListener(text.NextText);
-        Transform box = UI("NovelBox", text.NovelPanel.transform).transform;
-        text.NovelBackground = UI("Background", box, typeof(Image)).GetComponent<Image>();
-        text.NovelText = RoomText("Text", box);
-        text.NovelName_satoko = Hidden(UI("Name_satoko", box, typeof(Image)));
-        text.NovelName_god = Hidden(UI("Name_god", box, typeof(Image)));
-        text.NovelArrow = Hidden(UI("Arrow", box, typeof(Image)));
-        text.God_BG = Blank("God_BG");
-        text.Satoko_BG = Blank("Satoko_BG");
-        text.Other_BG = Blank("Other_BG");
+        TextMethod story = Novel(0).GetComponent<TextMethod>();
+        room.godSelectText = RoomText("Text", RoomButton("BtnGodSelect", room.selectNameBox.transform, story.GodSelectName).transform);
+        room.selfSelectText = RoomText("Text", RoomButton("BtnSelfSelect", room.selectNameBox.transform, story.SelfSelectName).transform);
+        room.decideText = RoomText("Text", RoomButton("BtnDecide", room.selectNameBox.transform, story.DecideName).transform);
         RoomSmallParts(room);
     }
 }

@@ -149,6 +149,28 @@ public static partial class Scenes
         analytics.AddComponent<AnalyticsManager>().GA = analytics.GetComponent<CGoogleAnalytics>();
     }
 
+    // The novel box: TextManager on its scene's sheet of the Novel sheet, with TextMethod beside it
+    // (the sheet's Method cells); a tap on the panel shows the next line
+    static TextManager Novel(int sheetNo)
+    {
+        GameObject go = Obj("TextManager");
+        var text = go.AddComponent<TextManager>();
+        go.AddComponent<TextMethod>();
+        text.sheetNo = sheetNo;
+        text.NovelPanel = Hidden(UI("NovelPanel", Canvas, typeof(Image), typeof(Button)));
+        text.NovelPanel.GetComponent<Button>().onClick.AddListener(text.NextText);
+        Transform box = UI("NovelBox", text.NovelPanel.transform).transform;
+        text.NovelBackground = UI("Background", box, typeof(Image)).GetComponent<Image>();
+        text.NovelText = UI("Text", box, typeof(Text)).GetComponent<Text>();
+        text.NovelName_satoko = Hidden(UI("Name_satoko", box, typeof(Image)));
+        text.NovelName_god = Hidden(UI("Name_god", box, typeof(Image)));
+        text.NovelArrow = Hidden(UI("Arrow", box, typeof(Image)));
+        text.God_BG = Blank("God_BG");
+        text.Satoko_BG = Blank("Satoko_BG");
+        text.Other_BG = Blank("Other_BG");
+        return text;
+    }
+
     // ----- Title -----
 
     static void Title()

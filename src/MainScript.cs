@@ -92,6 +92,22 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
         isFullStomach = hungryTime <= 0;
         UpdateHungrySlot();
         UpdateLonelyData();
+
+        //チュートリアル: ごはん(1)とメイン画面(3)はゴッドが教える。ほかの段階ではゴッドはいない
+        switch (PlayerPrefs.GetInt(DataManager.COMPLETE_TUTORIAL_NUMBER))
+        {
+            case 1:
+                SingletonMonoBehaviour<UIManager>.Instance.mainPanel.SetActive(false);
+                SingletonMonoBehaviour<TextManager>.Instance.DisplayText(1);
+                break;
+            case 3:
+                SingletonMonoBehaviour<UIManager>.Instance.mainPanel.SetActive(false);
+                SingletonMonoBehaviour<TextManager>.Instance.DisplayText(10);
+                break;
+            default:
+                Destroy(god);
+                break;
+        }
     }
 
     void Update()

@@ -535,6 +535,12 @@ public class TextMethod : SingletonMonoBehaviour<TextMethod>
 	}
 	private void TransitFarm()
 	{
+		// チュートリアルフラグ セット ごはん
+		if(PlayerPrefs.GetInt("COMPLETE_TUTORIAL_NUMBER") < 2)
+		{
+			PlayerPrefs.SetInt("COMPLETE_TUTORIAL_NUMBER", 2);
+		}
+
 		SystemManager.Instance.ChangeScean("Farm");
 	}
 

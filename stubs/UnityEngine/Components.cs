@@ -280,12 +280,22 @@ namespace UnityEngine
     // An animator controller. Its clips' root motion, as the art sets it: the float parameter whose
     // value moves the root forward (units a second for each unit of it, at scale 1) and the one that
     // turns it (degrees a second for each unit of it), and the bool parameters whose states hold it
-    // still; unset, the root stays where it is
+    // still; unset, the root stays where it is. The events of the clip it plays (once, while the
+    // animator is enabled), as the art sets them
     public class RuntimeAnimatorController : Object
     {
         public string speedParameter, directionParameter;
         public float unitsPerSpeed, degreesPerDirection;
         public string[] stillParameters = new string[0];
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
+
+    // An event of an animation clip: the method called on the animator's object when the clip's
+    // play reaches its time (seconds)
+    public class AnimationEvent
+    {
+        public float time { get; set; }
+        public string functionName { get; set; }
     }
 
     // Parameters are stored and read back; Play and triggers record the state asked for
@@ -313,6 +323,17 @@ namespace UnityEngine
         public void Rebind() { }
         public Vector3 rootPosition { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rootRotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        // one frame of the clip's play: each event whose time it passes is sent to the object
+        float played;
+        internal void ClipEvents()
+        {
+            RuntimeAnimatorController c = runtimeAnimatorController;
+            if (c == null || !isActiveAndEnabled) return;
+            float from = played;
+            played += Time.deltaTime * speed;
+            foreach (AnimationEvent e in c.events)
+                if (e.time > from && e.time <= played) gameObject.SendMessage(e.functionName);
+        }
         // one frame of root motion: the root turns and moves as the controller's clips would, through
         // its CharacterController when it has one
         internal void RootMotion()

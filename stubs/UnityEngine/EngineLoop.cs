@@ -298,7 +298,7 @@ namespace UnityEngine
             RunCoroutines(false);
             RunInvokes();
             foreach (GameObject go in scene)
-                foreach (Animator a in go.components.OfType<Animator>().ToList()) if (!go.destroyed) a.RootMotion();
+                foreach (Animator a in go.components.OfType<Animator>().ToList()) if (!go.destroyed) { a.RootMotion(); a.ClipEvents(); }
             EachStarted(scene, "LateUpdate");
             // the canvases rebuild the graphics they draw
             foreach (GameObject go in scene)

@@ -48,7 +48,7 @@ public class FarmTests
         Assert.Empty(EngineLoop.Errors);
     }
 
-    [Fact(Skip = "waits for the Novel sheet's row 75 (the story issue)")]
+    [Fact]
     public void Before_the_farm_tutorial_is_done_the_god_speaks_text_75()
     {
         Launch.Start();
