@@ -1,6 +1,6 @@
 // Stand-in for IT_Gesture, the input gesture plugin: raises onDraggingE from mouse drags with the
-// left button (index 0) or the right (index 1) (onMFDraggingE and onPinchE are never raised: there
-// is no multi-touch here).
+// left button (index 0) or the right (index 1), and onPinchE from drags with the middle button (the
+// vertical move as the pinch's magnitude); onMFDraggingE is never raised: there is no multi-touch here.
 using UnityEngine;
 
 public delegate void DragHandler(DragInfo dragInfo);
@@ -55,13 +55,18 @@ public static class IT_Gesture
 	{
 		if (dragging != null) dragging(dragInfo);
 	}
+
+	internal static void Pinch(PinchInfo pinchInfo)
+	{
+		if (onPinchE != null) onPinchE(pinchInfo);
+	}
 }
 
 // Each frame a button stays held and the mouse has moved, raises a drag of that delta with the
-// button as its index.
+// button as its index, or with the middle button a pinch.
 public class IT_GestureDriver : MonoBehaviour
 {
-	bool[] held = new bool[2];
+	bool[] held = new bool[3];
 	Vector3 last;
 
 	void Update()
@@ -71,7 +76,8 @@ public class IT_GestureDriver : MonoBehaviour
 		{
 			if (Input.GetMouseButton(b))
 			{
-				if (held[b] && pos != last) IT_Gesture.Drag(new DragInfo(true, b, new Vector2(pos.x - last.x, pos.y - last.y)));
+				if (held[b] && pos != last && b == 2) IT_Gesture.Pinch(new PinchInfo { magnitude = pos.y - last.y });
+				else if (held[b] && pos != last) IT_Gesture.Drag(new DragInfo(true, b, new Vector2(pos.x - last.x, pos.y - last.y)));
 				held[b] = true;
 			}
 			else held[b] = false;

@@ -214,6 +214,10 @@ public class TouchTests
         Host.Wheel(0.1f);
         Host.Wait(0.5f);
         Assert.True(Camera.main.transform.localPosition.z > dist + 0.3f);
+        dist = Camera.main.transform.localPosition.z;
+        Host.Drag("375,600", "375,700", 2);
+        Host.Wait(0.5f);
+        Assert.True(Camera.main.transform.localPosition.z < dist - 0.3f, "pinched: " + dist + " -> " + Camera.main.transform.localPosition.z);
         Host.Call("Main Camera.CameraManager.MoveHome");
         Host.Wait(3);
         Assert.Equal(new Vector3(0, 0, 0), rig.position);
