@@ -116,7 +116,7 @@ namespace UnityEngine
         }
 
         // Calls a script's method by name, as the engine's messages do; true when it was found
-        internal static bool Call(Component c, string name, object arg = null, bool message = false)
+        internal static bool Call(Component c, string name, object arg = null)
         {
             MethodInfo mi = Find(c.GetType(), name);
             if (mi == null) return false;

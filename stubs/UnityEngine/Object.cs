@@ -173,13 +173,13 @@ namespace UnityEngine
         {
             bool received = false;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour && !c.destroyed) received |= EngineLoop.Call(c, method, value, true);
+                if (c is MonoBehaviour && !c.destroyed) received |= EngineLoop.Call(c, method, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + method + " has no receiver! (" + name + ")");
         }
         public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            foreach (MonoBehaviour m in GetComponentsInChildren<MonoBehaviour>()) EngineLoop.Call(m, method, value, true);
+            foreach (MonoBehaviour m in GetComponentsInChildren<MonoBehaviour>()) EngineLoop.Call(m, method, value);
         }
 
         public static GameObject Find(string name)
