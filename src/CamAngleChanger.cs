@@ -16,8 +16,8 @@ public class CamAngleChanger : MonoBehaviour {
 
 	public void ResetAngle ()
 	{
-		// Setting value raises onValueChanged when it changes, so the listener added in Start also
-		// pushes 2 to the camera; a slider already at 2 pushes nothing.
+		// Setting value raises onValueChanged, so the listener added in Start also pushes 2 to the
+		// camera.
 		GetComponent<Slider>().value = 2;
 	}
 	
