@@ -118,7 +118,11 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
             timer -= 1.0f;
             CalcHungryTime();
             UpdateHungrySlot();
-            UpdateLonelyData();
+            //なでている間に減った寂しさは指を離した時に保存されるので、それまでは計算し直さない
+            if (!SingletonMonoBehaviour<TouchManager>.Instance.isTouchDown)
+            {
+                UpdateLonelyData();
+            }
         }
     }
 

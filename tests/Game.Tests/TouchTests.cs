@@ -88,6 +88,26 @@ public class TouchTests
     }
 
     [Fact]
+    public void Each_petting_reward_lowers_loneliness_by_one_though_the_strokes_outlast_the_gauges_second()
+    {
+        string save = Launch.Start();
+        PlayerPrefs.SetString(DataManager.LAST_PETTING_TIME, (DateTime.UtcNow.Ticks - 15300 * 10000000L).ToString());
+        Launch.Restart(save);
+        Host.Load("Main");
+        Host.Wait(1);
+        pet = MainScript.Instance.myPockle;
+        Assert.Equal(25, MainScript.Instance.lonelyPoint);
+        float love = DataManager.Instance.myLovePt;
+        Host.Tap(pet);
+        Host.Wait(1);
+
+        for (int i = 0; i < 5; i++) Host.Drag(pet.name, "375,200");
+        Assert.Equal(20, MainScript.Instance.lonelyPoint);
+        Assert.Equal(love + 0.5f, DataManager.Instance.myLovePt, 3);
+        NoErrors();
+    }
+
+    [Fact]
     public void A_long_press_lifts_the_pet_it_follows_the_finger_inside_the_room_and_is_set_down()
     {
         EnterMain();
