@@ -74,6 +74,8 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
 
         //家具と壁紙・床の復元
         myInterior = SingletonMonoBehaviour<AssetBundleManager>.Instance.GetInteriorArray(DataManager.ARRAY_INTERIOR_SETTING, InteriorBox);
+        //家具の数は、読み込まれて戻るたびにUpdateSetInteriorValueで出し直す
+        interiorValueText.text = InteriorBox.transform.childCount + "";
         if (PlayerPrefs.HasKey(DataManager.WALL_TEXTURE))
         {
             StartCoroutine(SingletonMonoBehaviour<AssetBundleManager>.Instance.ChangeMaterialFromAssetBundle("wall", PlayerPrefs.GetString(DataManager.WALL_TEXTURE), wallpaperMat));
@@ -308,5 +310,6 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
             DictSetInterior.Add(_assetName, 0);
         }
         DictSetInterior[_assetName] += _isSet ? 1 : -1;
+        interiorValueText.text = InteriorBox.transform.childCount + "";
     }
 }
