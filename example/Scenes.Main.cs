@@ -47,6 +47,9 @@ public static partial class Scenes
         touch.particle_spray = EngineLoop.BuildAsset(() => new GameObject("spray", typeof(ParticleSystem)));
         touch.outOfAreaMat = new Material("outOfArea");
         Wire(touch, Canvas);
+        // what the game fills at run time is no placeholder
+        Object.DestroyImmediate(touch.touchObj);
+        touch.touchObj = null;
         Hidden(touch.holdMark);
         Hidden(touch.handMark);
 
@@ -106,6 +109,10 @@ public static partial class Scenes
         main.wallpaperMat = new Material("wallpaper");
         main.floorpaperMat = new Material("floorpaper");
         Wire(main, ui.mainPanel.transform);
+        foreach (GameObject go in main.myInterior) Object.DestroyImmediate(go);
+        Object.DestroyImmediate(main.myPockle);
+        main.myPockle = null;
+        main.myInterior = new GameObject[0];
         main.god = null;
         main.god_wand = null;
 
