@@ -72,7 +72,7 @@ public static partial class Scenes
         MenuButton(ui.Btn_Menu_Food, menu, 50, 0, ui.OpenFoodPanel);
         MenuButton(ui.Btn_Menu_Sleep, menu, 50, 0, ui.OpenLight);
         MenuButton(ui.Btn_Menu_Pocketbook, menu, 50, 0, ui.OpenPocketBook);
-        MenuButton(ui.Btn_Menu_Rearrange, menu, 50, 0, null);
+        MenuButton(ui.Btn_Menu_Rearrange, menu, 50, 0, () => ui.RearrangeInterior(true));
         Hidden(MenuButton(ui.Btn_Light, menu, -390, 0, main.SwitchSleep));
         MenuButton(ui.Btn_Menu.gameObject, menu, 0, 0, ui.OpenMenu);
         ui.Btn_Menu.sprite = ui.openMenuImage;

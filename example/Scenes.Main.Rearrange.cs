@@ -38,6 +38,13 @@ public static partial class Scenes
             tab.transform.SetParent(ui.itemTabBox.transform, false);
             tab.gameObject.AddComponent<CanvasGroup>();
         }
+        for (int i = 1; i <= 7; i++)
+        {
+            int no = i;
+            ui.itemTab[i].gameObject.AddComponent<Button>().onClick.AddListener(() => ui.ChangeInteriorPanel(no));
+        }
+        // closing the panel, as the back key does
+        MenuButton(UI("BtnClose", top), top, 300, -600, () => ui.RearrangeInterior(false));
 
         // the item tab's cards: a box extension is spent to widen the room, or taken back
         GameObject up = UI("BoxScaleUp", ui.contentBox_Item.transform, typeof(Image), typeof(Button));
