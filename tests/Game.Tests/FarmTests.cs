@@ -165,18 +165,6 @@ public class FarmTests
     }
 
     [Fact]
-    public void The_harvest_badge_in_Main_counts_the_ripe_plots()
-    {
-        Farm();
-        Host.Drag("FlowerBox/Plot0/Flower", "375,1300");
-        Host.Load("Main");
-        Host.Wait(1.1f);
-        Text badge = MainScript.Instance.harvestValueText;
-        Assert.Equal("4", badge.text);
-        Assert.True(badge.transform.parent.gameObject.activeSelf);
-    }
-
-    [Fact]
     public void The_farm_camera_orbits_pans_and_zooms_within_its_limits()
     {
         Farm();

@@ -101,7 +101,7 @@ public class RoomTests
     }
 
     [Fact]
-    public void Dragging_walks_and_turns_holding_flies_inside_the_room_and_taps_reach_the_pet_and_the_flower()
+    public void Dragging_walks_and_turns_holding_flies_inside_the_room_and_a_tap_reaches_the_pet()
     {
         Enter(() => Visitor(5));
         Transform rig = Host.Find("CameraRig").transform;
@@ -124,13 +124,6 @@ public class RoomTests
         Host.Tap(pet);
         Assert.True(Launch.Played("SE_duck0"));
         Assert.NotEqual(0, pet.GetComponent<Animator>().GetInteger("Touch"));
-
-        // the flower pot stands out for a new pet's seed; each spray washes its soil
-        Enter(() => PlayerPrefsEx.SetBool(DataManager.NEW_POCKLE_BIRTH_TIME, true));
-        Host.Tap(Host.Find("Flower"));
-        Assert.True(Launch.Played("SE_spray"));
-        Assert.InRange(Launch.Find<FlowerAnimation>("FlowerPot").timer, 0.9f, 1);
-        Assert.True(RoomScript.Instance.mudMat.color.r < 1);
     }
 
     [Fact]

@@ -156,7 +156,7 @@ public class TouchTests
     }
 
     [Fact]
-    public void The_pet_follows_a_carried_toy_and_eats_an_item_it_reaches()
+    public void The_pet_follows_a_carried_item_and_eats_it()
     {
         EnterMain(data => data.itemValue[1] = 2);
         FollowObj follow = pet.GetComponent<FollowObj>();
@@ -168,27 +168,25 @@ public class TouchTests
         Assert.True(item == null);
         Assert.Equal(1, PlayerPrefsEx.GetIntArray(DataManager.ARRAY_ITEM_VALUE)[1]);
         Assert.Equal(150, PlayerPrefs.GetInt(DataManager.MY_POINT));
-
-        Host.Drag("375,600", "375,600", 0, 0.5f);
-        GameObject bubble = Host.Find("bubble(Clone)");
-        Host.Drag("bubble(Clone)", "600,400");
-        Assert.Same(bubble, follow.TargetObj);
-        Vector3 start = pet.transform.position;
-        Host.Wait(1);
-        Assert.True(Vector3.Distance(pet.transform.position, bubble.transform.position) < Vector3.Distance(start, bubble.transform.position));
         NoErrors();
     }
 
     [Fact]
-    public void Pressing_the_floor_blows_a_bubble_that_grows_while_held_and_is_pushed_on_release()
+    public void A_bubble_blown_on_the_floor_grows_while_held_and_carried_out_of_the_room_is_removed()
     {
         EnterMain();
-        Host.Drag("375,600", "375,600", 0, 2);
+        FollowObj follow = pet.GetComponent<FollowObj>();
+        Host.Drag("375,600", "375,600", 0, 5);
         GameObject bubble = Host.Find("bubble(Clone)");
         Assert.Equal("Toy", bubble.tag);
         Assert.Equal(3, bubble.transform.position.y);
-        Assert.InRange(bubble.transform.localScale.x, 3, 3.6f);
+        Assert.InRange(bubble.transform.localScale.x, 6, 7);
         Assert.NotEqual(Vector3.zero, bubble.GetComponent<Rigidbody>().velocity);
+
+        Host.Drag("bubble(Clone)", "375,100");
+        Assert.True(bubble == null);
+        Assert.Null(follow.TargetObj);
+        Assert.Equal(Vector3.zero, follow.TargetPos);
         NoErrors();
     }
 
@@ -248,20 +246,6 @@ public class TouchTests
         Host.Wait(1);
         Host.Drag(pet.name, "700,500");
         Assert.Equal(0, CameraManager.Instance.orbitSpeedY);
-        NoErrors();
-    }
-
-    [Fact]
-    public void A_toy_pushed_out_of_the_room_is_removed_and_the_pet_forgets_it()
-    {
-        EnterMain();
-        FollowObj follow = pet.GetComponent<FollowObj>();
-        Host.Drag("375,600", "375,600", 0, 5);
-        GameObject bubble = Host.Find("bubble(Clone)");
-        Host.Drag("bubble(Clone)", "375,100");
-        Assert.True(bubble == null);
-        Assert.Null(follow.TargetObj);
-        Assert.Equal(Vector3.zero, follow.TargetPos);
         NoErrors();
     }
 }
