@@ -239,6 +239,8 @@ public static partial class Scenes
 
         // the prologue's UI: the tap mark over the flower, the naming choices (TextMethod's)
         room.tapMark = Hidden(UI("TapMark", Canvas, typeof(Image)));
+        // over the flower as the camera shows it from the pot (the end of "CamToFlower")
+        room.tapMark.transform.position = new Vector3(Screen.width / 2, 530, 0);
         room.selectNameBox = Hidden(UI("SelectNameBox", Canvas));
         TextMethod story = Novel(0).GetComponent<TextMethod>();
         room.godSelectText = RoomText("Text", RoomButton("BtnGodSelect", room.selectNameBox.transform, story.GodSelectName).transform);

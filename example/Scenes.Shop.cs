@@ -32,7 +32,7 @@ public static partial class Scenes
             shop.tab[i].gameObject.AddComponent<CanvasGroup>();
         }
         shop.DebugTab = Hidden(ShopButton("DebugTab", Canvas, () => shop.ChangeCategory(10)));
-        shop.btnPurchaseCoin = ShopButton("BtnPurchaseCoin", Canvas, () => WebViewManager.Instance.OpenPurchase());
+        shop.btnPurchaseCoin = Hidden(ShopButton("BtnPurchaseCoin", Canvas, () => WebViewManager.Instance.OpenPurchase()));
         shop.BlackBackGround = UI("BlackBackGround", Canvas, typeof(Image));
 
         shop.exchangeBox = UI("ExchangeBox", Canvas, typeof(Image));

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -428,6 +429,7 @@ namespace UnityEngine
                 foreach (object e in (IList)v) l.Add(CopyValue(e, map));
                 return l;
             }
+            if (v is UnityEvent) return ((UnityEvent)v).Copy(d => d.Target is Object ? Delegate.CreateDelegate(d.GetType(), CopyValue(d.Target, map), d.Method) : d);
             if (v is ICloneable && !(v is string)) return ((ICloneable)v).Clone();
             return v;
         }

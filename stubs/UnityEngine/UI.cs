@@ -57,7 +57,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase { }
-    public class UnityEvent : UnityEventBase, ICloneable
+    public class UnityEvent : UnityEventBase
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
@@ -65,7 +65,8 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() { calls.Clear(); }
         public int GetPersistentEventCount() { return calls.Count; }
         public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
-        public object Clone() { var e = (UnityEvent)MemberwiseClone(); e.calls = new List<UnityAction>(calls); return e; }
+        // Instantiate's copy: each call made by `copy` (one on an object of the copied tree goes to its copy)
+        internal UnityEvent Copy(Converter<Delegate, Delegate> copy) { var e = (UnityEvent)MemberwiseClone(); e.calls = calls.ConvertAll(c => (UnityAction)copy(c)); return e; }
     }
     public class UnityEvent<T0> : UnityEventBase, ICloneable
     {

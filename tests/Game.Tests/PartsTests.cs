@@ -104,11 +104,10 @@ public class PartsTests
     public void A_tap_on_the_prologue_tap_mark_reaches_the_flower_under_it()
     {
         RoomScript room = Room(false);
-        // the story shows the flower pot, then the tap mark over its flower
+        // the story shows the flower pot and takes the camera to it, then the tap mark over its flower
         room.flowerPot.SetActive(true);
-        Host.Call("TextManager.TextMethod.DisplayTapMark");
-        Host.Wait(0.5f);
-        room.tapMark.transform.position = Camera.main.WorldToScreenPoint(room.flowerCol.bounds.center);
+        Host.Call("TextManager.TextMethod.CamToFlower");
+        Host.Wait(5.5f);
         Host.Tap(room.tapMark);
         Assert.InRange(room.flowerPot.GetComponent<FlowerAnimation>().timer, 0.9f, 1);
         Assert.True(Launch.Played("SE_spray"));

@@ -92,7 +92,7 @@ public class ShopTests
     public void Buying_takes_the_coins_saves_the_copy_and_removes_the_card_at_its_stock()
     {
         ShopScript shop = Enter(3, 400, DataManager.DICT_MY_TABLE, "|table_01:2");
-        Host.Call("table_01.ShopItemInfo.SelectThisItem");
+        Host.Tap(Host.Find("table_01"));
         Assert.True(shop.exchangeBox.activeSelf);
         Assert.Equal(new[] { "まるいテーブル", "100", "所持数2/3" }, new[] { shop.popUpNameText.text, shop.popUpPriceText.text, shop.popUpValueText.text });
         Assert.Same(shop.popUpItemBackImage.transform, shop.currentItem3D.transform.parent);
@@ -109,7 +109,7 @@ public class ShopTests
         // a wallpaper's card goes with its first copy
         Host.Call("Shop.ShopScript.ChangeCategory", "5");
         Host.Wait(0.2f);
-        Host.Call("wall_02.ShopItemInfo.SelectThisItem");
+        Host.Tap(Host.Find("wall_02"));
         Assert.Same(Launch.Find<ShopItemInfo>("wall_02").myItemTex, shop.popUpImage.texture);
         Host.Call("Shop.ShopScript.ExchangeItem");
         Assert.Equal(0, Coins());
@@ -125,7 +125,7 @@ public class ShopTests
         Host.Call("Shop.ShopScript.ChangeCategory", "4");
         Host.Wait(0.2f);
         Assert.Equal(new[] { "other_02", "over4", "other_04" }, Cards());
-        Host.Call("other_02.ShopItemInfo.SelectThisItem");
+        Host.Tap(Host.Find("other_02"));
         Assert.Equal(Color.red, shop.popUpPriceText.color);
         Host.Call("Shop.ShopScript.ExchangeItem");
         Assert.True(Launch.Played("SE_duck0"));
@@ -135,7 +135,7 @@ public class ShopTests
         Host.Tap(Host.Find("BtnClose"));
 
         Assert.Equal("プレゼント", Launch.Find<ShopItemInfo>("other_04").priceText.text);
-        Host.Call("other_04.ShopItemInfo.SelectThisItem");
+        Host.Tap(Host.Find("other_04"));
         Assert.Equal("プレゼント", shop.popUpPriceText.text);
         Host.Call("Shop.ShopScript.ExchangeItem");
         Assert.Equal(50, Coins());
@@ -145,7 +145,7 @@ public class ShopTests
         // forty in the category: no more popups
         Assert.Equal("【ざっか】はこれ以上持てないようじゃ", Label());
         AudioSource.playedAtPoint.Clear();
-        Host.Call("other_02.ShopItemInfo.SelectThisItem");
+        Host.Tap(Host.Find("other_02"));
         Assert.False(shop.exchangeBox.activeSelf);
         Assert.True(Launch.Played("SE_duck0"));
         Assert.Empty(EngineLoop.Errors);
@@ -158,14 +158,14 @@ public class ShopTests
         Host.Call("Shop.ShopScript.ChangeCategory", "7");
         ShopItemInfo_Item box = Launch.Find<ShopItemInfo_Item>("box_extention");
         Assert.Equal(10000, box.myPrice);
-        Host.Call("box_extention.ShopItemInfo_Item.SelectThisItem");
+        Host.Tap(Host.Find("box_extention"));
         Assert.Equal("所持数 6", shop.popUpValueText.text);
         Host.Call("Shop.ShopScript.ExchangeItem");
         Assert.Equal("15000", box.priceText.text);
         Assert.Equal("ボックス拡張 → LV9", box.myName_Ja);
-        Host.Call("box_extention.ShopItemInfo_Item.SelectThisItem");
+        Host.Tap(Host.Find("box_extention"));
         Host.Call("Shop.ShopScript.ExchangeItem");
-        Host.Call("ojinamin.ShopItemInfo_Item.SelectThisItem");
+        Host.Tap(Host.Find("ojinamin"));
         Host.Call("Shop.ShopScript.ExchangeItem");
         Assert.Equal(30000 - 10000 - 15000 - 1000, Coins());
         Assert.Equal(new[] { 0, 1, 0, 0, 8, 0, 0, 0, 0, 0 }, PlayerPrefsEx.GetIntArray(DataManager.ARRAY_ITEM_VALUE));
@@ -184,7 +184,7 @@ public class ShopTests
             DataManager.WALL_TEXTURE, "wall_02", DataManager.ARRAY_INTERIOR_SETTING, "chair,chair_01,0,0,0,0|table,table_01,0,0,0,0|table,table_01,1,0,0,0");
         Host.Call("Shop.ShopScript.ChangeTradeSide");
         Host.Wait(0.1f);
-        Host.Call("table_01.SellItemInfo.SelectThisItem");
+        Host.Tap(Host.Find("table_01"));
         Assert.True(shop.saleBox.activeSelf);
         Assert.Equal(new[] { "まるいテーブル", "25", "所持数2/3" }, new[] { shop.popUpNameText_sale.text, shop.popUpPriceText_sale.text, shop.popUpValueText_sale.text });
         Host.Tap(Host.Find("BtnSell"));
@@ -195,7 +195,7 @@ public class ShopTests
 
         Host.Call("Shop.ShopScript.ChangeCategory", "5");
         Host.Wait(0.1f);
-        Host.Call("wall_02.SellItemInfo.SelectThisItem");
+        Host.Tap(Host.Find("wall_02"));
         Host.Call("Shop.ShopScript.SellItem");
         Assert.Equal(25 + 75, Coins());
         Assert.Equal("|wall_01:1", PlayerPrefs.GetString(DataManager.DICT_MY_WALL));
@@ -211,7 +211,7 @@ public class ShopTests
         Host.Call("Shop.ShopScript.ChangeTradeSide");
         Host.Call("Shop.ShopScript.ChangeCategory", "3");
         Host.Wait(0.1f);
-        Host.Call("bed_01.SellItemInfo.SelectThisItem");
+        Host.Tap(Host.Find("bed_01"));
         Host.Call("Shop.ShopScript.SellItem");
         Assert.False(PlayerPrefs.HasKey(DataManager.DICT_MY_BED));
         Launch.Restart(save);
@@ -223,6 +223,11 @@ public class ShopTests
     public void A_coin_pack_closes_unpaid_and_adds_its_coins_once_the_store_reports_it_purchased()
     {
         ShopScript shop = Enter(1, 100);
+        Assert.False(shop.btnPurchaseCoin.activeSelf);
+        // the store loads once a launch: on a second visit the button stays hidden too
+        Application.LoadLevel("Shop");
+        Host.Wait(0.5f);
+        shop = ShopScript.Instance;
         Assert.False(shop.btnPurchaseCoin.activeSelf);
         Host.Call("WebViewManager.WebViewManager.OpenPurchase");
         Launch.Find<UniWebView>("WebViewManager").ReceivedMessage("uniwebview://purchase5000coin");
