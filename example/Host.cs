@@ -24,6 +24,7 @@ public static class Host
         server = server ?? Environment.GetEnvironmentVariable("GAME_SERVER") ?? new Uri(FindUp("stubs/server") + "/").AbsoluteUri;
         AssetBundleManager.MivanixServerPath = server;
         AssetBundleManager.AmazonServerPath = server;
+        if (Environment.GetEnvironmentVariable("GAME_OFFLINE") == "1") Application.internetReachability = NetworkReachability.NotReachable;
         EngineLoop.SceneBuilder = Scenes.Build;
         EngineLoop.LoadNow("Title");
     }

@@ -1,5 +1,6 @@
 // Stand-in for Everyplay, the gameplay video recorder: keeps the recording state and counts the
-// playbacks asked for and whether its window was asked to show; nothing is recorded, played or shown.
+// playbacks asked for and whether its window was asked to show, each written to the log; nothing is
+// recorded, played or shown.
 public static class Everyplay
 {
 	static bool recording;
@@ -10,7 +11,7 @@ public static class Everyplay
 	public static bool IsRecording() { return recording; }
 	public static void StartRecording() { recording = true; }
 	public static void StopRecording() { recording = false; }
-	public static void PlayLastRecording() { playCount++; }
+	public static void PlayLastRecording() { playCount++; UnityEngine.Debug.Log("Everyplay.PlayLastRecording"); }
 	public static bool shown;
-	public static void Show() { shown = true; }
+	public static void Show() { shown = true; UnityEngine.Debug.Log("Everyplay.Show"); }
 }

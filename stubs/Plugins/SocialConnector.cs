@@ -1,4 +1,5 @@
-// Stand-in for SocialConnector, the native share sheet: records what was shared, shows nothing.
+// Stand-in for SocialConnector, the native share sheet: records what was shared and writes it to the
+// log, shows nothing.
 public static class SocialConnector
 {
 	public static int shareCount;
@@ -10,5 +11,6 @@ public static class SocialConnector
 		sharedText = text;
 		sharedUrl = url;
 		sharedImagePath = imagePath;
+		UnityEngine.Debug.Log("SocialConnector.Share " + text + " " + url + " " + imagePath);
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for UniWebView, the native web view: loads and shows nothing. It records the URL and
 // whether it is shown, answers each Load with OnLoadComplete (success), asks for insets on Show,
 // and passes a raw "uniwebview://" message handed to ReceivedMessage on to OnReceivedMessage.
+// A Show of a hidden view writes the URL it would show to the log.
 using UnityEngine;
 
 public class UniWebView : MonoBehaviour
@@ -35,6 +36,7 @@ public class UniWebView : MonoBehaviour
 
 	public void Show()
 	{
+		if (!isShowing) Debug.Log("UniWebView.Show " + url);
 		isShowing = true;
 		if (InsetsForScreenOreitation != null)
 			insets = InsetsForScreenOreitation(this, Screen.width > Screen.height ? UniWebViewOrientation.LandScape : UniWebViewOrientation.Portrait);

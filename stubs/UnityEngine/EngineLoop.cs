@@ -223,6 +223,12 @@ namespace UnityEngine
 
         internal static void ScheduleDestroy(Object o, float when) { destroys.Add(new KeyValuePair<Object, float>(o, when)); }
 
+        // whether a Destroy due by now has marked the component or an object it is under
+        static bool Marked(Component c)
+        {
+            return destroys.Any(d => d.Value <= Time.time + 1e-5f && (d.Key == (object)c || d.Key is GameObject && c.transform.IsChildOf(((GameObject)d.Key).transform)));
+        }
+
         internal static void DestroyNow(Object o)
         {
             if (o.destroyed) return;
@@ -293,7 +299,7 @@ namespace UnityEngine
             Time.realtimeSinceStartup += Time.unscaledDeltaTime;
             List<GameObject> scene = SceneObjects();
             foreach (MonoBehaviour m in scene.SelectMany(Behaviours).ToList())
-                if (!m.started && m.awoken && !m.destroyed && m.isActiveAndEnabled) { m.started = true; Call(m, "Start"); }
+                if (!m.started && m.awoken && !m.destroyed && m.isActiveAndEnabled && !Marked(m)) { m.started = true; Call(m, "Start"); }
             EachStarted(scene, "Update");
             RunCoroutines(false);
             RunInvokes();

@@ -159,10 +159,10 @@ public class ServicesTests
         Adfuri.CloseIntersAd(false);
         Assert.False(Application.quitRequested);
 
-        Advertisement.result = ShowResult.Finished;
         ads.SetUnityAdsID();
         ads.ShowUnityAds();
         Assert.Equal(new string[] { null }, Advertisement.shown);
+        Host.Call("Advertisement.AdvertisementView.End", "Finished");
         Assert.True(Launch.Played("SE_twinkle"));
         NoErrors();
     }
