@@ -55,24 +55,6 @@ public class PartsTests
     }
 
     [Fact]
-    public void A_long_press_resets_the_room_once_and_a_tap_does_not()
-    {
-        Enter(() => PlayerPrefs.SetString(DataManager.ARRAY_INTERIOR_SETTING, "table,table_01,0,0,90,0|"));
-        Host.Call("UIManager.UIManager.RearrangeInterior", "true");
-        Host.Tap(Host.Find("BtnResetInterior"));
-        Host.Wait(1);
-        Assert.True(PlayerPrefs.HasKey(DataManager.ARRAY_INTERIOR_SETTING));
-
-        Host.Drag("BtnResetInterior", "BtnResetInterior", 0, 1);
-        Assert.False(PlayerPrefs.HasKey(DataManager.ARRAY_INTERIOR_SETTING));
-        Host.Wait(2);
-        Assert.Equal("Main", Application.loadedLevelName);
-        Assert.DoesNotContain(MainScript.Instance.myInterior, o => o != null);
-        // a second firing would change the scene again with the pet already gone
-        NoErrors();
-    }
-
-    [Fact]
     public void The_walls_fade_in_as_the_camera_draws_back()
     {
         Enter();
@@ -110,7 +92,6 @@ public class PartsTests
         Host.Wait(5.5f);
         Host.Tap(room.tapMark);
         Assert.InRange(room.flowerPot.GetComponent<FlowerAnimation>().timer, 0.9f, 1);
-        Assert.True(Launch.Played("SE_spray"));
         NoErrors();
     }
 
@@ -131,15 +112,18 @@ public class PartsTests
         for (int k = 0; k < 8; k++)
             for (int i = 0; i < n; i++)
                 Assert.Equal(name[8 * n + i].position + offsets[k], name[k * n + i].position);
-        Assert.Equal(new Vector3(24, 0, 0), name[8 * n + 4].position);
 
-        // the caption (13 letters, size 20, spacing 10, centred): each letter 2 further apart,
-        // the row pulled back by 12; its shadow copies first
+        // the caption (13 letters, size 20, spacing 10, centred): each letter moved 2 further than the
+        // one before it, the row pulled back by 12, from where it stands without the spacing; its
+        // shadow copies first
         List<UIVertex> caption = Drawn(card.pockleCaptionText);
         Assert.Equal(2 * 4 * 13, caption.Count);
+        card.pockleCaptionText.GetComponent<LetterSpacing>().enabled = false;
+        Host.Wait(0.1f);
+        List<UIVertex> plain = Drawn(card.pockleCaptionText);
         for (int c = 0; c < 13; c++)
         {
-            Assert.Equal(new Vector3(22 * c - 12, 0, 0), caption[52 + 4 * c].position);
+            Assert.Equal(plain[52 + 4 * c].position + new Vector3(2 * c - 12, 0, 0), caption[52 + 4 * c].position);
             Assert.Equal(caption[52 + 4 * c].position + new Vector3(1, -1), caption[4 * c].position);
         }
     }

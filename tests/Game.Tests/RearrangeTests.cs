@@ -183,7 +183,7 @@ public class RearrangeTests
     }
 
     [Fact]
-    public void Resetting_the_room_deletes_the_layout_wall_and_floor_and_reloads_Main_empty()
+    public void A_long_press_on_reset_deletes_the_layout_wall_and_floor_and_reloads_Main_empty_and_a_tap_does_not()
     {
         Enter(null, () =>
         {
@@ -193,8 +193,14 @@ public class RearrangeTests
         });
         Assert.Single(Placed());
 
-        Host.Call("UIManager.UIManager.ResetInterior");
-        Host.Wait(1.5f);
+        // a tap on the reset button does nothing, a long press resets the room once
+        Host.Tap(Host.Find("Btn_Menu"));
+        Host.Tap(Host.Find("Btn_Menu_Rearrange"));
+        Host.Tap(Host.Find("BtnResetInterior"));
+        Host.Wait(1);
+        Assert.True(PlayerPrefs.HasKey(DataManager.ARRAY_INTERIOR_SETTING));
+        Host.Drag("BtnResetInterior", "BtnResetInterior", 0, 1);
+        Host.Wait(2);
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.False(PlayerPrefs.HasKey(DataManager.ARRAY_INTERIOR_SETTING));
         Assert.False(PlayerPrefs.HasKey(DataManager.WALL_TEXTURE));

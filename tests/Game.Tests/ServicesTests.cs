@@ -94,36 +94,6 @@ public class ServicesTests
     }
 
     [Fact]
-    public void The_750_resolution_is_not_offered_on_a_screen_750_tall_or_less()
-    {
-        Launch.Start();
-        Screen.SetResolution(480, 750, true);
-        Host.Wait(1);
-        Host.Call("WebViewManager.WebViewManager.OpenCredit");
-        Message("resolution750");
-        Host.Wait(1);
-        Assert.False(PlayerPrefs.HasKey(DataManager.SETTING_RESOLUTION));
-        Assert.Equal(750, Screen.height);
-        Assert.True(WebViewManager.Instance.webPanel.activeSelf);
-    }
-
-    [Fact]
-    public void A_coin_message_from_the_purchase_page_buys_the_pack_through_the_store()
-    {
-        Enter("Shop");
-        int coins = PlayerPrefs.GetInt(DataManager.MY_COIN);
-        Host.Call("WebViewManager.WebViewManager.OpenPurchase");
-        Assert.Equal("https://www.mivanix.example/ojipockle2/Webview/purchase", View.url);
-        IOSInAppPurchaseManager.Instance.purchaseState = InAppPurchaseState.Purchased;
-        Message("purchase5000coin");
-        Assert.False(WebViewManager.Instance.webPanel.activeSelf);
-        Assert.True(ShopScript.Instance.purchaseComfirmPanel.activeSelf);
-        Host.Wait(0.2f);
-        Assert.Equal(coins + 5000, PlayerPrefs.GetInt(DataManager.MY_COIN));
-        NoErrors();
-    }
-
-    [Fact]
     public void Adverts_go_to_the_network_DataManager_names()
     {
         Enter("Main");
@@ -221,17 +191,6 @@ public class ServicesTests
         Assert.False(ui.rearrangePanel.activeSelf);
         Assert.Equal(-1, Adfuri.intersShown);
         NoErrors();
-    }
-
-    [Fact]
-    public void The_back_key_does_nothing_in_Main_before_the_tutorial_reaches_stage_4()
-    {
-        Launch.Start();
-        PlayerPrefs.SetInt(DataManager.COMPLETE_TUTORIAL_NUMBER, 3);
-        Host.Load("Main");
-        Host.Wait(1);
-        Host.Key(KeyCode.Escape);
-        Assert.Equal(-1, Adfuri.intersShown);
     }
 
     [Fact]

@@ -231,6 +231,7 @@ public class ShopTests
         Assert.False(shop.btnPurchaseCoin.activeSelf);
         Host.Call("WebViewManager.WebViewManager.OpenPurchase");
         Launch.Find<UniWebView>("WebViewManager").ReceivedMessage("uniwebview://purchase5000coin");
+        Assert.False(WebViewManager.Instance.webPanel.activeSelf);
         Assert.True(shop.purchaseComfirmPanel.activeSelf);
         Assert.Equal("Loading...", shop.purchaseComfirmText.text);
         Host.Wait(0.1f);
