@@ -8,58 +8,39 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public Shader shader { get; set; }
         public Material(string contents) { name = contents; }
-        public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
-        public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); }
+        public Material(Shader shader) { name = shader == null ? "" : shader.name; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
-        public int renderQueue { get; set; }
         public void SetColor(string prop, Color c) { props[prop] = c; }
         public Color GetColor(string prop) { object v; return props.TryGetValue(prop, out v) ? (Color)v : Color.white; }
         public void SetTexture(string prop, Texture t) { props[prop] = t; }
         public Texture GetTexture(string prop) { object v; return props.TryGetValue(prop, out v) ? (Texture)v : null; }
-        public void SetFloat(string prop, float f) { props[prop] = f; }
-        public float GetFloat(string prop) { object v; return props.TryGetValue(prop, out v) ? (float)v : 0; }
-        public void SetTextureOffset(string prop, Vector2 o) { mainTextureOffset = o; }
-        public bool HasProperty(string prop) { return true; }
+        public void SetTextureOffset(string prop, Vector2 o) { }
         public bool SetPass(int pass) { return true; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextureWrapMode { Repeat, Clamp }
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; }
     }
 
     public class Texture2D : Texture
     {
-        public TextureFormat format { get; private set; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; this.format = format; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
         public void ReadPixels(Rect source, int destX, int destY) { }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public void Apply() { }
-        public void SetPixel(int x, int y, Color c) { }
-        public Color GetPixel(int x, int y) { return Color.clear; }
-        public bool Resize(int w, int h) { width = w; height = h; return true; }
         // a real PNG of this size, all pixels clear
         public byte[] EncodeToPNG() { return Png.Blank(width, height); }
-        public byte[] EncodeToJPG() { return EncodeToPNG(); }
         // takes the image's size from a PNG; false for anything else
         public bool LoadImage(byte[] data)
         {
@@ -68,14 +49,6 @@ namespace UnityEngine
             width = w; height = h;
             return true;
         }
-    }
-
-    public class RenderTexture : Texture
-    {
-        public static RenderTexture active { get; set; }
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-        public bool Create() { return true; }
-        public void Release() { }
     }
 
     static class Png
@@ -134,34 +107,19 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0)); } }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name }; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = texture == null ? "" : texture.name }; }
     }
 
     public class TextAsset : Object
     {
         public byte[] bytes { get; private set; }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
-        public TextAsset() { bytes = new byte[0]; }
         public TextAsset(byte[] bytes) { this.bytes = bytes; }
-        public TextAsset(string text) { bytes = System.Text.Encoding.UTF8.GetBytes(text); }
     }
 
-    public class Mesh : Object
-    {
-        public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-    }
     public class MeshFilter : Component
     {
-        public Mesh mesh { get; set; } = new Mesh();
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
-
-    public enum ShadowCastingMode { Off, On }
 
     public class Renderer : Component
     {
@@ -169,29 +127,9 @@ namespace UnityEngine
         public Material[] materials { get; set; } = { new Material((Shader)null) };
         public Material material { get { return materials.Length > 0 ? materials[0] : null; } set { materials = new[] { value }; } }
         public Material sharedMaterial { get { return material; } set { material = value; } }
-        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public int sortingOrder { get; set; }
-        public bool receiveShadows { get; set; }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-    }
-    public class LineRenderer : Renderer
-    {
-        public void SetPosition(int i, Vector3 p) { }
-        public void SetVertexCount(int n) { }
-        public void SetWidth(float a, float b) { }
-        public void SetColors(Color a, Color b) { }
-    }
-    public class TrailRenderer : Renderer { public float time { get; set; } }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public class SkinnedMeshRenderer : Renderer { }
 
     // A perspective (or orthographic) camera looking down its forward axis
     public class Camera : Behaviour
@@ -210,22 +148,10 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
         public float fieldOfView { get; set; } = 60;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
-        public RenderTexture targetTexture { get; set; }
-        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
-        public void Render() { }
 
         float HalfHeightAt(float dist) { return orthographic ? orthographicSize : dist * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
 
@@ -254,28 +180,16 @@ namespace UnityEngine
             if (Math.Abs(h) < 1e-6f) h = 1e-6f;
             return new Vector3((local.x / (h * aspect) + 1) * 0.5f * Screen.width, (local.y / h + 1) * 0.5f * Screen.height, local.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 w) { Vector3 s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
-        public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
     }
 
-    public enum LightType { Spot, Directional, Point }
     public class Light : Behaviour
     {
         public float intensity { get; set; } = 1;
         public Color color { get; set; } = Color.white;
-        public LightType type { get; set; }
-        public float range { get; set; } = 10;
     }
 
     public class AnimatorStateInfo
     {
-        internal string state;
-        public float normalizedTime { get; internal set; }
-        public float length { get { return 1; } }
-        public bool IsName(string name) { return state == name || (state != null && state.EndsWith("." + name)); }
-        public int fullPathHash { get { return (state ?? "").GetHashCode(); } }
-        public int shortNameHash { get { return fullPathHash; } }
     }
     // An animator controller. Its clips' root motion, as the art sets it: the float parameter whose
     // value moves the root forward (units a second for each unit of it, at scale 1) and the one that
@@ -298,16 +212,14 @@ namespace UnityEngine
         public string functionName { get; set; }
     }
 
-    // Parameters are stored and read back; Play and triggers record the state asked for
+    // Parameters are stored and read back
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public float speed { get; set; } = 1;
         public bool applyRootMotion { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public string currentState { get; private set; }
         public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters[name] = false; }
         public void SetBool(string name, bool v) { parameters[name] = v; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
         public void SetFloat(string name, float v) { parameters[name] = v; }
@@ -315,12 +227,6 @@ namespace UnityEngine
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0; }
         public void SetInteger(string name, int v) { parameters[name] = v; }
         public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
-        public void Play(string state) { currentState = state; }
-        public void Play(string state, int layer) { currentState = state; }
-        public void Play(string state, int layer, float normalizedTime) { currentState = state; }
-        public void CrossFade(string state, float t) { currentState = state; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = currentState, normalizedTime = 1 }; }
-        public void Rebind() { }
         public Vector3 rootPosition { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rootRotation { get { return transform.rotation; } set { transform.rotation = value; } }
         // one frame of the clip's play: each event whose time it passes is sent to the object
@@ -348,73 +254,31 @@ namespace UnityEngine
         }
     }
 
-    public class Animation : Behaviour
-    {
-        public string playing { get; private set; }
-        public bool Play() { playing = name; return true; }
-        public bool Play(string clip) { playing = clip; return true; }
-        public void Stop() { playing = null; }
-        public bool isPlaying { get { return playing != null; } }
-        public bool IsPlaying(string clip) { return playing == clip; }
-    }
-
     public class AudioClip : Object
     {
-        public float length { get; set; } = 1;
-        public static AudioClip Create(string name) { return new AudioClip { name = name }; }
     }
 
-    // What plays is recorded: the clip, whether it is playing, the volume, and every one-shot
+    // What plays is recorded: the clip, whether it is playing, the volume
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public float pitch { get; set; } = 1;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
-        public float time { get; set; }
-        public readonly List<AudioClip> oneShots = new List<AudioClip>();
         // every clip played with PlayClipAtPoint
         public static readonly List<AudioClip> playedAtPoint = new List<AudioClip>();
         public static void PlayClipAtPoint(AudioClip c, Vector3 position) { playedAtPoint.Add(c); }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { playedAtPoint.Add(c); }
         public void Play() { isPlaying = clip != null; }
-        public void Play(ulong delay) { Play(); }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void UnPause() { Play(); }
-        public void PlayOneShot(AudioClip c) { oneShots.Add(c); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { oneShots.Add(c); }
     }
     public class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
     }
 
     public class ParticleSystem : Component
     {
         public int maxParticles { get; set; } = 1000;
-        public bool isPlaying { get; private set; }
-        public bool loop { get; set; }
-        public float startSize { get; set; } = 1;
-        public float startSpeed { get; set; } = 5;
-        public float startLifetime { get; set; } = 5;
-        public float emissionRate { get; set; } = 10;
-        public float duration { get; set; } = 5;
-        public Color startColor { get; set; } = Color.white;
-        public bool playOnAwake { get; set; } = true;
-        public int particleCount { get { return 0; } }
-        public void Play() { isPlaying = true; }
-        public void Play(bool withChildren) { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Stop(bool withChildren) { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void Clear() { }
+        public void Play() { }
         public void Simulate(float t) { }
-        public void Emit(int count) { }
-        public bool IsAlive() { return isPlaying; }
     }
 }
