@@ -18,6 +18,12 @@ public class TouchTests
         pet = MainScript.Instance.myPockle;
     }
 
+    // the pet last stroked that many seconds ago
+    static void Lonely(long seconds)
+    {
+        EnterMain(data => PlayerPrefs.SetString(DataManager.LAST_PETTING_TIME, (DateTime.UtcNow.Ticks - seconds * 10000000L).ToString()));
+    }
+
     static void NoErrors()
     {
         Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors.Select(e => e.ToString())));
@@ -58,12 +64,7 @@ public class TouchTests
     [Fact]
     public void Stroking_a_lonely_pet_gives_love_and_a_heart_and_the_first_petting_achievement()
     {
-        string save = Launch.Start();
-        PlayerPrefs.SetString(DataManager.LAST_PETTING_TIME, (DateTime.UtcNow.Ticks - 610 * 10000000L).ToString());
-        Launch.Restart(save);
-        Host.Load("Main");
-        Host.Wait(1);
-        pet = MainScript.Instance.myPockle;
+        Lonely(610);
         Assert.Equal(1, MainScript.Instance.lonelyPoint);
         float love = DataManager.Instance.myLovePt;
         Host.Tap(pet);
@@ -90,12 +91,7 @@ public class TouchTests
     [Fact]
     public void Each_petting_reward_lowers_loneliness_by_one_though_the_strokes_outlast_the_gauges_second()
     {
-        string save = Launch.Start();
-        PlayerPrefs.SetString(DataManager.LAST_PETTING_TIME, (DateTime.UtcNow.Ticks - 15300 * 10000000L).ToString());
-        Launch.Restart(save);
-        Host.Load("Main");
-        Host.Wait(1);
-        pet = MainScript.Instance.myPockle;
+        Lonely(15300);
         Assert.Equal(25, MainScript.Instance.lonelyPoint);
         float love = DataManager.Instance.myLovePt;
         Host.Tap(pet);
