@@ -9,8 +9,8 @@ public class AdfurikunUtility : MonoBehaviour
 
 	public float androidDensity = 1f;
 	public string customSizeAppId;
-	public float customSizeX, customSizeY;
-	public bool bannerShown, customSizeShown;
+	public float customSizeX;
+	public bool customSizeShown;
 	// the interstitial open (-1: none) and whom its close is sent to
 	public int intersShown = -1;
 	GameObject intersTarget;
@@ -19,11 +19,10 @@ public class AdfurikunUtility : MonoBehaviour
 	{
 		customSizeAppId = appId;
 		customSizeX = x;
-		customSizeY = y;
 	}
 
-	public void showBannerAd(int index) { bannerShown = true; }
-	public void hideBannerAd(int index) { bannerShown = false; }
+	public void showBannerAd(int index) { }
+	public void hideBannerAd(int index) { }
 	public void showCustomSizeAd(int index) { customSizeShown = true; }
 	public void hideCustomSizeAd(int index) { customSizeShown = false; }
 

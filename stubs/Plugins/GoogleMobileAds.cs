@@ -33,13 +33,11 @@ namespace GoogleMobileAds.Api
 	{
 		public static readonly List<BannerView> made = new List<BannerView>();
 
-		public event EventHandler<EventArgs> AdLoaded;
-
 		public string adUnitId;
 		public AdSize adSize;
 		public AdPosition position;
 		public AdRequest request;
-		public bool isShowing, destroyed;
+		public bool isShowing;
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
 		{
@@ -52,12 +50,10 @@ namespace GoogleMobileAds.Api
 		public void LoadAd(AdRequest request)
 		{
 			this.request = request;
-			if (AdLoaded != null) AdLoaded(this, EventArgs.Empty);
 		}
 
 		public void Show() { isShowing = true; }
 		public void Hide() { isShowing = false; }
-		public void Destroy() { isShowing = false; destroyed = true; }
 
 		public override string ToString() { return adUnitId + " " + adSize + " " + position + (isShowing ? " shown" : " hidden"); }
 	}
@@ -69,8 +65,7 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> AdLoaded;
 
 		public string adUnitId;
-		public AdRequest request;
-		public bool shown, destroyed;
+		public bool shown;
 
 		public InterstitialAd(string adUnitId)
 		{
@@ -80,13 +75,11 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request)
 		{
-			this.request = request;
 			if (AdLoaded != null) AdLoaded(this, EventArgs.Empty);
 		}
 
-		public bool IsLoaded() { return request != null; }
 		public void Show() { shown = true; }
-		public void Destroy() { destroyed = true; }
+		public void Destroy() { }
 
 		public override string ToString() { return adUnitId + (shown ? " shown" : " loaded"); }
 	}

@@ -30,13 +30,11 @@ public class IOSInAppPurchaseManager : MonoBehaviour
 
 	public List<string> Products = new List<string>();
 	public bool IsStoreLoaded;
-	public List<string> productIds = new List<string>();
 	// the state the next purchases answer with
 	public InAppPurchaseState purchaseState = InAppPurchaseState.Failed;
 
 	public void AddProductId(string productId)
 	{
-		productIds.Add(productId);
 	}
 
 	public void LoadStore()

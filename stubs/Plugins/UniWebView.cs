@@ -18,7 +18,6 @@ public class UniWebView : MonoBehaviour
 
 	public string url;
 	public bool isShowing;
-	public UniWebViewEdgeInsets insets = new UniWebViewEdgeInsets(0, 0, 0, 0);
 
 	public void Load()
 	{
@@ -39,7 +38,7 @@ public class UniWebView : MonoBehaviour
 		if (!isShowing) Debug.Log("UniWebView.Show " + url);
 		isShowing = true;
 		if (InsetsForScreenOreitation != null)
-			insets = InsetsForScreenOreitation(this, Screen.width > Screen.height ? UniWebViewOrientation.LandScape : UniWebViewOrientation.Portrait);
+			InsetsForScreenOreitation(this, Screen.width > Screen.height ? UniWebViewOrientation.LandScape : UniWebViewOrientation.Portrait);
 	}
 
 	public void Hide()
@@ -56,13 +55,7 @@ public class UniWebView : MonoBehaviour
 
 public class UniWebViewEdgeInsets
 {
-	public int top, left, bottom, right;
-
 	public UniWebViewEdgeInsets(int top, int left, int bottom, int right)
 	{
-		this.top = top;
-		this.left = left;
-		this.bottom = bottom;
-		this.right = right;
 	}
 }

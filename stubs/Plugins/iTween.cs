@@ -6,7 +6,7 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeOutCubic, easeOutQuint, easeInExpo, easeOutExpo, easeInBack, easeOutBack, easeOutBounce, easeOutElastic }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	// "move", "moveby", "scale", "rotate", "shake" (scale) or "value".
 	public string type;
