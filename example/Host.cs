@@ -196,7 +196,7 @@ public static class Host
 
     static PointerEventData Pointer(Vector3 at)
     {
-        return new PointerEventData(EventSystem.current) { position = at, pressPosition = at };
+        return new PointerEventData(EventSystem.current) { position = at };
     }
 
     static void MarkUnder(GameObject ui)
@@ -266,7 +266,6 @@ public static class Host
         for (int i = 1; i <= steps; i++)
         {
             Vector3 p = Vector3.Lerp(a, b, (float)i / steps);
-            data.delta = p - Input.mousePosition;
             data.position = p;
             Input.mousePosition = p;
             if (ui) Send<IDragHandler>(go, data, (h, d) => h.OnDrag(d));

@@ -1,6 +1,7 @@
 // Stand-in for Adfurikun, the ad network plugin (AdfurikunUtility component, AdfurikunBannerAd):
-// no ad is ever shown or requested; calls only record what was asked to be shown. An interstitial
-// asked for stays "open" until the player's close (CloseIntersAd) sends its callback to the caller.
+// no ad is ever shown or requested; the custom-size ad and the interstitial record that they were
+// asked for. An interstitial asked for stays "open" until the player's close (CloseIntersAd) sends
+// its callback to the caller.
 using UnityEngine;
 
 public class AdfurikunUtility : MonoBehaviour

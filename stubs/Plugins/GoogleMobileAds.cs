@@ -1,7 +1,7 @@
 // Stand-in for the Google Mobile Ads plugin (AdSize, AdRequest and its Builder, BannerView,
-// InterstitialAd): reaches no network and shows nothing. A LoadAd loads at once (AdLoaded), and each
-// view records its unit id, size, position, request and whether it was asked to show; the views made
-// are listed in order.
+// InterstitialAd): reaches no network and shows nothing. An interstitial's LoadAd loads at once
+// (AdLoaded); each view records its unit id (a banner its size, position and request too) and whether
+// it was asked to show; the views made are listed in order.
 using System;
 using System.Collections.Generic;
 
