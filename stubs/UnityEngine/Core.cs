@@ -10,42 +10,25 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
         public static float unscaledDeltaTime { get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30); } }
         public static float deltaTime { get { return unscaledDeltaTime * timeScale; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float time { get; internal set; }
-        public static float timeSinceLevelLoad { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
-        public static float unscaledTime { get { return realtimeSinceStartup; } }
         public static int frameCount { get; internal set; }
-        internal static void Reset() { timeScale = 1; time = 0; timeSinceLevelLoad = 0; realtimeSinceStartup = 0; frameCount = 0; }
+        internal static void Reset() { timeScale = 1; time = 0; frameCount = 0; }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android, OSXPlayer, WindowsPlayer, LinuxPlayer }
-    public enum SystemLanguage { Chinese, English, French, German, Japanese, Korean, Spanish, ChineseSimplified, ChineseTraditional, Unknown }
-    public enum ThreadPriority { Low, BelowNormal, Normal, High }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { IPhonePlayer, Android }
+    public enum SystemLanguage { Japanese }
 
     public static class Application
     {
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin");
-        public static string temporaryCachePath { get { return persistentDataPath; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
-        public static string version { get; set; } = "1.0";
-        public static string bundleIdentifier { get; set; } = "";
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static ThreadPriority backgroundLoadingPriority { get; set; }
         public static string loadedLevelName { get; internal set; } = "";
-        public static int loadedLevel { get { return 0; } }
         // what OpenURL was given, and whether Quit was called
         public static readonly List<string> openedURLs = new List<string>();
         public static bool quitRequested { get; private set; }
@@ -54,7 +37,6 @@ namespace UnityEngine
         public static void LoadLevelAdditive(string name) { EngineLoop.LoadLevel(name, true); }
         public static void OpenURL(string url) { openedURLs.Add(url); Debug.Log("OpenURL " + url); }
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
-        public static void CaptureScreenshot(string file) { File.WriteAllBytes(Path.IsPathRooted(file) ? file : Path.Combine(persistentDataPath, file), new Texture2D(Screen.width, Screen.height).EncodeToPNG()); }
         internal static void Reset()
         {
             loadedLevelName = ""; targetFrameRate = -1; openedURLs.Clear(); quitRequested = false; Caching.cleaned = false;
@@ -65,22 +47,11 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c, float t) { }
-        public static void Break() { }
     }
 
     // The save: a dictionary kept in a file in Application.persistentDataPath; Save() writes it
@@ -122,7 +93,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { return Get(key, "s") ?? defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
         // every key with its value as text, for the host to print
         public static SortedDictionary<string, string> Snapshot()
         {
@@ -137,14 +107,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Backspace = 8, Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319, Mouse0 = 323, Mouse1 = 324, A = 97, D = 100, S = 115, W = 119 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public struct Touch
-    {
-        public int fingerId;
-        public Vector2 position, deltaPosition;
-        public TouchPhase phase;
-    }
+    public enum KeyCode { Escape = 27, LeftArrow = 276 }
 
     // Mouse, keys and axes, set by the host before each frame
     public static class Input
@@ -153,10 +116,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), previousKeys = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; }
         public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static Touch GetTouch(int i) { throw new ArgumentOutOfRangeException("i"); }
 
         public static void SetMouseButton(int button, bool down) { buttons[button] = down; }
         public static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
@@ -166,16 +126,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int b) { return buttons[b] && !previous[b]; }
         public static bool GetMouseButtonUp(int b) { return !buttons[b] && previous[b]; }
         public static bool GetKey(KeyCode k) { return keys.Contains(k); }
-        public static bool GetKeyDown(KeyCode k) { return keys.Contains(k) && !previousKeys.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return !keys.Contains(k) && previousKeys.Contains(k); }
-        public static bool GetKey(string k) { return GetKey(ParseKey(k)); }
-        public static bool GetKeyDown(string k) { return GetKeyDown(ParseKey(k)); }
-        public static bool GetKeyUp(string k) { return GetKeyUp(ParseKey(k)); }
-        static KeyCode ParseKey(string k) { KeyCode c; return Enum.TryParse(k, true, out c) ? c : KeyCode.None; }
         public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
-        public static bool GetButton(string name) { return false; }
-        public static bool GetButtonDown(string name) { return false; }
 
         internal static void EndFrame()
         {
@@ -191,69 +143,43 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
     public static class Screen
     {
         public static int width { get; set; } = 750;
         public static int height { get; set; } = 1334;
-        public static float dpi { get; set; } = 326;
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
     }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class SystemInfo
     {
         public static string deviceModel { get { return "StandIn"; } }
         public static string operatingSystem { get { return "Android OS 6.0 / API-23"; } }
-        public static string deviceUniqueIdentifier { get { return "standin-device"; } }
-        public static int systemMemorySize { get { return 2048; } }
     }
 
     public static class QualitySettings
     {
         public static int vSyncCount { get; set; }
-        public static int antiAliasing { get; set; }
-        public static void SetQualityLevel(int level) { }
-        public static void SetQualityLevel(int level, bool applyExpensiveChanges) { }
     }
 
     public static class RenderSettings
     {
         public static Material skybox { get; set; }
         public static Color ambientLight { get; set; }
-        public static bool fog { get; set; }
-        public static Color fogColor { get; set; }
     }
 
     public struct Matrix4x4
     {
-        public static Matrix4x4 identity { get { return new Matrix4x4(); } }
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) { return new Matrix4x4(); }
     }
 
     public static class GL
     {
-        public const int LINES = 1, TRIANGLES = 4, QUADS = 7;
+        public const int LINES = 1;
         public static void Begin(int mode) { }
         public static void End() { }
         public static void Vertex(Vector3 v) { }
-        public static void Vertex3(float x, float y, float z) { }
-        public static void Color(Color c) { }
         public static void PushMatrix() { }
         public static void PopMatrix() { }
         public static void MultMatrix(Matrix4x4 m) { }
-        public static void LoadOrtho() { }
-    }
-
-    public static class Handheld
-    {
-        public static void Vibrate() { }
     }
 }

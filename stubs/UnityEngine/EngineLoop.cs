@@ -205,10 +205,6 @@ namespace UnityEngine
         {
             invokes.RemoveAll(t => t.owner == (object)m && (method == null || t.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour m, string method)
-        {
-            return invokes.Any(t => t.owner == (object)m && (method == null || t.method == method));
-        }
         static void RunInvokes()
         {
             foreach (Timer t in invokes.ToList())
@@ -285,7 +281,6 @@ namespace UnityEngine
                 foreach (GameObject go in SceneObjects())
                     if (go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
                 Application.loadedLevelName = name;
-                Time.timeSinceLevelLoad = 0;
             }
             if (SceneBuilder != null) SceneBuilder(name);
         }
@@ -295,8 +290,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.time += Time.deltaTime;
-            Time.timeSinceLevelLoad += Time.deltaTime;
-            Time.realtimeSinceStartup += Time.unscaledDeltaTime;
             List<GameObject> scene = SceneObjects();
             foreach (MonoBehaviour m in scene.SelectMany(Behaviours).ToList())
                 if (!m.started && m.awoken && !m.destroyed && m.isActiveAndEnabled && !Marked(m)) { m.started = true; Call(m, "Start"); }
