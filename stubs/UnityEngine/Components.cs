@@ -117,10 +117,6 @@ namespace UnityEngine
         public TextAsset(byte[] bytes) { this.bytes = bytes; }
     }
 
-    public class MeshFilter : Component
-    {
-    }
-
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;

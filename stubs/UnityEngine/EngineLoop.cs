@@ -25,7 +25,7 @@ namespace UnityEngine
         static bool pendingAdditive;
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        class Timer { public MonoBehaviour owner; public string method; public float at, rate; public int frame; }
+        class Timer { public MonoBehaviour owner; public string method; public float at; public int frame; }
 
         static List<GameObject> sceneBatch;
 
@@ -197,13 +197,13 @@ namespace UnityEngine
                 if (!c.done && !c.owner.destroyed && Ready(c, endOfFrame)) Advance(c);
         }
 
-        internal static void AddInvoke(MonoBehaviour m, string method, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour m, string method, float time)
         {
-            invokes.Add(new Timer { owner = m, method = method, at = Time.time + time, rate = rate, frame = Time.frameCount });
+            invokes.Add(new Timer { owner = m, method = method, at = Time.time + time, frame = Time.frameCount });
         }
-        internal static void CancelInvoke(MonoBehaviour m, string method)
+        internal static void CancelInvoke(MonoBehaviour m)
         {
-            invokes.RemoveAll(t => t.owner == (object)m && (method == null || t.method == method));
+            invokes.RemoveAll(t => t.owner == (object)m);
         }
         static void RunInvokes()
         {
@@ -212,7 +212,7 @@ namespace UnityEngine
                 if (t.owner.destroyed) { invokes.Remove(t); continue; }
                 // an invoke runs on a later frame than the one that asked for it
                 if (Time.time < t.at - 1e-5f || Time.frameCount <= t.frame || !invokes.Contains(t)) continue;
-                if (t.rate >= 0) t.at += Math.Max(t.rate, Time.deltaTime); else invokes.Remove(t);
+                invokes.Remove(t);
                 Invoke(t.owner, t.method);
             }
         }
@@ -264,7 +264,7 @@ namespace UnityEngine
             var m = c as MonoBehaviour;
             if (m == null) return;
             StopCoroutines(m, x => true);
-            CancelInvoke(m, null);
+            CancelInvoke(m);
         }
 
         internal static void LoadLevel(string name, bool additive)

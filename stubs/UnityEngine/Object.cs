@@ -33,7 +33,7 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null); }
+        public static Object Instantiate(Object original) { return Cloner.Clone(original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -223,7 +223,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
 
-        public void Invoke(string method, float time) { EngineLoop.AddInvoke(this, method, time, -1); }
+        public void Invoke(string method, float time) { EngineLoop.AddInvoke(this, method, time); }
     }
 
     public class YieldInstruction { }
@@ -274,7 +274,7 @@ namespace UnityEngine
     {
         static readonly Assembly engine = typeof(Object).Assembly;
 
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original)
         {
             if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -291,9 +291,6 @@ namespace UnityEngine
             root.name = src.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
-            if (parent != null) root.transform.SetParent(parent, position.HasValue);
-            if (position.HasValue) root.transform.position = position.Value;
-            if (rotation.HasValue) root.transform.rotation = rotation.Value;
             foreach (GameObject go in copies) EngineLoop.Register(go);
             if (root.activeInHierarchy) EngineLoop.ActivationChanged(root, true);
             return map[original];
