@@ -46,10 +46,7 @@ public static partial class Scenes
         touch.floorlayer = 1 << 8;
         touch.particle_spray = EngineLoop.BuildAsset(() => new GameObject("spray", typeof(ParticleSystem)));
         touch.outOfAreaMat = new Material("outOfArea");
-        Wire(touch, Canvas);
-        // what the game fills at run time is no placeholder
-        Object.DestroyImmediate(touch.touchObj);
-        touch.touchObj = null;
+        Wire(touch, Canvas, "touchObj");
         Hidden(touch.holdMark);
         Hidden(touch.handMark);
 
@@ -108,11 +105,7 @@ public static partial class Scenes
         main.harvestValueText = UI("harvestValueText", UI("HarvestBadge", ui.mainPanel.transform).transform, typeof(Text)).GetComponent<Text>();
         main.wallpaperMat = new Material("wallpaper");
         main.floorpaperMat = new Material("floorpaper");
-        Wire(main, ui.mainPanel.transform);
-        foreach (GameObject go in main.myInterior) Object.DestroyImmediate(go);
-        Object.DestroyImmediate(main.myPockle);
-        main.myPockle = null;
-        main.myInterior = new GameObject[0];
+        Wire(main, ui.mainPanel.transform, "myPockle", "myInterior");
         main.god = null;
         main.god_wand = null;
 

@@ -29,11 +29,13 @@ public static partial class Scenes
 
     // Every empty public reference of a script gets a blank placeholder named as its field: UI
     // objects (with the UI component asked for) under `parent`, materials, sprites, textures;
-    // arrays get `count` of them
-    public static void Wire(Component target, Transform parent, int count = 10)
+    // arrays get ten of them. The fields the game fills at run time stay empty.
+    public static void Wire(Component target, Transform parent, params string[] filledByGame)
     {
+        const int count = 10;
         foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
         {
+            if (Array.IndexOf(filledByGame, f.Name) >= 0) continue;
             object v = f.GetValue(target);
             if (f.FieldType.IsArray)
             {

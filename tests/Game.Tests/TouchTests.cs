@@ -18,10 +18,12 @@ public class TouchTests
         pet = MainScript.Instance.myPockle;
     }
 
-    // the pet last stroked that many seconds ago
+    // the pet last stroked that many seconds ago, and the camera locked on it by a first tap
     static void Lonely(long seconds)
     {
         EnterMain(data => PlayerPrefs.SetString(DataManager.LAST_PETTING_TIME, (DateTime.UtcNow.Ticks - seconds * 10000000L).ToString()));
+        Host.Tap(pet);
+        Host.Wait(1);
     }
 
     static void NoErrors()
@@ -67,8 +69,6 @@ public class TouchTests
         Lonely(610);
         Assert.Equal(1, MainScript.Instance.lonelyPoint);
         float love = DataManager.Instance.myLovePt;
-        Host.Tap(pet);
-        Host.Wait(1);
 
         // 15 moves of 10 px: 12 strokes earn the reward at this loneliness
         Host.Drag(pet.name, "375,200");
@@ -94,8 +94,6 @@ public class TouchTests
         Lonely(15300);
         Assert.Equal(25, MainScript.Instance.lonelyPoint);
         float love = DataManager.Instance.myLovePt;
-        Host.Tap(pet);
-        Host.Wait(1);
 
         for (int i = 0; i < 5; i++) Host.Drag(pet.name, "375,200");
         Assert.Equal(20, MainScript.Instance.lonelyPoint);
