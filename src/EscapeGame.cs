@@ -346,6 +346,8 @@ public class EscapeGame : MonoBehaviour {
 
         //ポインターを非表示に
         Camera.main.GetComponent<EscapeGame>().pointer.SetActive(false);
+        // The round's own buttons (pause, dash) go with it, so a caught round can't be retired.
+        RoomScript.Instance.escapePanel.SetActive(false);
 
         //アニメーション（転がる）を再生
         myPockle.GetComponent<EscaperScript>().isTumble = true;

@@ -62,14 +62,15 @@ public class HunterScript : MonoBehaviour {
 	void Update (){
 
         //ターゲットがいなければ再取得
-        if (!TargetObj)
+        if (!TargetObj && _EscapeGame.myPockle)
         {
             TargetObj = _EscapeGame.myPockle;
             _TargetObjTransform = TargetObj.transform;
         }
 
         //アニメーターとターゲットがいれば追跡する
-	    if (_Animator && TargetObj)
+        // Once a retire releases the pet, the last target's transform keeps a stopped hunter still.
+	    if (_Animator && _TargetObjTransform)
         {
             //ハンターとプレイヤーの距離が4未満ならプレイヤー座標を更新し続ける。
             if (Vector3.Distance(_Transform.position, _TargetObjTransform.position) < 4f)

@@ -885,6 +885,8 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		//スコアに応じたコインをもらう
 		SingletonMonoBehaviour<DataManager>.Instance.AddCoin(Camera.main.GetComponent<EscapeGame>().getCoin);
 
+		// The round ends here, as a catch ends it, so no hunter can finish it once more.
+		Camera.main.GetComponent<EscapeGame>().isPlayingGame = false;
 		ReturnRoom();
 	}
 

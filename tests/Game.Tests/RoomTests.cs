@@ -244,6 +244,7 @@ public class RoomTests
         foreach (Transform coin in game.coinBox.transform) UnityEngine.Object.Destroy(coin.gameObject);
         game.getCoin = 77;
         Catch(game);
+        Assert.False(Host.Find("BtnPause").activeInHierarchy);
         int[] got = PlayerPrefsEx.GetIntArray(DataManager.ARRAY_GET_ACHIEVEMENT);
         Assert.Equal(new[] { 0, 1, 0, 0 }, new[] { got[27], got[28], got[29], got[30] });
         Assert.Contains("event Game 77pt GetCoin 5", CGoogleAnalytics.tracked);
@@ -269,20 +270,28 @@ public class RoomTests
         Assert.True(game.isPlayingGame);
 
         ToRunner(game, "coin");
-        Host.Call("Room.RoomScript.PauseGame");
+        Host.Tap(Host.Find("BtnPause"));
         Vector3 at = game.myPockle.transform.position;
         Host.Wait(1);
         Assert.True(Host.Find("PausePopUp").activeSelf);
         Assert.Equal(at, game.myPockle.transform.position);
-        Host.Call("Room.RoomScript.ResumeGame");
+        Host.Tap(Host.Find("BtnResume"));
         Assert.Equal(1, Time.timeScale);
         int second = game.getCoin;
         Assert.True(second > 0);
-        Host.Call("Room.RoomScript.RetireGame");
+
+        // retired with a running hunter against the pet: the round ends there, nothing catches it after
+        Host.Tap(Host.Find("BtnPause"));
+        HunterScript hunter = Host.Find("OjiRangerRed").GetComponent<HunterScript>();
+        hunter.moveSpeed = EscapeGame.speed_hunter;
+        hunter.transform.position = new Vector3(at.x, 0, at.z);
+        Host.Tap(Host.Find("BtnRetire"));
         Host.Wait(1);
+        Assert.Empty(EngineLoop.Errors);
         Assert.Equal("Room", Application.loadedLevelName);
         Assert.Equal(50 + first + second, PlayerPrefs.GetInt(DataManager.MY_COIN));
         Assert.Equal(full + 900 * TimeSpan.TicksPerSecond, long.Parse(PlayerPrefs.GetString(DataManager.FULL_GAME_TIME)));
+        Assert.Equal(0, PlayerPrefsEx.GetIntArray(DataManager.ARRAY_ITEM_VALUE)[2]);
     }
 
     [Fact]
