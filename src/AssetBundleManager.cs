@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 {
@@ -37,11 +38,11 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 					string _category = _data[0];
 					string _assetName = _data[1];
 					
-					float y = float.Parse(_data[2]);
+					float y = float.Parse(_data[2], CultureInfo.InvariantCulture);
 					
-					float ax = float.Parse(_data[3]);
-					float ay = float.Parse(_data[4]);
-					float az = float.Parse(_data[5]);
+					float ax = float.Parse(_data[3], CultureInfo.InvariantCulture);
+					float ay = float.Parse(_data[4], CultureInfo.InvariantCulture);
+					float az = float.Parse(_data[5], CultureInfo.InvariantCulture);
 
 					Vector3 _pos = new Vector3(0,y,0);
 					Vector3 _angle = new Vector3(ax,ay,az);

@@ -315,11 +315,11 @@ public static class PlayerPrefsEx
 				string tmpCategory = tmpObj.GetComponent<InteriorInfo>().myCategory;
 				string tmpName = tmpObj.GetComponent<InteriorInfo>().myAssetName;
 				// Record layout is category,name,yaw,x,y,z. Yaw is rounded to whole degrees and
-				// positions to one decimal, e.g. 1.26 → "1.3".
+				// positions to one decimal, e.g. 1.26 → "1.3", always with a dot as in SetFloatArray.
 				string tmpDirection = Mathf.RoundToInt(tmpObj.transform.eulerAngles.y).ToString();
-				string tmpPositionX = tmpObj.transform.position.x.ToString("f1");
-				string tmpPositionY = tmpObj.transform.position.y.ToString("f1");
-				string tmpPositionZ = tmpObj.transform.position.z.ToString("f1");
+				string tmpPositionX = tmpObj.transform.position.x.ToString("f1", CultureInfo.InvariantCulture);
+				string tmpPositionY = tmpObj.transform.position.y.ToString("f1", CultureInfo.InvariantCulture);
+				string tmpPositionZ = tmpObj.transform.position.z.ToString("f1", CultureInfo.InvariantCulture);
 
 
 				temp[i] = tmpCategory + "," + tmpName + "," + tmpDirection + "," + tmpPositionX + "," + tmpPositionY + "," + tmpPositionZ;

@@ -455,12 +455,12 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 				string[] pockleGenerationSheets = PlayerPrefsEx.GetStringArray("ARRAY_POCKLE_GENERATION");
 
 				//1世代目はいないので、２世代目～最新世代の世代ランダムで値が飛んでくる
-				string[] pockleGenerationInfo = pockleGenerationSheets[generationNum].Split(','.ToString().ToCharArray());
+				string[] pockleGenerationInfo = UIManager.SplitPockleGeneration(pockleGenerationSheets[generationNum]);
 
 				//pockleのNo取得
 				int _seed = int.Parse(pockleGenerationInfo[1]);
 
-				float _seed_sat = float.Parse(pockleGenerationInfo[5]);
+				float _seed_sat = float.Parse(pockleGenerationInfo[5], System.Globalization.CultureInfo.InvariantCulture);
 
 				nowPreviousPockleName = pockleGenerationInfo[2];
 

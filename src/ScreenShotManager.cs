@@ -17,6 +17,9 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
 
     private string ScreenShotImagePath;
 
+    // 表示中のプレビュー: released when the next picture's preview replaces it
+    private Sprite screenShotSprite;
+
     float timer = 0f;
 
     void Start()
@@ -267,9 +270,17 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
         // The frame is 10 larger on each axis, leaving a 5-unit border around the photo.
         frameImage.GetComponent<RectTransform>().sizeDelta = new Vector2(sub_image_width + 10, sub_image_height + 10);
 
+        // 前のプレビューのテクスチャとスプライトを解放
+        if (screenShotSprite)
+        {
+            Destroy(screenShotSprite.texture);
+            Destroy(screenShotSprite);
+        }
+
         // テクスチャを反映
         Sprite sp = Sprite.Create(screenShotTexture, new Rect(0f, 0f, Screen.width, Screen.height), Vector2.zero);
         subImage.sprite = sp;
+        screenShotSprite = sp;
     }
 
     //======================================================================

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Linq;
+using System.Globalization;
 
 public class UIManager : SingletonMonoBehaviour<UIManager>
 {
@@ -976,17 +977,17 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
                 string[] arrayPockleGeneration = PlayerPrefsEx.GetStringArray("ARRAY_POCKLE_GENERATION");
                 // The array is indexed by the generation number itself, which matches how
                 // SetNowPockleData stores each record.
-                string[] dataSplit = arrayPockleGeneration[generation].Split(',');
+                string[] dataSplit = SplitPockleGeneration(arrayPockleGeneration[generation]);
 
                 petPockleId = int.Parse(dataSplit[1]);
                 nickneme = dataSplit[2];
                 birthDay = dataSplit[3];
                 age = int.Parse(dataSplit[4]);
-                size = float.Parse(dataSplit[5]);
+                size = float.Parse(dataSplit[5], CultureInfo.InvariantCulture);
                 scoreSnack = int.Parse(dataSplit[6]);
                 scoreVegetable = int.Parse(dataSplit[7]);
                 scoreSweets = int.Parse(dataSplit[8]);
-                feeling = float.Parse(dataSplit[9]);
+                feeling = float.Parse(dataSplit[9], CultureInfo.InvariantCulture);
                 _name = DataManager.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[petPockleId].Name_Ja;
                 _nameRomaji = DataManager.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[petPockleId].Name_En;
             }
@@ -1474,9 +1475,9 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         float tmp9 = PlayerPrefs.GetFloat("MY_LOVE_PT");
         int tmp10 = PlayerPrefs.GetInt("SLEEP_POINT");
 
-        // The nickname and birthday are joined in unescaped, so a comma inside either one shifts
-        // every later field when the record is split again.
-        string str = tmp0 + "," + tmp1 + "," + tmp2 + "," + tmp3 + "," + tmp4 + "," + tmp5 + "," + tmp6 + "," + tmp7 + "," + tmp8 + "," + tmp9 + "," + tmp10;
+        // The nickname is joined in unescaped; SplitPockleGeneration joins a nickname that holds
+        // commas back together. The floats are written with a dot whatever the device's culture.
+        string str = tmp0 + "," + tmp1 + "," + tmp2 + "," + tmp3 + "," + tmp4 + "," + tmp5.ToString(CultureInfo.InvariantCulture) + "," + tmp6 + "," + tmp7 + "," + tmp8 + "," + tmp9.ToString(CultureInfo.InvariantCulture) + "," + tmp10;
 
         // Each generation's record sits at the index equal to its generation number, so index 0 is
         // never written and a fresh array has two slots (0 and 1) to hold generation 1. Fields are
@@ -1490,6 +1491,23 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
 
     }
 
+    /// <summary>
+    /// 世代データを項目に分ける。A record has 11 fields and only the nickname (index 2) can hold a
+    /// comma, so the pieces it was cut into are joined again and the later fields keep their indexes.
+    /// </summary>
+    public static string[] SplitPockleGeneration(string _data)
+    {
+        string[] dataSplit = _data.Split(',');
+        int extra = dataSplit.Length - 11;
+        if (extra > 0)
+        {
+            dataSplit[2] = string.Join(",", dataSplit, 2, extra + 1);
+            Array.Copy(dataSplit, 3 + extra, dataSplit, 3, 8);
+            Array.Resize(ref dataSplit, 11);
+        }
+        return dataSplit;
+    }
+
     //ぽっくるを呼ぶ
     public void GetNewPockleData(int _generation)
     {
@@ -1499,18 +1517,18 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
 
         // Index 0 is the generation number itself, which is written back as the now-generation.
         // Index 10 (sleep point) is read here, but ShowPage stops at index 9.
-        string[] dataSplit = arrayPockleGeneration[_generation].Split(',');
+        string[] dataSplit = SplitPockleGeneration(arrayPockleGeneration[_generation]);
 
         DataManager.Instance.nowPockleGeneration = int.Parse(dataSplit[0]);
         DataManager.Instance.myPockleNo = int.Parse(dataSplit[1]);
         DataManager.Instance.myPockleNickName = dataSplit[2];
         DataManager.Instance.myPockleBirthDay = dataSplit[3];
         DataManager.Instance.myPockleAge = int.Parse(dataSplit[4]);
-        DataManager.Instance.myPockleScale = float.Parse(dataSplit[5]);
+        DataManager.Instance.myPockleScale = float.Parse(dataSplit[5], CultureInfo.InvariantCulture);
         DataManager.Instance.mySnackPt = int.Parse(dataSplit[6]);
         DataManager.Instance.myVegetablePt = int.Parse(dataSplit[7]);
         DataManager.Instance.mySweetsPt = int.Parse(dataSplit[8]);
-        DataManager.Instance.myLovePt = float.Parse(dataSplit[9]);
+        DataManager.Instance.myLovePt = float.Parse(dataSplit[9], CultureInfo.InvariantCulture);
         DataManager.Instance.sleepPoint = int.Parse(dataSplit[10]);
 
         //ポケの種類
@@ -1523,11 +1541,11 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         PlayerPrefs.SetString("MY_POCKLE_NICKNAME", dataSplit[2]);
         PlayerPrefs.SetString("MY_POCKLE_BIRTHDAY", dataSplit[3]);
         PlayerPrefs.SetInt("MY_POCKLE_AGE", int.Parse(dataSplit[4]));
-        PlayerPrefs.SetFloat("MY_POCKLE_SCALE", float.Parse(dataSplit[5]));
+        PlayerPrefs.SetFloat("MY_POCKLE_SCALE", float.Parse(dataSplit[5], CultureInfo.InvariantCulture));
         PlayerPrefs.SetInt("MY_SNACK_PT", int.Parse(dataSplit[6]));
         PlayerPrefs.SetInt("MY_VEGETABLE_PT", int.Parse(dataSplit[7]));
         PlayerPrefs.SetInt("MY_SWEETS_PT", int.Parse(dataSplit[8]));
-        PlayerPrefs.SetFloat("MY_LOVE_PT", float.Parse(dataSplit[9]));
+        PlayerPrefs.SetFloat("MY_LOVE_PT", float.Parse(dataSplit[9], CultureInfo.InvariantCulture));
         PlayerPrefs.SetInt("SLEEP_POINT", int.Parse(dataSplit[10]));
 
         // Hunger and loneliness start again from zero for the pet that is called back, instead of

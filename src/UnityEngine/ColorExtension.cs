@@ -74,14 +74,16 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Round-trips through integer HSV, so values snap to whole steps; hue wraps while s and v
-		/// clamp at 0 and 255.
+		/// clamp at 0 and 255. Alpha is kept.
 		/// </summary>
 		public static Color Offset(this Color c, int offsetH, int offsetS, int offsetV)
 		{
 			int h = c.h() + offsetH;
 			int s = c.s() + offsetS;
 			int v = c.v() + offsetV;
-			return ColorHSV.FromHsv(h, s, v);
+			Color offset = ColorHSV.FromHsv(h, s, v);
+			offset.a = c.a;
+			return offset;
 		}
 
 		/// <summary>

@@ -287,6 +287,19 @@ public class MenuTests
     }
 
     [Fact]
+    public void An_earlier_pet_whose_nickname_holds_a_comma_is_shown_and_called_back_whole()
+    {
+        UIManager ui = Second(3, () => PlayerPrefsEx.SetStringArray(DataManager.ARRAY_POCKLE_GENERATION, new[] { "", FirstPet.Replace("Kome", "Ko,me") }));
+        Host.Call("UIManager.UIManager.OpenPocketBook");
+        Host.Call("UIManager.UIManager.FlipPage", "false");
+        Assert.Equal(new[] { "Ko,me", "7さい" }, new[] { ui.pockleNicknameText.text, ui.pockleAgeText.text });
+        Host.Call("UIManager.UIManager.OpenConfirmChangePocklePopUp", "true");
+        Host.Call("UIManager.UIManager.ExchangePockle");
+        Assert.Equal(new object[] { "Ko,me", "2023年1月2日", 7, 80 }, new object[] { PlayerPrefs.GetString(DataManager.MY_POCKLE_NICKNAME),
+            PlayerPrefs.GetString(DataManager.MY_POCKLE_BIRTHDAY), PlayerPrefs.GetInt(DataManager.MY_POCKLE_AGE), PlayerPrefs.GetInt(DataManager.SLEEP_POINT) });
+    }
+
+    [Fact]
     public void A_screenshot_is_saved_and_shown_with_time_stopped_and_can_be_shared()
     {
         UIManager ui = Second(3);
@@ -312,6 +325,12 @@ public class MenuTests
         Host.Call("ScreenShotManager.ScreenShotManager.TakePicture");
         Assert.Equal(1, Time.timeScale);
         Assert.True(ui.mainPanel.activeSelf && !shot.ScreenShotPanel.gameObject.activeSelf);
+
+        // the next picture's preview releases the first one's sprite and texture
+        Sprite first = shot.ScreenShotImage.sprite;
+        Host.Call("ScreenShotManager.ScreenShotManager.TakePicture");
+        Host.Wait(0.2f);
+        Assert.True(shot.ScreenShotImage.sprite && !first && !first.texture);
     }
 
     [Fact]

@@ -155,6 +155,27 @@ public class RearrangeTests
     }
 
     [Fact]
+    public void A_piece_saved_on_a_device_writing_decimal_commas_comes_back_where_it_stood()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            string save = Launch.NewSave();
+            Enter(save, () => Own(DataManager.DICT_MY_TABLE, "table_01", 1));
+            Host.Drag("table_01", "375,600");
+            Host.Wait(0.6f);
+            Vector3 placed = Assert.Single(Placed()).transform.position;
+            Assert.Equal(6, Layout().Split(',').Length);
+            Launch.Restart(save);
+            Host.Load("Main");
+            Host.Wait(1);
+            Assert.Equal(placed, Assert.Single(Placed()).transform.position);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
+
+    [Fact]
     public void A_wallpaper_card_shows_its_texture_and_dropped_in_the_room_dresses_the_wall_again_on_the_next_entry()
     {
         string save = Launch.NewSave();
