@@ -499,8 +499,10 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
     public void Check_Day()
     {
         //日付が変わっていたら新しく初期設定(日付はPrefsのデータを使う)
-        if (PlayerPrefs.GetInt(FLAG_DAY) != System.DateTime.Now.Day){
-            PlayerPrefs.SetInt(FLAG_DAY, System.DateTime.Now.Day);
+        // The whole date (e.g. 20261215) is kept, so the same day of a later month is a new day too.
+        int today = int.Parse(System.DateTime.Now.ToString("yyyyMMdd"));
+        if (PlayerPrefs.GetInt(FLAG_DAY) != today){
+            PlayerPrefs.SetInt(FLAG_DAY, today);
 
             PlayerPrefsEx.SetBool(FLAG_NIGHT_MESSAGE, false);   //夜寝室に行ったらフレグオンに
             PlayerPrefsEx.SetBool(FLAG_MORNING_MESSAGE, false); //朝起こしてあげたらフレグオンに

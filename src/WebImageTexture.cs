@@ -58,15 +58,17 @@ public class WebImageTexture : SingletonMonoBehaviour<WebImageTexture>
         using (tv_img = new WWW(img_path))
         {
             yield return tv_img;
-            if (tv_img.texture.isBogus())
+            // Each read of texture decodes a new copy, so the one read for the check is the one shown.
+            Texture2D tex = tv_img.texture;
+            if (tex.isBogus())
             {
                 DebugManager.Log("画像をダウンロードできませんでした");
+                Destroy(tex);
             }
             else
             {
 
-                GetComponent<Renderer>().material.mainTexture = tv_img.texture;
-                Destroy(tv_img.texture);
+                GetComponent<Renderer>().material.mainTexture = tex;
 
             }
         }

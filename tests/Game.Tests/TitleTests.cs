@@ -48,7 +48,7 @@ public class TitleTests
         PlayerPrefsEx.SetBool(DataManager.FLAG_NIGHT_MESSAGE, true);
         PlayerPrefsEx.SetBool(DataManager.FLAG_MORNING_MESSAGE, true);
         Launch.Restart(save);
-        Assert.Equal(DateTime.Now.Day, PlayerPrefs.GetInt(DataManager.FLAG_DAY));
+        Assert.Equal(int.Parse(DateTime.Now.ToString("yyyyMMdd")), PlayerPrefs.GetInt(DataManager.FLAG_DAY));
         Assert.False(PlayerPrefsEx.GetBool(DataManager.FLAG_NIGHT_MESSAGE));
         Assert.False(PlayerPrefsEx.GetBool(DataManager.FLAG_MORNING_MESSAGE));
 
