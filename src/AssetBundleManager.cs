@@ -37,6 +37,8 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 					string _category = _data[0];
 					string _assetName = _data[1];
 					
+					// The record is category,name,yaw,x,y,z (PlayerPrefsEx.SetInteriorArray): y holds the yaw and
+					// ax, ay, az the position, and the coroutine takes the angle before the position.
 					float y = float.Parse(_data[2]);
 					
 					float ax = float.Parse(_data[3]);
