@@ -162,10 +162,12 @@ public class DragImage : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, 
 			if(www.error != null)	DebugManager.LogError ("WWWダウンロードにエラーがありました:" + www.error);
 			else{
 				var bundle = www.assetBundle;
-				tex = Instantiate(bundle.LoadAsset(myAssetName) as Texture) as Texture;
-				
-				bundle.Unload (false);
-				myAssetbundle = null;
+				if(bundle){
+					tex = Instantiate(bundle.LoadAsset(myAssetName) as Texture) as Texture;
+					
+					bundle.Unload (false);
+					myAssetbundle = null;
+				}
 			}
 		}
 

@@ -182,9 +182,11 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 				if(www.error != null)	DebugManager.LogError ("WWWダウンロードにエラーがありました:" + www.error);
 				else{
 					var bundle = www.assetBundle;
-					item3d = Instantiate(bundle.LoadAsset(myAssetName)) as GameObject;
+					if(bundle){
+						item3d = Instantiate(bundle.LoadAsset(myAssetName)) as GameObject;
 
-					bundle.Unload (false);
+						bundle.Unload (false);
+					}
 				}
 			}
 		}

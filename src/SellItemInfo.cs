@@ -114,10 +114,11 @@ public class SellItemInfo : MonoBehaviour {
 					myItemTex = null;
 				}
 
-				// Resetting both flags lets the card load again when it scrolls back into view.
-				// loadTryCount is not reset here, unlike ShopItemInfo.
+				// Resetting both flags and the try count lets the card load again, afresh, when it
+				// scrolls back into view.
 				isLoadedAssetBundle = false;
 				isLoadingNow = false;
+				loadTryCount = 0;
 			}
 		}
 		isRendered = false;

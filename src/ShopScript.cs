@@ -1239,8 +1239,8 @@ public class ShopScript : SingletonMonoBehaviour<ShopScript>
 					case 4:
 						// Derived from the saved room scale: each 0.10 above 0.70 counts as one
 						// box extension already applied, e.g. a scale of 0.90 gives (0.90 - 0.70)
-						// / 0.10 = 2, so myValue 5 shows 3. The int cast truncates toward zero.
-						int reducePos = (int)((PlayerPrefs.GetFloat("MY_ROOM_SCALE") - 0.70f) / 0.10f);
+						// / 0.10 = 2, so myValue 5 shows 3. Rounded, as the float quotient may fall just short.
+						int reducePos = Mathf.RoundToInt((PlayerPrefs.GetFloat("MY_ROOM_SCALE") - 0.70f) / 0.10f);
 						popUpValueText.text = "所持数" + " " + (_currentCard.GetComponent<ShopItemInfo_Item>().myValue - reducePos);
 						break;
 				}

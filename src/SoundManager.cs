@@ -175,9 +175,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
     public void PlayStopSE(AudioClip _clip, bool _play)
     {
 
-        // When SE is disabled a stop request is also ignored, so a loop started earlier keeps
-        // playing if the setting is switched off mid-loop.
-        if (PlayerPrefsEx.GetBool("SETTING_SE"))
+        // When SE is disabled only a play request is ignored; a stop still ends a loop started
+        // before the setting was switched off.
+        if (PlayerPrefsEx.GetBool("SETTING_SE") || !_play)
         {
             if (_play)
             {

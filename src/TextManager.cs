@@ -84,7 +84,7 @@ public class TextManager : SingletonMonoBehaviour<TextManager>{
     // 次のテキストを表示する処理
     public void NextText() {
       /*** テキストの終了 ***/
-      if(textNo == 0){//最後のテキスト終了時にnextTextNo = 0になる
+      if(textNo == 0 && IsShowingText == false){//最後のテキスト終了時にnextTextNo = 0になる
         CloseText();
         return;
       }

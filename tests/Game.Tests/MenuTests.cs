@@ -81,8 +81,12 @@ public class MenuTests
         Host.Call("UIManager.UIManager.ChangeBGMSetting");
         Assert.False(bgm.isPlaying);
 
+        // a loop started before sounds are switched off still stops
+        SoundManager.Instance.PlayStopSE(SoundManager.Instance.SE_spray, true);
         Host.Call("UIManager.UIManager.ChangeSESetting");
         Assert.False(PlayerPrefsEx.GetBool(DataManager.SETTING_SE));
+        SoundManager.Instance.PlayStopSE(SoundManager.Instance.SE_spray, false);
+        Assert.False(SoundManager.Instance.audioSE.isPlaying);
         Assert.Equal(0.3f, ui.Btn_SE.GetComponent<CanvasGroup>().alpha);
         Host.Call("UIManager.UIManager.OpenSetting", "false");
         Assert.True(ui.mainPanel.activeSelf && !ui.SettingPanel.activeSelf);

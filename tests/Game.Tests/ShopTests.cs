@@ -160,6 +160,10 @@ public class ShopTests
         Assert.Equal(10000, box.myPrice);
         Host.Tap(Host.Find("box_extention"));
         Assert.Equal("所持数 6", shop.popUpValueText.text);
+        // two of them spent on the room, and one taken back from 1.0
+        PlayerPrefs.SetFloat(DataManager.MY_ROOM_SCALE, 0.9f);
+        Host.Tap(Host.Find("box_extention"));
+        Assert.Equal("所持数 4", shop.popUpValueText.text);
         Host.Call("Shop.ShopScript.ExchangeItem");
         Assert.Equal("15000", box.priceText.text);
         Assert.Equal("ボックス拡張 → LV9", box.myName_Ja);

@@ -311,6 +311,9 @@ public class StoryTests
         Assert.Equal("Room", Application.loadedLevelName);
         Assert.True(RoomScript.Instance.isNewPockleBirthTime);
         Assert.StartsWith("新しい種を植えておいたから", Text.nextText);
+        // a tap finishes the god's line, the next one closes it
+        Complete();
+        Assert.True(Text.NovelPanel.activeSelf && Text.NovelText.text == Text.nextText);
         Next();
         Spray(3);
         Assert.StartsWith("すごいすごい！", Text.nextText);
