@@ -8,9 +8,9 @@ public class DestroyZone : MonoBehaviour
         DebugManager.LogWarning( other.gameObject.name + "を削除(DESTROY ZONE)");
         Destroy(other.gameObject);
 
-        // Clears the pet's follow target so FollowObj keeps no reference to the destroyed object.
-        // This only happens in Main.
-        if (Application.loadedLevelName == "Main")
+        // Clears the pet's follow target when it is the destroyed object, so FollowObj keeps no
+        // reference to it. This only happens in Main.
+        if (Application.loadedLevelName == "Main" && SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetObj == other.gameObject)
         {
             SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetObj = null;
             SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetPos = new Vector3(0, 0, 0);

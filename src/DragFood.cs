@@ -179,12 +179,14 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 		// only one item.
 		if(GetMyAmount() > 0 && SingletonMonoBehaviour<MainScript>.Instance.currentFoodValue < 20 && withinCreateDist && SingletonMonoBehaviour<UIManager>.Instance.isDragging){
 			if(eventData.position.y < dropLinePos.y){
-				CreateFood();
-				SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_pon);
-				// Stock is decremented before the card text is redrawn so the shown count is
-				// current.
-				RemoveFoodValue();
-				RenewFoodValue();
+				// A food whose prefab is missing is not placed, so it is not taken from stock.
+				if(CreateFood()){
+					SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_pon);
+					// Stock is decremented before the card text is redrawn so the shown count is
+					// current.
+					RemoveFoodValue();
+					RenewFoodValue();
+				}
 				SingletonMonoBehaviour<UIManager>.Instance.isDragging = false;
 			}
 		}
@@ -211,7 +213,7 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 		}
 	}
 
-	public void CreateFood ()
+	public bool CreateFood ()
 	{
 		RaycastHit hit;
 		// Placement follows Input.mousePosition rather than the event position.
@@ -323,8 +325,10 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 			SingletonMonoBehaviour<TouchManager>.Instance.touchObj = instObj;
 			SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = false;
 			SingletonMonoBehaviour<CameraManager>.Instance.MoveHome();
+			return true;
 		}else{
 			DebugManager.LogError("リソースフォルダにファイルがありません");
+			return false;
 		}
 	}
 }

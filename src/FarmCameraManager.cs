@@ -65,11 +65,10 @@ public class FarmCameraManager : SingletonMonoBehaviour<FarmCameraManager> {
     transform.localPosition = new Vector3(0, 0, dist);
 
 
-    // Per-frame damping eases motion out; with deltaTime above 1/12 the factor goes negative and
-    // orbit speed flips sign.
-    orbitSpeedX *= 1 - Time.deltaTime * 12f;
-    orbitSpeedY *= 1 - Time.deltaTime * 3f;
-    zoomSpeed *= 1 - Time.deltaTime * 4f;
+    // Per-frame damping eases motion out; a long frame stops it at 0 instead of flipping its sign.
+    orbitSpeedX *= Mathf.Max(0, 1 - Time.deltaTime * 12f);
+    orbitSpeedY *= Mathf.Max(0, 1 - Time.deltaTime * 3f);
+    zoomSpeed *= Mathf.Max(0, 1 - Time.deltaTime * 4f);
     // Scroll input is added after damping, so a wheel tick first moves the camera on the next
     // frame.
     zoomSpeed += Input.GetAxis("Mouse ScrollWheel") * 500.0f * zoomSpeedModifier;

@@ -273,7 +273,7 @@ public class PockleManager : SingletonMonoBehaviour<PockleManager>
     foreach (GameObject obj in GameObject.FindGameObjectsWithTag(tagName))
     {
       dis = Vector3.Distance(obj.transform.position, pockle.transform.position);
-      if (disBuf == 0 || disBuf > dis)
+      if (nearObj == null || disBuf > dis)
       {
         disBuf = dis;
         nearObj = obj;
