@@ -110,7 +110,7 @@ public class FoodInfo : MonoBehaviour
 			SingletonMonoBehaviour<DataManager>.Instance.AddFoodCategoryPoint(foodCategory);
 
 			//満腹状態における追加ポイント加算と実績
-			if(SingletonMonoBehaviour<MainScript>.Instance.hungryTime >= 24000){
+			if(SingletonMonoBehaviour<MainScript>.Instance.hungryTime <= 0){
 				SingletonMonoBehaviour<DataManager>.Instance.AddLovePoint(-10);
 				SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(15);
 			}

@@ -64,6 +64,14 @@ public class MainTests
         Host.Wait(0.1f);
         Assert.Equal(24000, MainScript.Instance.hungryTime);
         Assert.Equal(30, MainScript.Instance.lonelyPoint);
+
+        // a starving pet eats without the full stomach's love penalty and achievement
+        float love = DataManager.Instance.myLovePt;
+        Feed(4);
+        Host.Wait(20);
+        Assert.InRange(MainScript.Instance.hungryTime, 24000 - 4800, 24000 - 4800 + 30);
+        Assert.Equal(love, DataManager.Instance.myLovePt);
+        Assert.Equal(0, PlayerPrefsEx.GetIntArray(DataManager.ARRAY_GET_ACHIEVEMENT)[15]);
     }
 
     [Fact]
