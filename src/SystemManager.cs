@@ -16,7 +16,7 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
 
 #if UNITY_EDITOR || UNITY_ANDROID
         // Androidの「戻る」、ESCキーが押された時
-        if ( Input.GetKeyUp(KeyCode.Escape) || Input.GetKey(KeyCode.LeftArrow))
+        if ( Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(KeyCode.LeftArrow))
         {
             switch (Application.loadedLevelName)
             {
@@ -372,7 +372,7 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
     public void ChangeResolutionOriginal()
     {
         PlayerPrefs.SetInt("SETTING_RESOLUTION", 0);
-        Screen.SetResolution(Screen.width, Screen.height, true);
+        Screen.SetResolution(Display.main.systemWidth, Display.main.systemHeight, true);
         ChangeScean("Title");
     }
     public void ChangeResolution750()

@@ -19,7 +19,7 @@ public struct UniWebViewMessage {
 			scheme = segments[0];
 			string schemeLess = string.Empty;
 			for (int i = 1; i < segments.Length; i++){
-				schemeLess += segments[i];
+				schemeLess += (i > 1 ? "://" : "") + segments[i];
 			}
 			
 			// Only text between the first and second '?' becomes arguments.

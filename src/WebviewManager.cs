@@ -119,10 +119,11 @@ public class WebViewManager : SingletonMonoBehaviour<WebViewManager> {
 	}
 
 	bool OnWebViewShouldClose(UniWebView webView) {
-		// Only the current view may close; clearing the field keeps CloseWebView from acting on it
-		// afterwards.
+		// Only the current view may close. Clearing the field first leaves the view itself to the
+		// plugin, which closes it on true; CloseWebView then closes the panel around it.
 		if(webView == _webView) {
 			_webView = null;
+			CloseWebView ();
 			return true;
 		}
 		return false;

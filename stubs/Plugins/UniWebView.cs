@@ -1,7 +1,8 @@
 // Stand-in for UniWebView, the native web view: loads and shows nothing. It records the URL and
 // whether it is shown, answers each Load with OnLoadComplete (success), asks for insets on Show,
 // and passes a raw "uniwebview://" message handed to ReceivedMessage on to OnReceivedMessage.
-// A Show of a hidden view writes the URL it would show to the log.
+// A Show of a hidden view writes the URL it would show to the log. The Android back key on the
+// page (BackKey; the page has no history) asks OnWebViewShouldClose, and on true the view closes.
 using UnityEngine;
 
 public class UniWebView : MonoBehaviour
@@ -44,6 +45,15 @@ public class UniWebView : MonoBehaviour
 	public void Hide()
 	{
 		isShowing = false;
+	}
+
+	public void BackKey()
+	{
+		if (OnWebViewShouldClose == null || OnWebViewShouldClose(this))
+		{
+			Hide();
+			Destroy(this);
+		}
 	}
 
 	// What the page does when it opens a "uniwebview://path?key=value" URL.

@@ -41,7 +41,7 @@ namespace UnityEngine
         {
             loadedLevelName = ""; targetFrameRate = -1; openedURLs.Clear(); quitRequested = false; Caching.cleaned = false;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            Screen.SetResolution(750, 1334, true);
+            Screen.SetResolution(Display.main.systemWidth, Display.main.systemHeight, true);
         }
     }
 
@@ -148,6 +148,14 @@ namespace UnityEngine
         public static int width { get; set; } = 750;
         public static int height { get; set; } = 1334;
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
+    }
+
+    // The device's display: its native size, which the screen starts at
+    public class Display
+    {
+        public static Display main = new Display();
+        public int systemWidth { get { return 750; } }
+        public int systemHeight { get { return 1334; } }
     }
 
     public static class SystemInfo

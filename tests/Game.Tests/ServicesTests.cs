@@ -53,6 +53,9 @@ public class ServicesTests
 
         Host.Call("WebViewManager.WebViewManager.OpenHelp_Room");
         Assert.Equal("https://www.mivanix.example/ojipockle2/Webview/help_room", View.url);
+        Host.Call("WebViewManager.UniWebView.BackKey");
+        Assert.False(web.webPanel.activeSelf);
+        Assert.True(UIManager.Instance.mainPanel.activeSelf);
         Host.Call("WebViewManager.WebViewManager.OpenReview");
         Assert.Equal("https://play.google.com/store/apps/details?id=net.mivanix.ojipockle2", Application.openedURLs.Last());
         NoErrors();
@@ -83,6 +86,7 @@ public class ServicesTests
         Message("resolutiondefault");
         Host.Wait(1.5f);
         Assert.Equal(0, PlayerPrefs.GetInt(DataManager.SETTING_RESOLUTION));
+        Assert.Equal(1334, Screen.height);
 
         Host.Call("WebViewManager.WebViewManager.OpenCredit");
         Message("deletecache");
