@@ -17,7 +17,7 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
 
     private string ScreenShotImagePath;
 
-    // 表示中のプレビュー: released when the next picture's preview replaces it
+    // 表示中のプレビュー（次の撮影で解放する）
     private Sprite screenShotSprite;
 
     float timer = 0f;
