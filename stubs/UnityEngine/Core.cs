@@ -125,7 +125,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) { return buttons[b]; }
         public static bool GetMouseButtonDown(int b) { return buttons[b] && !previous[b]; }
         public static bool GetMouseButtonUp(int b) { return !buttons[b] && previous[b]; }
-        public static bool GetKey(KeyCode k) { return keys.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return !keys.Contains(k) && previousKeys.Contains(k); }
         public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
 
