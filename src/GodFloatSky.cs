@@ -6,7 +6,8 @@ public class GodFloatSky : MonoBehaviour {
 
 	void Update () 
 	{
-		// Moves up by floatValue and back, two seconds each way.
+		// Moves up by floatValue and back, two seconds each way. The same tween asked for again each
+		// frame gives way to the one already running, so a single loop runs.
 		iTween.MoveBy(gameObject, iTween.Hash("y", floatValue, "easeType", "easeInOutQuad", "loopType", "pingPong", "time", 2));
 	}
 }

@@ -830,7 +830,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	public void ResumeGame()
 	{
 		Time.timeScale = 1;
-		// PauseBGM is called here as it is in PauseGame.
+		// PauseBGM toggles, so this plays again the music that PauseGame paused.
 		SingletonMonoBehaviour<SoundManager>.Instance.PauseBGM();
 		pausePopUp.SetActive(false);
 	}
