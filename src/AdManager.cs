@@ -46,7 +46,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 
 	public void ShowBanner(){
 
-		switch(SingletonMonoBehaviour<DataManager>.Instance.ad_banner)
+		switch(DataManager.Instance.ad_banner)
 		{
 			case "admob":
 				ShowBannerAdMob();
@@ -83,7 +83,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 
 	public void ShowSmartBanner(){
 		
-		switch(SingletonMonoBehaviour<DataManager>.Instance.ad_smartbanner)
+		switch(DataManager.Instance.ad_smartbanner)
 		{
 			case "admob":
 				ShowSmartBannerAdMob();
@@ -128,7 +128,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 
 	public void ShowInters(){
 
-		switch(SingletonMonoBehaviour<DataManager>.Instance.ad_inters)
+		switch(DataManager.Instance.ad_inters)
 		{
 			case "admob":
 				ShowIntersAdMob();
@@ -185,12 +185,12 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 					break;
 					
 				case "Skipped":
-					SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_twinkle);
+					SoundManager.Instance.PlaySE(SoundManager.Instance.SE_twinkle);
 					DebugManager.Log ("視聴スキップ");
 					break;
 					
 				case "Finished":
-					SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_twinkle);
+					SoundManager.Instance.PlaySE(SoundManager.Instance.SE_twinkle);
 					DebugManager.Log ("視聴完了");
 					break;
 				}

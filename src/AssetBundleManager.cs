@@ -16,7 +16,7 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 
 	void Awake(){
 
-		if(SingletonMonoBehaviour<CSVManager>.Instance.isAmazonServer){
+		if(CSVManager.Instance.isAmazonServer){
 			AssetBundleURL = AmazonServerPath+"AssetBundle/Android/";
 		}
 	}
@@ -120,7 +120,7 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 
 			if(Application.loadedLevelName == "Main") {
 				//現在置かれているインテリア要素を更新
-				SingletonMonoBehaviour<MainScript>.Instance.UpdateSetInteriorValue(_assetName, true);
+				MainScript.Instance.UpdateSetInteriorValue(_assetName, true);
 			}
 
 			item3d.GetComponent<InteriorInfo>().myCategory = _category;
@@ -186,7 +186,7 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 		
 		string myURL = AssetBundleURL+"gameobject/interior/other/" + _assetName + ".unity3d";
 		
-		using(WWW www = WWW.LoadFromCacheOrDownload(myURL, SingletonMonoBehaviour<AssetBundleManager>.Instance.version))
+		using(WWW www = WWW.LoadFromCacheOrDownload(myURL, AssetBundleManager.Instance.version))
 		{
 			
 			yield return www;

@@ -24,15 +24,15 @@ public class AttachZukanCard : MonoBehaviour
         _Transform = GetComponent<Transform>();
 
         //自身の図鑑番号から名前を割り出す
-        pockleName_Ja = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myNo].Name_Ja + string.Empty;
+        pockleName_Ja = DataManager.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myNo].Name_Ja + string.Empty;
         // Concatenating string.Empty turns a null cell into "", so text and paths never get null.
-        pockleName_En = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myNo].Name_En + string.Empty;
+        pockleName_En = DataManager.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myNo].Name_En + string.Empty;
         //ポケットモンの全体、各パーツに名前を張り付ける（安全装置）
         SelectTexture(pockleModel, pockleName_En);
         //図鑑カードに名前を表示
         pockleNameText.text = "No." + myNo + " " + pockleName_Ja;
         //図鑑カードに説明文を表示
-        pockleCaptionText.text = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myNo].Caption_Ja + string.Empty;
+        pockleCaptionText.text = DataManager.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myNo].Caption_Ja + string.Empty;
     }
 
     /// <summary>

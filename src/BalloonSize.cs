@@ -9,8 +9,8 @@ public class BalloonSize : MonoBehaviour
     {
         // With scale 0.5 the balloon grows to 1.5 over 3 seconds after a 1-second delay, then
         // swings between that and 1, 1.5 seconds each way.
-        float maxScale = SingletonMonoBehaviour<DataManager>.Instance.myPockleScale * 3f;
-        float growTime = SingletonMonoBehaviour<DataManager>.Instance.myPockleScale * 6f;
+        float maxScale = DataManager.Instance.myPockleScale * 3f;
+        float growTime = DataManager.Instance.myPockleScale * 6f;
         iTweenExtention.SerialPlay(gameObject, new object[]
         {
             new iTweenAction(iTween.ScaleTo),
@@ -19,11 +19,11 @@ public class BalloonSize : MonoBehaviour
             iTween.Hash("x", 1, "y", 1, "z", 1, "loopType", "pingPong", "time", growTime / 2f, "easeType", "easeInOutQuad")
         });
 
-        if (SingletonMonoBehaviour<MainScript>.Instance.myPockle)
+        if (MainScript.Instance.myPockle)
         {
             // The rig must have this exact path, because Transform.Find returns null otherwise and
             // .gameObject throws.
-            myPockleNose = SingletonMonoBehaviour<MainScript>.Instance.myPockle.transform.Find("metarig/hips/spine/neck/head/nose").gameObject;
+            myPockleNose = MainScript.Instance.myPockle.transform.Find("metarig/hips/spine/neck/head/nose").gameObject;
             transform.eulerAngles = myPockleNose.transform.eulerAngles;
         }
     }
@@ -33,9 +33,9 @@ public class BalloonSize : MonoBehaviour
         // Keeps looking until the pet exists, then copies the nose rotation every frame.
         if (myPockleNose == null)
         {
-            if (SingletonMonoBehaviour<MainScript>.Instance.myPockle)
+            if (MainScript.Instance.myPockle)
             {
-                myPockleNose = SingletonMonoBehaviour<MainScript>.Instance.myPockle.transform.Find("metarig/hips/spine/neck/head/nose").gameObject;
+                myPockleNose = MainScript.Instance.myPockle.transform.Find("metarig/hips/spine/neck/head/nose").gameObject;
             }
         }
         else

@@ -66,7 +66,7 @@ public class CSVManager : SingletonMonoBehaviour<CSVManager>
 			StartCoroutine(CheckAdNo());
 			StartCoroutine(CheckNewInfo());
 			StartCoroutine(CheckEnableEveryPlay_Android());
-	        SingletonMonoBehaviour<CSVManager>.Instance.CheckWWWCSV(); // csvManagerの情報をオンラインに同期させる
+	        CSVManager.Instance.CheckWWWCSV(); // csvManagerの情報をオンラインに同期させる
         }
         else
         {
@@ -130,10 +130,10 @@ public class CSVManager : SingletonMonoBehaviour<CSVManager>
 	                    // lines or a missing comma throws an index exception and stops the update
 	                    // after the prefs write.
 	                    string[] lines = PlayerPrefs.GetString("CSV_AD_NUMBER").Replace("\r\n", "\n").Split('\n');
-	                    SingletonMonoBehaviour<DataManager>.Instance.ad_banner = lines[0].Split(',')[1];
-	                    SingletonMonoBehaviour<DataManager>.Instance.ad_smartbanner = lines[1].Split(',')[1];
-		                SingletonMonoBehaviour<DataManager>.Instance.ad_inters = lines[2].Split(',')[1];
-		                SingletonMonoBehaviour<DataManager>.Instance.ad_movie = lines[3].Split(',')[1];
+	                    DataManager.Instance.ad_banner = lines[0].Split(',')[1];
+	                    DataManager.Instance.ad_smartbanner = lines[1].Split(',')[1];
+		                DataManager.Instance.ad_inters = lines[2].Split(',')[1];
+		                DataManager.Instance.ad_movie = lines[3].Split(',')[1];
 					}
 					else
 					{
@@ -174,7 +174,7 @@ public class CSVManager : SingletonMonoBehaviour<CSVManager>
 						
 						if(Application.loadedLevelName == "Title")
 						{
-							SingletonMonoBehaviour<WebViewManager>.Instance.OpenNewInfo();
+							WebViewManager.Instance.OpenNewInfo();
 						}
 					}
 					else

@@ -38,7 +38,7 @@ public class CameraManager : SingletonMonoBehaviour<CameraManager>
 
 		// The nearest zoom scales with pet size. For example, a scale of 0.5 gives a near limit of
 		// -3.
-		minDist = SingletonMonoBehaviour<DataManager>.Instance.myPockleScale * 6f * -1.0f;
+		minDist = DataManager.Instance.myPockleScale * 6f * -1.0f;
 	}
 	
 	void OnEnable()
@@ -69,7 +69,7 @@ public class CameraManager : SingletonMonoBehaviour<CameraManager>
 			// A click in the Main scene stops the automatic move, except during evolution.
 			if(Application.loadedLevelName == "Main")
 			{
-				if (!SingletonMonoBehaviour<MainScript>.Instance.isEvolutionTime)
+				if (!MainScript.Instance.isEvolutionTime)
 				{
 					isSmoothMove = false;
 				}
@@ -95,7 +95,7 @@ public class CameraManager : SingletonMonoBehaviour<CameraManager>
 				if(Application.loadedLevelName == "Main")
 				{
 					// イベント中
-					if (SingletonMonoBehaviour<MainScript>.Instance.isEvolutionTime)
+					if (MainScript.Instance.isEvolutionTime)
 					{
 						MoveToPockleFront();
 						Camera.main.transform.localPosition = Vector3.Lerp(Camera.main.transform.localPosition, new Vector3(0, 0, -4), Time.deltaTime * 5f);
@@ -135,7 +135,7 @@ public class CameraManager : SingletonMonoBehaviour<CameraManager>
 				Camera.main.transform.parent.position = Vector3.Lerp(Camera.main.transform.parent.position, camTarget.transform.FindChild("metarig/hips/spine/neck/head").gameObject.transform.position, Time.deltaTime * 5f);
 
 				// ポップルタップで移動
-				if (SingletonMonoBehaviour<TouchManager>.Instance.isTouchDown)
+				if (TouchManager.Instance.isTouchDown)
 				{
 					MoveToPockleFront();
 				}

@@ -47,7 +47,7 @@ public class CoinScript : MonoBehaviour {
 		switch (hit.gameObject.tag) {
 		case "Floor":
 			//	ポケットによって生成場所を変化する
-			float PocleScale =SingletonMonoBehaviour<DataManager>.Instance.myPockleScale;
+			float PocleScale =DataManager.Instance.myPockleScale;
 			// Scale 0.5 gives X and Z within -3 to 3.
 			transform.localPosition = new Vector3(Random.Range(-6*PocleScale,6*PocleScale),0.2f,Random.Range(-6*PocleScale,6*PocleScale)); 
 			break;

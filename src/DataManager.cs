@@ -461,7 +461,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
         //タイトル以外
         if (Application.loadedLevelName =="Main") {
             //一旦タイトル以外で...
-            if (SingletonMonoBehaviour<UIManager>.Instance.mainPanel.activeSelf) {
+            if (UIManager.Instance.mainPanel.activeSelf) {
                 // The display counter climbs by one point per frame until it matches myPoint,
                 // which is what animates the gauge.
                 if (tempMyPoint < myPoint) {
@@ -471,12 +471,12 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
                     if (tempMyPoint>=maxMyPoint) {
                         myPoint=0;
                         tempMyPoint=0;
-                        SingletonMonoBehaviour<MainScript>.Instance.LevelUp();
+                        MainScript.Instance.LevelUp();
                     }
                     // maxMyPoint is a float, so this is a float division. For example, 150/300
                     // fills the gauge to 0.5.
-                    SingletonMonoBehaviour<MainScript>.Instance.myPointSlot.fillAmount=tempMyPoint/SingletonMonoBehaviour<DataManager>.Instance.maxMyPoint;
-                    SingletonMonoBehaviour<MainScript>.Instance.pointText.text=tempMyPoint+"";
+                    MainScript.Instance.myPointSlot.fillAmount=tempMyPoint/DataManager.Instance.maxMyPoint;
+                    MainScript.Instance.pointText.text=tempMyPoint+"";
                 }
             }
         }
@@ -560,11 +560,11 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
             }
 
             if (count>0) {
-                SingletonMonoBehaviour<MainScript>.Instance.harvestValueText.transform.parent.gameObject.SetActive(true);
-                SingletonMonoBehaviour<MainScript>.Instance.harvestValueText.text = count+"";
+                MainScript.Instance.harvestValueText.transform.parent.gameObject.SetActive(true);
+                MainScript.Instance.harvestValueText.text = count+"";
             }
             else {
-                SingletonMonoBehaviour<MainScript>.Instance.harvestValueText.transform.parent.gameObject.SetActive(false);
+                MainScript.Instance.harvestValueText.transform.parent.gameObject.SetActive(false);
             }
         }
     }
@@ -602,7 +602,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
         sleepLessTime= (int)((System.DateTime.UtcNow.Ticks-lastBedTime)/10000000);
 
         //寝ていたら回復時間を計算
-        if (SingletonMonoBehaviour<DataManager>.Instance.isSleeping) {
+        if (DataManager.Instance.isSleeping) {
             // Only whole intervals count. With a 60 s interval, 150 s asleep adds 2 points and
             // leaves 30 s, which carries into the next check.
             if (sleepLessTime > SleepRecoveryInterval) {
@@ -645,11 +645,11 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
             if (Application.loadedLevelName =="Main") {
                 StartCoroutine(ShowAchivement());
             }
-            SingletonMonoBehaviour<AnalyticsManager>.Instance.SendEvent("Master", "No."+_no, "Achievement", 1);
+            AnalyticsManager.Instance.SendEvent("Master", "No."+_no, "Achievement", 1);
 
             // Award 22 also sends a completion event carrying the player code.
             if (_no == 22) {
-                SingletonMonoBehaviour<AnalyticsManager>.Instance.SendEvent("Master", PlayerPrefs.GetString(MY_CODE), "FullComplete", 1);
+                AnalyticsManager.Instance.SendEvent("Master", PlayerPrefs.GetString(MY_CODE), "FullComplete", 1);
             }
         }
         else {
@@ -665,16 +665,16 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
         //取得している賞状を探し出す
         for (int i=1; i<getAchievement.Length; i++) {
             if (getAchievement[i]==1) {
-                SingletonMonoBehaviour<AdManager>.Instance.HideBanner();
+                AdManager.Instance.HideBanner();
                 string subTitle = achieveSheet.sheets[0].list[i].Title_Ja;
                 string caption  = achieveSheet.sheets[0].list[i].Caption_Ja;
-                SingletonMonoBehaviour<UIManager>.Instance.acheivement_subtitle.text = "【No."+i+" "+subTitle+"】";
-                SingletonMonoBehaviour<UIManager>.Instance.acheivement_text.text = "あなたは\n"+caption+"\nそれをたたえここに表彰しますのじゃ";
-                SystemManager.PopUpPanel(SingletonMonoBehaviour<UIManager>.Instance.acheivementPanel, true);
-                SingletonMonoBehaviour<SoundManager>.Instance.StopBGM();
+                UIManager.Instance.acheivement_subtitle.text = "【No."+i+" "+subTitle+"】";
+                UIManager.Instance.acheivement_text.text = "あなたは\n"+caption+"\nそれをたたえここに表彰しますのじゃ";
+                SystemManager.PopUpPanel(UIManager.Instance.acheivementPanel, true);
+                SoundManager.Instance.StopBGM();
                 //表彰取得時専用にメインパネルを隠しておく
-                SingletonMonoBehaviour<UIManager>.Instance.mainPanel.SetActive(false);
-                SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_acheivement);
+                UIManager.Instance.mainPanel.SetActive(false);
+                SoundManager.Instance.PlaySE(SoundManager.Instance.SE_acheivement);
                 getAchievement[i] = 2;  //既に表彰取得画面を見たのでフラグを立てておく
                 PlayerPrefsEx.SetIntArray(ARRAY_GET_ACHIEVEMENT, getAchievement);
                 break;
@@ -697,12 +697,12 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 
         if (Application.loadedLevelName =="Main") {
             // The touch area follows the room size. A scale of 0.7 allows ±4.2 on X and Z.
-            SingletonMonoBehaviour<TouchManager>.Instance.maxAreaX=6*PlayerPrefs.GetFloat(MY_ROOM_SCALE);
-            SingletonMonoBehaviour<TouchManager>.Instance.maxAreaZ=6*PlayerPrefs.GetFloat(MY_ROOM_SCALE);
-            iTween.ScaleTo(SingletonMonoBehaviour<MainScript>.Instance.RoomBox,
+            TouchManager.Instance.maxAreaX=6*PlayerPrefs.GetFloat(MY_ROOM_SCALE);
+            TouchManager.Instance.maxAreaZ=6*PlayerPrefs.GetFloat(MY_ROOM_SCALE);
+            iTween.ScaleTo(MainScript.Instance.RoomBox,
                            iTween.Hash("x",scale,"y",scale,"z",scale,"easeType",iTween.EaseType.linear, "Time", 3,"oncomplete","FinishChangeRoomScale","onCompleteTarget",this.gameObject));
-            SingletonMonoBehaviour<SoundManager>.Instance.PauseBGM();
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_twinkle);
+            SoundManager.Instance.PauseBGM();
+            SoundManager.Instance.PlaySE(SoundManager.Instance.SE_twinkle);
         }
     }
 
@@ -713,19 +713,19 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
     void FinishChangeRoomScale()
     {
         if (this.isSleeping) {
-            SingletonMonoBehaviour<SoundManager>.Instance.PlayBGM(SingletonMonoBehaviour<SoundManager>.Instance.BGM_sleep);
+            SoundManager.Instance.PlayBGM(SoundManager.Instance.BGM_sleep);
         }
         else {
-            SingletonMonoBehaviour<SoundManager>.Instance.PlayBGM(SingletonMonoBehaviour<SoundManager>.Instance.BGM_main);
+            SoundManager.Instance.PlayBGM(SoundManager.Instance.BGM_main);
         }
     }
 
     public void DeleteCache()
     {
-        SingletonMonoBehaviour<WebViewManager>.Instance.CloseWebView();
+        WebViewManager.Instance.CloseWebView();
         //キャッシュ削除
         Caching.CleanCache();
-        SingletonMonoBehaviour<SystemManager>.Instance.ChangeScean("Title");
+        SystemManager.Instance.ChangeScean("Title");
     }
 
     /// <summary>

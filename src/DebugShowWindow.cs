@@ -16,7 +16,7 @@ public class DebugShowWindow : MonoBehaviour
 		// 14 rows of 4 read entries 0 to 55 of the sheet; a shorter list throws here.
 		for (int j = 0; j < 14; j++) {
 			for (int i = 0; i < 4; i++) {
-				string pocName = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets.Find (s => s.name.Equals ("Character")).list [j * 4 + i].Name_En;
+				string pocName = DataManager.Instance.characterSheet.sheets.Find (s => s.name.Equals ("Character")).list [j * 4 + i].Name_En;
 				CreatePockle (pocName, j, -i);
 				Debug.Log (j * 4 + i);
 			}

@@ -10,10 +10,10 @@ public class DestroyZone : MonoBehaviour
 
         // Clears the pet's follow target when it is the destroyed object, so FollowObj keeps no
         // reference to it. This only happens in Main.
-        if (Application.loadedLevelName == "Main" && SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetObj == other.gameObject)
+        if (Application.loadedLevelName == "Main" && MainScript.Instance.myPockle.GetComponent<FollowObj>().TargetObj == other.gameObject)
         {
-            SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetObj = null;
-            SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetPos = new Vector3(0, 0, 0);
+            MainScript.Instance.myPockle.GetComponent<FollowObj>().TargetObj = null;
+            MainScript.Instance.myPockle.GetComponent<FollowObj>().TargetPos = new Vector3(0, 0, 0);
         }
     }
 }

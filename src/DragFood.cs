@@ -28,7 +28,7 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 	{
 		// Cards are offset by startFoodID and wrap over the 15 food IDs; with startFoodID 12, card
 		// 5 gives 17, wrapped to 2.
-		count += SingletonMonoBehaviour<MainScript>.Instance.startFoodID;
+		count += MainScript.Instance.startFoodID;
 		if(count >= 15){
 			// A single subtraction only wraps sums up to 29, so count plus startFoodID must stay
 			// below 30 for the ID to land in 0..14.
@@ -52,9 +52,9 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 		}
 
 		//★好き嫌い★ポケルに食事を与えた時にそれが好き嫌いであるか
-		int myPockleNo = SingletonMonoBehaviour<DataManager>.Instance.myPockleNo;
-		int myLikeFood = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myPockleNo].LikeFood;
-		int myDisLikeFood = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myPockleNo].DisLikeFood;
+		int myPockleNo = DataManager.Instance.myPockleNo;
+		int myLikeFood = DataManager.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myPockleNo].LikeFood;
+		int myDisLikeFood = DataManager.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myPockleNo].DisLikeFood;
 
 		if(myFoodID == myLikeFood){
 			// Liked food is worth 1.5 times, truncated: 25 becomes 37.
@@ -67,16 +67,16 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 		}
 
 		//★データ抽出★
-		myFoodName_Ja = SingletonMonoBehaviour<DataManager>.Instance.foodSheet.sheets.Find(s => s.name.Equals("Food")).list[myFoodID].Name_Ja;
+		myFoodName_Ja = DataManager.Instance.foodSheet.sheets.Find(s => s.name.Equals("Food")).list[myFoodID].Name_Ja;
 		// The English name also builds the Resources path in CreateFood, so it must match a prefab
 		// name under Prefab/Food.
-		myFoodName_En = SingletonMonoBehaviour<DataManager>.Instance.foodSheet.sheets.Find(s => s.name.Equals("Food")).list[myFoodID].Name_En;
+		myFoodName_En = DataManager.Instance.foodSheet.sheets.Find(s => s.name.Equals("Food")).list[myFoodID].Name_En;
 		uiName.text = myFoodName_Ja;
 
 		uiPoint.text = myFoodPoint + "pt";
 
 		//★テキストカラー★
-		int category = SingletonMonoBehaviour<DataManager>.Instance.foodSheet.sheets.Find(s => s.name.Equals("Food")).list[myFoodID].Category;
+		int category = DataManager.Instance.foodSheet.sheets.Find(s => s.name.Equals("Food")).list[myFoodID].Category;
 		// Categories other than 1 to 3 keep the card text and colours white.
 		Color _col = Color.white;
 		switch(category){
@@ -91,12 +91,12 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 		uiPoint.color = _col;
 
 		//★アイコン画像★
-		uiImage.sprite = SingletonMonoBehaviour<UIManager>.Instance.foodSprite[myFoodID];
+		uiImage.sprite = UIManager.Instance.foodSprite[myFoodID];
 	}
 
 	int GetMyAmount ()
 	{
-		int amount = SingletonMonoBehaviour<DataManager>.Instance.foodValue[myFoodID];
+		int amount = DataManager.Instance.foodValue[myFoodID];
 		return amount;
 	}
 	
@@ -115,7 +115,7 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 	
 	void RemoveFoodValue ()
 	{
-		SingletonMonoBehaviour<DataManager>.Instance.foodValue[myFoodID]--;
+		DataManager.Instance.foodValue[myFoodID]--;
 	}
 
 	public void OnPointerDown (PointerEventData eventData)
@@ -143,16 +143,16 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 			parent.OnBeginDrag(eventData);
 		});
 
-		SingletonMonoBehaviour<UIManager>.Instance.isDragging = true;
+		UIManager.Instance.isDragging = true;
 
 		// The line positions are taken once per drag, in screen space, to match eventData.position
 		// in OnDrag.
-		dropLinePos = SingletonMonoBehaviour<CameraManager>.Instance.UICamera.WorldToScreenPoint(SingletonMonoBehaviour<UIManager>.Instance.dropLine.GetComponent<RectTransform>().position);
-		closeLinePos = SingletonMonoBehaviour<CameraManager>.Instance.UICamera.WorldToScreenPoint(SingletonMonoBehaviour<UIManager>.Instance.closeLine.GetComponent<RectTransform>().position);
+		dropLinePos = CameraManager.Instance.UICamera.WorldToScreenPoint(UIManager.Instance.dropLine.GetComponent<RectTransform>().position);
+		closeLinePos = CameraManager.Instance.UICamera.WorldToScreenPoint(UIManager.Instance.closeLine.GetComponent<RectTransform>().position);
 
 		// When food cannot be placed, because 20 items are already out or this one is out of
 		// stock, the pressed shrink is undone with an elastic bounce.
-		if(SingletonMonoBehaviour<MainScript>.Instance.currentFoodValue >= 20 || GetMyAmount() <= 0){
+		if(MainScript.Instance.currentFoodValue >= 20 || GetMyAmount() <= 0){
 			iTween.ScaleTo(gameObject,iTween.Hash("x",1,"y",1,"easeType","easeOutElastic","time",1.0f));
 		}
 	}
@@ -168,7 +168,7 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 
 		// Drag events go on to the parent only until a food has been spawned, since spawning
 		// clears isDragging.
-		if(SingletonMonoBehaviour<UIManager>.Instance.isDragging){
+		if(UIManager.Instance.isDragging){
 			FindInterface.DoParentEventSystemHandler<IDragHandler> (transform, parent => {
 				parent.OnDrag(eventData);
 			});
@@ -177,23 +177,23 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 
 		// At most 20 food items may be out at once. Clearing isDragging below makes one drag spawn
 		// only one item.
-		if(GetMyAmount() > 0 && SingletonMonoBehaviour<MainScript>.Instance.currentFoodValue < 20 && withinCreateDist && SingletonMonoBehaviour<UIManager>.Instance.isDragging){
+		if(GetMyAmount() > 0 && MainScript.Instance.currentFoodValue < 20 && withinCreateDist && UIManager.Instance.isDragging){
 			if(eventData.position.y < dropLinePos.y){
 				// A food whose prefab is missing is not placed, so it is not taken from stock.
 				if(CreateFood()){
-					SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_pon);
+					SoundManager.Instance.PlaySE(SoundManager.Instance.SE_pon);
 					// Stock is decremented before the card text is redrawn so the shown count is
 					// current.
 					RemoveFoodValue();
 					RenewFoodValue();
 				}
-				SingletonMonoBehaviour<UIManager>.Instance.isDragging = false;
+				UIManager.Instance.isDragging = false;
 			}
 		}
 
-		if(SingletonMonoBehaviour<TouchManager>.Instance.touchObj){
-			if(eventData.position.y < closeLinePos.y && SingletonMonoBehaviour<UIManager>.Instance.isOpenFoodPanel){
-				SingletonMonoBehaviour<UIManager>.Instance.OpenFoodPanel();
+		if(TouchManager.Instance.touchObj){
+			if(eventData.position.y < closeLinePos.y && UIManager.Instance.isOpenFoodPanel){
+				UIManager.Instance.OpenFoodPanel();
 			}
 		}
 	}
@@ -206,10 +206,10 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 
 		// Both flags are cleared so the next drag starts from a fresh state.
 		withinCreateDist = false;
-		SingletonMonoBehaviour<UIManager>.Instance.isDragging = false;
+		UIManager.Instance.isDragging = false;
 
-		if(!SingletonMonoBehaviour<UIManager>.Instance.isOpenFoodPanel){
-			SingletonMonoBehaviour<UIManager>.Instance.OpenFoodPanel();
+		if(!UIManager.Instance.isOpenFoodPanel){
+			UIManager.Instance.OpenFoodPanel();
 		}
 	}
 
@@ -224,17 +224,17 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 			iTween.ScaleTo(gameObject,iTween.Hash("x",1,"y",1,"time",0.2f));
 			// The count goes up only when the prefab loads, so a missing prefab never uses up the
 			// 20-item limit.
-			SingletonMonoBehaviour<MainScript>.Instance.currentFoodValue++;
+			MainScript.Instance.currentFoodValue++;
 
 			GameObject instObj = Instantiate(Resources.Load(destinationName)) as GameObject;
-			instObj.transform.parent = SingletonMonoBehaviour<MainScript>.Instance.FoodBox.transform;
+			instObj.transform.parent = MainScript.Instance.FoodBox.transform;
 			// Each item gets a random tilt of up to 40 degrees and a random spin so the items do
 			// not look identical.
 			instObj.transform.eulerAngles = new Vector3 (UnityEngine.Random.Range(-40,40),UnityEngine.Random.Range(0,360),UnityEngine.Random.Range(-40,40));
 
 			instObj.AddComponent<FoodInfo> ().foodId = myFoodID;
 			instObj.GetComponent<FoodInfo> ().foodPoint = myFoodPoint;
-			instObj.GetComponent<FoodInfo> ().foodCategory = SingletonMonoBehaviour<DataManager>.Instance.foodSheet.sheets.Find(s => s.name.Equals("Food")).list[myFoodID].Category;
+			instObj.GetComponent<FoodInfo> ().foodCategory = DataManager.Instance.foodSheet.sheets.Find(s => s.name.Equals("Food")).list[myFoodID].Category;
 
 			// If the ray hits nothing within 100 units, the item drops from 3 units above the
 			// FoodBox origin.
@@ -243,9 +243,9 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 				Vector3 _hit = hit.point;
 				// The hit point is clamped to the play area and raised 3 units so the item falls
 				// in from above.
-				_hit.x = Mathf.Clamp (hit.point.x, -SingletonMonoBehaviour<TouchManager>.Instance.maxAreaX, SingletonMonoBehaviour<TouchManager>.Instance.maxAreaX);
+				_hit.x = Mathf.Clamp (hit.point.x, -TouchManager.Instance.maxAreaX, TouchManager.Instance.maxAreaX);
 				_hit.y = hit.point.y + 3;
-				_hit.z = Mathf.Clamp (hit.point.z, -SingletonMonoBehaviour<TouchManager>.Instance.maxAreaZ, SingletonMonoBehaviour<TouchManager>.Instance.maxAreaZ);
+				_hit.z = Mathf.Clamp (hit.point.z, -TouchManager.Instance.maxAreaZ, TouchManager.Instance.maxAreaZ);
 				_pos = _hit;
 			}
 			instObj.transform.localPosition = _pos;
@@ -321,10 +321,10 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 				break;
 			}
 
-			SingletonMonoBehaviour<PockleManager>.Instance.CheckFoodBoxChild ();
-			SingletonMonoBehaviour<TouchManager>.Instance.touchObj = instObj;
-			SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = false;
-			SingletonMonoBehaviour<CameraManager>.Instance.MoveHome();
+			PockleManager.Instance.CheckFoodBoxChild ();
+			TouchManager.Instance.touchObj = instObj;
+			CameraManager.Instance.enableMoveCam = false;
+			CameraManager.Instance.MoveHome();
 			return true;
 		}else{
 			DebugManager.LogError("リソースフォルダにファイルがありません");

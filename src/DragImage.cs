@@ -40,9 +40,9 @@ public class DragImage : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, 
 			parent.OnBeginDrag(eventData);
 		});
 
-		SingletonMonoBehaviour<UIManager>.Instance.isDragging = true;
+		UIManager.Instance.isDragging = true;
 		
-		dropLinePos = SingletonMonoBehaviour<CameraManager>.Instance.UICamera.WorldToScreenPoint(SingletonMonoBehaviour<UIManager>.Instance.dropLine_Interior.GetComponent<RectTransform>().position);
+		dropLinePos = CameraManager.Instance.UICamera.WorldToScreenPoint(UIManager.Instance.dropLine_Interior.GetComponent<RectTransform>().position);
 
 	}
 
@@ -55,22 +55,22 @@ public class DragImage : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, 
 			withinCreateDist = false;
 		}
 		
-		if(SingletonMonoBehaviour<UIManager>.Instance.isDragging){
+		if(UIManager.Instance.isDragging){
 			FindInterface.DoParentEventSystemHandler<IDragHandler> (transform, parent => {
 				parent.OnDrag(eventData);
 			});
 		}
 		
 
-		if(SingletonMonoBehaviour<UIManager>.Instance.isDragging){
+		if(UIManager.Instance.isDragging){
 			if(eventData.position.y < dropLinePos.y && withinCreateDist){
 				// The texture is fetched again when dropped, because the bundle loaded for the
 				// preview is unloaded once its preview is made.
 				StartCoroutine(DragLoadAssetBundle());
-				SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_pon);
-				SingletonMonoBehaviour<UIManager>.Instance.OpenItemPanel(false);
+				SoundManager.Instance.PlaySE(SoundManager.Instance.SE_pon);
+				UIManager.Instance.OpenItemPanel(false);
 				// Clearing isDragging makes one drag apply the design only once.
-				SingletonMonoBehaviour<UIManager>.Instance.isDragging = false;
+				UIManager.Instance.isDragging = false;
 			}
 		}
 
@@ -83,9 +83,9 @@ public class DragImage : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, 
 		});
 		
 		withinCreateDist = false;
-		SingletonMonoBehaviour<UIManager>.Instance.isDragging = false;
+		UIManager.Instance.isDragging = false;
 
-		SingletonMonoBehaviour<UIManager>.Instance.OpenItemPanel(true);
+		UIManager.Instance.OpenItemPanel(true);
 	}
 	
 	
@@ -115,11 +115,11 @@ public class DragImage : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, 
 			yield return null;
 		}
 		
-		string myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + "image/shop/" + myCategory + "/" + myAssetName + ".unity3d";
+		string myURL = AssetBundleManager.Instance.AssetBundleURL + "image/shop/" + myCategory + "/" + myAssetName + ".unity3d";
 		
 		// The cached bundle is reused while the AssetBundleManager version is unchanged; a
 		// different version number triggers a new download.
-		using (www = WWW.LoadFromCacheOrDownload (myURL, SingletonMonoBehaviour<AssetBundleManager>.Instance.version)) {
+		using (www = WWW.LoadFromCacheOrDownload (myURL, AssetBundleManager.Instance.version)) {
 			yield return www;
 			if(www.error != null)	DebugManager.LogWarning ("WWWダウンロードにエラーがありました:" + www.error);
 			else	myAssetbundle = www.assetBundle;
@@ -153,10 +153,10 @@ public class DragImage : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, 
 			yield return null;
 		}
 		
-		string myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + "image/shop/" + myCategory + "/" + myAssetName + ".unity3d";
+		string myURL = AssetBundleManager.Instance.AssetBundleURL + "image/shop/" + myCategory + "/" + myAssetName + ".unity3d";
 		
 		// This local www hides the field, so OnDestroy never disposes this request.
-		using (var www = WWW.LoadFromCacheOrDownload (myURL, SingletonMonoBehaviour<AssetBundleManager>.Instance.version)) {
+		using (var www = WWW.LoadFromCacheOrDownload (myURL, AssetBundleManager.Instance.version)) {
 			yield return www;
 
 			if(www.error != null)	DebugManager.LogError ("WWWダウンロードにエラーがありました:" + www.error);
@@ -174,8 +174,8 @@ public class DragImage : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, 
 
 		if(tex){
 			switch(myCategory){
-				case "wall":	SingletonMonoBehaviour<MainScript>.Instance.wallpaperMat.mainTexture = tex;		break;
-				case "floor":	SingletonMonoBehaviour<MainScript>.Instance.floorpaperMat.mainTexture = tex;	break;
+				case "wall":	MainScript.Instance.wallpaperMat.mainTexture = tex;		break;
+				case "floor":	MainScript.Instance.floorpaperMat.mainTexture = tex;	break;
 			}
 		}else{
 			DebugManager.LogError("texがありません");
@@ -187,7 +187,7 @@ public class DragImage : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, 
 			case "floor":	PlayerPrefs.SetString("FLOOR_TEXTURE",myAssetName);		break;
 		}
 		
-		SingletonMonoBehaviour<UIManager>.Instance.OpenItemPanel(false);
+		UIManager.Instance.OpenItemPanel(false);
 
 	}
 

@@ -36,7 +36,7 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 	int GetSetValue ()
 	{
 		int value = 0;
-		SingletonMonoBehaviour<MainScript>.Instance.DictSetInterior.TryGetValue(myAssetName, out value);
+		MainScript.Instance.DictSetInterior.TryGetValue(myAssetName, out value);
 		return value;
 	}
 
@@ -50,9 +50,9 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 			parent.OnBeginDrag(eventData);
 		});
 
-		SingletonMonoBehaviour<UIManager>.Instance.isDragging = true;
+		UIManager.Instance.isDragging = true;
 
-		dropLinePos = SingletonMonoBehaviour<CameraManager>.Instance.UICamera.WorldToScreenPoint(SingletonMonoBehaviour<UIManager>.Instance.dropLine_Interior.GetComponent<RectTransform>().position);
+		dropLinePos = CameraManager.Instance.UICamera.WorldToScreenPoint(UIManager.Instance.dropLine_Interior.GetComponent<RectTransform>().position);
 	}
 
 	public void OnDrag (PointerEventData eventData)
@@ -64,7 +64,7 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 			withinCreateDist = false;
 		}
 
-		if(SingletonMonoBehaviour<UIManager>.Instance.isDragging){
+		if(UIManager.Instance.isDragging){
 			FindInterface.DoParentEventSystemHandler<IDragHandler> (transform, parent => {
 				parent.OnDrag(eventData);
 			});
@@ -72,12 +72,12 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 
 		// No more pieces than were purchased can be placed. Clearing isDragging makes one drag
 		// place only one piece.
-		if(GetSetValue() < purchasedValue && withinCreateDist && SingletonMonoBehaviour<UIManager>.Instance.isDragging){
+		if(GetSetValue() < purchasedValue && withinCreateDist && UIManager.Instance.isDragging){
 			if(eventData.position.y < dropLinePos.y){
 				StartCoroutine(DragLoadAssetBundle());
-				SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_pon);
-				SingletonMonoBehaviour<UIManager>.Instance.OpenItemPanel(false);
-				SingletonMonoBehaviour<UIManager>.Instance.isDragging = false;
+				SoundManager.Instance.PlaySE(SoundManager.Instance.SE_pon);
+				UIManager.Instance.OpenItemPanel(false);
+				UIManager.Instance.isDragging = false;
 			}
 		}
 	}
@@ -89,9 +89,9 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 		});
 
 		withinCreateDist = false;
-		SingletonMonoBehaviour<UIManager>.Instance.isDragging = false;
+		UIManager.Instance.isDragging = false;
 
-		SingletonMonoBehaviour<UIManager>.Instance.OpenItemPanel(true);
+		UIManager.Instance.OpenItemPanel(true);
 	}
 
 
@@ -124,9 +124,9 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 				yield return null;
 			}
 
-			string myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + "gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
+			string myURL = AssetBundleManager.Instance.AssetBundleURL + "gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
 
-			using (www = WWW.LoadFromCacheOrDownload (myURL, SingletonMonoBehaviour<AssetBundleManager>.Instance.version)) {
+			using (www = WWW.LoadFromCacheOrDownload (myURL, AssetBundleManager.Instance.version)) {
 				yield return www;
 				if(www.error != null)	DebugManager.LogWarning ("WWWダウンロードにエラーがありました:" + www.error);
 				else	myAssetbundle = www.assetBundle;
@@ -174,9 +174,9 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 				yield return null;
 			}
 
-			string myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + "gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
+			string myURL = AssetBundleManager.Instance.AssetBundleURL + "gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
 
-			using (var www = WWW.LoadFromCacheOrDownload (myURL, SingletonMonoBehaviour<AssetBundleManager>.Instance.version)) {
+			using (var www = WWW.LoadFromCacheOrDownload (myURL, AssetBundleManager.Instance.version)) {
 				yield return www;
 
 				if(www.error != null)	DebugManager.LogError ("WWWダウンロードにエラーがありました:" + www.error);
@@ -192,7 +192,7 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 		}
 
 		if(item3d){
-			MainScript main = SingletonMonoBehaviour<MainScript>.Instance;
+			MainScript main = MainScript.Instance;
 			item3d.transform.parent = main.InteriorBox.transform;
 			item3d.tag = "Interior";
 			item3d.name = myAssetName;
@@ -205,7 +205,7 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 			main.UpdateSetInteriorValue(myAssetName, true);
 
 			// The finger that dragged the card carries the new piece, as a long press does.
-			TouchManager touch = SingletonMonoBehaviour<TouchManager>.Instance;
+			TouchManager touch = TouchManager.Instance;
 			if(Input.GetMouseButton(0)){
 				touch.touchObj = item3d;
 				touch.isHold = true;

@@ -89,25 +89,25 @@ public class FarmScript : SingletonMonoBehaviour<FarmScript> {
 
 		// For a first-generation pet at age 0, the room and shop buttons are dimmed to show they
 		// are not yet usable.
-		if (SingletonMonoBehaviour<DataManager>.Instance.nowPockleGeneration == 1 && SingletonMonoBehaviour<DataManager>.Instance.myPockleAge == 0) {
+		if (DataManager.Instance.nowPockleGeneration == 1 && DataManager.Instance.myPockleAge == 0) {
 			Btn_Room.GetComponent<Image>().color = new Color(1, 1, 1, 0.3f);
 			Btn_Shop.GetComponent<Image>().color = new Color(1, 1, 1, 0.3f);
 		}
 
-        SingletonMonoBehaviour<SoundManager>.Instance.PlayBGM(SingletonMonoBehaviour<SoundManager>.Instance.BGM_main);
+        SoundManager.Instance.PlayBGM(SoundManager.Instance.BGM_main);
 
 		// Tutorial stages below 3 hide the farm UI and spawn the guide model instead.
 		if(PlayerPrefs.GetInt("COMPLETE_TUTORIAL_NUMBER") >= 3){
 			farmPanel.SetActive(true);
 			fertilizerBtn.SetActive(true);
-			fertilizerValueText.text = "x"+SingletonMonoBehaviour<DataManager>.Instance.itemValue[3];
-			SingletonMonoBehaviour<AdManager>.Instance.ShowSmartBanner();
+			fertilizerValueText.text = "x"+DataManager.Instance.itemValue[3];
+			AdManager.Instance.ShowSmartBanner();
 
 
 		}else{
 			farmPanel.SetActive(false);
 			fertilizerBtn.SetActive(false);
-			SingletonMonoBehaviour<TextManager>.Instance.DisplayText(75);
+			TextManager.Instance.DisplayText(75);
 			god = (GameObject)Instantiate (god_model);
 			god.transform.position = new Vector3 (0f, 0.5f, 0f);
 			god.transform.eulerAngles = new Vector3 (0f, 180f, 0f);
@@ -144,32 +144,32 @@ public class FarmScript : SingletonMonoBehaviour<FarmScript> {
 			StartCoroutine(SystemManager.FadeBlack (FertilizerPanel, 0.3f, 0.58f, true));
 			SystemManager.PopUpPanel (FertilizerPanel.transform.FindChild ("PopUp").gameObject, true);
 
-			fertilizerValueText_PopUp.text = "所持数 " + SingletonMonoBehaviour<DataManager>.Instance.itemValue [3];
+			fertilizerValueText_PopUp.text = "所持数 " + DataManager.Instance.itemValue [3];
 			// The use button is only dimmed when there is no fertilizer; PromoteHarvestTime checks
 			// the count again itself.
-			useBtn.GetComponent<CanvasGroup> ().alpha = SingletonMonoBehaviour<DataManager>.Instance.itemValue [3] > 0 ? 1: 0.3f;
+			useBtn.GetComponent<CanvasGroup> ().alpha = DataManager.Instance.itemValue [3] > 0 ? 1: 0.3f;
 		} else {
 			FertilizerPanel.SetActive (false);
 		}
 	}
 
 	public void PromoteHarvestTime(){
-		if (SingletonMonoBehaviour<DataManager>.Instance.itemValue [3] > 0) {
-			SingletonMonoBehaviour<SoundManager>.Instance.PlaySE (SingletonMonoBehaviour<SoundManager>.Instance.SE_twinkle);
+		if (DataManager.Instance.itemValue [3] > 0) {
+			SoundManager.Instance.PlaySE (SoundManager.Instance.SE_twinkle);
 			for (int i = 0; i < 5; ++i) {
 				// 500000000/10 ticks is 5 seconds, so every flower becomes ready 5 seconds from
 				// now.
 				flower [i].GetComponent<FlowerScript> ().goalTime = System.DateTime.UtcNow.Ticks + 500000000/10;
 				// Plant time is moved back by the full interval so a restarted flower computes a
 				// goal of now; this is what gets saved.
-				SingletonMonoBehaviour<DataManager>.Instance.plantTime [i] = System.DateTime.UtcNow.Ticks - flower [i].GetComponent<FlowerScript> ().myInterval*10000000L;
+				DataManager.Instance.plantTime [i] = System.DateTime.UtcNow.Ticks - flower [i].GetComponent<FlowerScript> ().myInterval*10000000L;
 			}
-			PlayerPrefsEx.SetLongArray ("ARRAY_PLANT_TIME", SingletonMonoBehaviour<DataManager>.Instance.plantTime);
-			SingletonMonoBehaviour<DataManager>.Instance.AddFertilizer (-1);
+			PlayerPrefsEx.SetLongArray ("ARRAY_PLANT_TIME", DataManager.Instance.plantTime);
+			DataManager.Instance.AddFertilizer (-1);
 			FertilizerPanel.SetActive (false);
-			fertilizerValueText.text = "x" + SingletonMonoBehaviour<DataManager>.Instance.itemValue[3];
+			fertilizerValueText.text = "x" + DataManager.Instance.itemValue[3];
 		} else {
-			SingletonMonoBehaviour<SoundManager>.Instance.PlaySE (SingletonMonoBehaviour<SoundManager>.Instance.SE_duck [0]);
+			SoundManager.Instance.PlaySE (SoundManager.Instance.SE_duck [0]);
 		}
 
 	}

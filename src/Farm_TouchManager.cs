@@ -44,7 +44,7 @@ public class Farm_TouchManager : SingletonMonoBehaviour<Farm_TouchManager>
 				switch (touchObj.name) {
 				case "Flower":
 					//親は考慮しない！プレハブ自体を動かすこととなる
-					SingletonMonoBehaviour<FarmCameraManager>.Instance.enableMoveCam = false;
+					FarmCameraManager.Instance.enableMoveCam = false;
 					//やりたいのは、今のマウス座標のz情報をスクリーンポーズに保存する
 					screenPoint = Camera.main.WorldToScreenPoint (touchObj.transform.position);
 					// Keeps the grab point's offset and depth so the flower moves with the pointer
@@ -87,7 +87,7 @@ public class Farm_TouchManager : SingletonMonoBehaviour<Farm_TouchManager>
 				case "Flower":
 					//花を散らす
 					touchObj.GetComponent<Rigidbody>().AddForce(Camera.main.transform.rotation * Vector3.forward * 10, ForceMode.VelocityChange);
-					SingletonMonoBehaviour<SoundManager>.Instance.PlaySE (touchObj.GetComponent<AudioSource>().clip);
+					SoundManager.Instance.PlaySE (touchObj.GetComponent<AudioSource>().clip);
 					break;
 				}
 			}
@@ -99,7 +99,7 @@ public class Farm_TouchManager : SingletonMonoBehaviour<Farm_TouchManager>
 		if( Input.GetMouseButtonUp( 0 ) ){
 			// Runs after Update so the release handling above still sees touchObj before it is
 			// cleared.
-			SingletonMonoBehaviour<FarmCameraManager>.Instance.enableMoveCam = true;
+			FarmCameraManager.Instance.enableMoveCam = true;
 
 			touchObj = null;	//タッチしていないので
 		}
@@ -113,21 +113,21 @@ public class Farm_TouchManager : SingletonMonoBehaviour<Farm_TouchManager>
         int _foodID = FlowerCS.myFoodID;
         // The food count is saved right away; the new plant time and food ID for this slot are
         // written on their own.
-        SingletonMonoBehaviour<DataManager>.Instance.foodValue[_foodID]++;
+        DataManager.Instance.foodValue[_foodID]++;
 
-		PlayerPrefsEx.SetIntArray ("ARRAY_FOOD_VALUE", SingletonMonoBehaviour<DataManager>.Instance.foodValue);
+		PlayerPrefsEx.SetIntArray ("ARRAY_FOOD_VALUE", DataManager.Instance.foodValue);
 
 		int _slotNo = FlowerCS.mySlotNo;
 
         //引っこ抜いたあと新しい花を挿げるため、挿げた時間を現在時間に設定
-		SingletonMonoBehaviour<DataManager>.Instance.plantTime [_slotNo] = System.DateTime.UtcNow.Ticks;
-		PlayerPrefsEx.ExchangeLongArray ("ARRAY_PLANT_TIME", _slotNo, SingletonMonoBehaviour<DataManager>.Instance.plantTime[_slotNo]);
+		DataManager.Instance.plantTime [_slotNo] = System.DateTime.UtcNow.Ticks;
+		PlayerPrefsEx.ExchangeLongArray ("ARRAY_PLANT_TIME", _slotNo, DataManager.Instance.plantTime[_slotNo]);
 
         //新たな花の種類（一次元配列のID）を決める
-		SingletonMonoBehaviour<FarmScript>.Instance.foodID[_slotNo] = SingletonMonoBehaviour<FarmScript>.Instance.IntGetFoodID( _slotNo );
+		FarmScript.Instance.foodID[_slotNo] = FarmScript.Instance.IntGetFoodID( _slotNo );
 
         //一応一次元配列のIDを更新
-		PlayerPrefsEx.ExchangeIntArray ("ARRAY_FOOD_ID", _slotNo, SingletonMonoBehaviour<FarmScript>.Instance.foodID[_slotNo]);
+		PlayerPrefsEx.ExchangeIntArray ("ARRAY_FOOD_ID", _slotNo, FarmScript.Instance.foodID[_slotNo]);
 
         //花の初期化か～
         FlowerCS.InitFlower();
@@ -135,11 +135,11 @@ public class Farm_TouchManager : SingletonMonoBehaviour<Farm_TouchManager>
         // Clearing this stops the drag in later frames from harvesting the same flower again.
         touchObj = null;    //連続でとれないよう、値を初期化
 
-		SingletonMonoBehaviour<SoundManager>.Instance.PlaySE (SingletonMonoBehaviour<SoundManager>.Instance.SE_pon);
+		SoundManager.Instance.PlaySE (SoundManager.Instance.SE_pon);
 
 		int foodTotal = 0;
-		for (int i = 0; i < SingletonMonoBehaviour<DataManager>.Instance.foodValue.Length; i++) {
-			foodTotal += SingletonMonoBehaviour<DataManager>.Instance.foodValue [i];
+		for (int i = 0; i < DataManager.Instance.foodValue.Length; i++) {
+			foodTotal += DataManager.Instance.foodValue [i];
 		}
 		DebugManager.Log (foodTotal + "個のフードを持ってます");
 
@@ -147,16 +147,16 @@ public class Farm_TouchManager : SingletonMonoBehaviour<Farm_TouchManager>
 		// per harvest.
 		switch (foodTotal) {
 		case 20:
-			SingletonMonoBehaviour<DataManager>.Instance.GetAchievement (23);
+			DataManager.Instance.GetAchievement (23);
 			break;
 		case 50:
-			SingletonMonoBehaviour<DataManager>.Instance.GetAchievement (24);
+			DataManager.Instance.GetAchievement (24);
 			break;
 		case 100:
-			SingletonMonoBehaviour<DataManager>.Instance.GetAchievement (25);
+			DataManager.Instance.GetAchievement (25);
 			break;
 		case 300:
-			SingletonMonoBehaviour<DataManager>.Instance.GetAchievement (26);
+			DataManager.Instance.GetAchievement (26);
 			break;
 		}
 
@@ -166,7 +166,7 @@ public class Farm_TouchManager : SingletonMonoBehaviour<Farm_TouchManager>
 			// hand is hidden.
 			if (isTutorialHarvestFoodValue >= 5) {
 				SingletonMonoBehaviour<TextManager >.Instance.DisplayText(81);
-				SingletonMonoBehaviour<FarmScript>.Instance.hand_point.SetActive (false);
+				FarmScript.Instance.hand_point.SetActive (false);
 			}
 		}
     }

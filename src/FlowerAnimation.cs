@@ -96,7 +96,7 @@ public class FlowerAnimation : MonoBehaviour
 
 	private void SurprisedGrowth()
 	{
-		SingletonMonoBehaviour<TextMethod>.Instance.Speak41();
+		TextMethod.Instance.Speak41();
 	}
 	private void BloomFlower()
 	{
@@ -122,11 +122,11 @@ public class FlowerAnimation : MonoBehaviour
 	}
 	private void ScaleUpPackle()
 	{
-		SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_twinkle);
+		SoundManager.Instance.PlaySE(SoundManager.Instance.SE_twinkle);
 		Baby.SetActive(true);
 		// Grows the baby from its current scale to 0.5 over 3.5 seconds.
 		iTween.ScaleTo(Baby, iTween.Hash("x", 0.5, "y", 0.5, "z", 0.5, "time", 3.5));
-		SingletonMonoBehaviour<TextMethod>.Instance.Speak44();
+		TextMethod.Instance.Speak44();
 	}
 
 }

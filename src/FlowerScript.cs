@@ -61,13 +61,13 @@ public class FlowerScript : MonoBehaviour
     public void InitFlower()
     {
 		//フードに付与されたID
-        myFoodID = SingletonMonoBehaviour<FarmScript>.Instance.foodID[mySlotNo];
+        myFoodID = FarmScript.Instance.foodID[mySlotNo];
 
-		myFoodName = SingletonMonoBehaviour<DataManager>.Instance.foodSheet.sheets.Find (s => s.name.Equals ("Food")).list [myFoodID].Name_Ja;
+		myFoodName = DataManager.Instance.foodSheet.sheets.Find (s => s.name.Equals ("Food")).list [myFoodID].Name_Ja;
 
-        myInterval = SingletonMonoBehaviour<DataManager>.Instance.IntGetFoodInterval( mySlotNo );
+        myInterval = DataManager.Instance.IntGetFoodInterval( mySlotNo );
 		// myInterval is in seconds; times 10000000 converts it to DateTime ticks.
-		goalTime = SingletonMonoBehaviour<DataManager>.Instance.plantTime[mySlotNo] + myInterval*10000000L;
+		goalTime = DataManager.Instance.plantTime[mySlotNo] + myInterval*10000000L;
 		
 		flower.SetActive(false);
 		tsubomi.SetActive(true);
@@ -81,7 +81,7 @@ public class FlowerScript : MonoBehaviour
 		// The start hue comes from the time left: 125 seconds gives 12.5, whose fraction 0.5 gives
 		// hue 180.
 		hue = (hueTemp - Mathf.Floor(hueTemp)) * 360;
-		mySlot.transform.FindChild("Bar").GetComponent<Image>().sprite = SingletonMonoBehaviour<FarmScript>.Instance.normal;
+		mySlot.transform.FindChild("Bar").GetComponent<Image>().sprite = FarmScript.Instance.normal;
 
     }
 
@@ -124,7 +124,7 @@ public class FlowerScript : MonoBehaviour
             {
                 //値を更新 
                 isFinish = true;
-				SingletonMonoBehaviour<SoundManager>.Instance.PlaySE (SingletonMonoBehaviour<SoundManager>.Instance.SE_pon);
+				SoundManager.Instance.PlaySE (SoundManager.Instance.SE_pon);
 
                 tsubomi.gameObject.SetActive(false);
                 flower.gameObject.SetActive(true);
@@ -149,15 +149,15 @@ public class FlowerScript : MonoBehaviour
 
                 if (myFoodID < 5)
                 {
-                    mySlot.transform.FindChild("Bar").GetComponent<Image>().sprite = SingletonMonoBehaviour<FarmScript>.Instance.snack_finish;
+                    mySlot.transform.FindChild("Bar").GetComponent<Image>().sprite = FarmScript.Instance.snack_finish;
                 }
                 else if (myFoodID < 10)
                 {
-                    mySlot.transform.FindChild("Bar").GetComponent<Image>().sprite = SingletonMonoBehaviour<FarmScript>.Instance.vegetable_finish;
+                    mySlot.transform.FindChild("Bar").GetComponent<Image>().sprite = FarmScript.Instance.vegetable_finish;
                 }
                 else
                 {
-                    mySlot.transform.FindChild("Bar").GetComponent<Image>().sprite = SingletonMonoBehaviour<FarmScript>.Instance.sweets_finish;
+                    mySlot.transform.FindChild("Bar").GetComponent<Image>().sprite = FarmScript.Instance.sweets_finish;
                 }
             }
         }
@@ -168,7 +168,7 @@ public class FlowerScript : MonoBehaviour
 		// Projects the flower's world position onto the UI camera so the slot widget floats one
 		// unit above it.
 		Vector3 slotPos = Camera.main.WorldToScreenPoint (transform.position);
-		slotPos = SingletonMonoBehaviour<FarmScript>.Instance.UICamera.ScreenToWorldPoint(slotPos);
+		slotPos = FarmScript.Instance.UICamera.ScreenToWorldPoint(slotPos);
 		slotPos.z = 0;
 		slotPos.y += 1;
 		mySlot.transform.position = slotPos;

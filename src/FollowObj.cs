@@ -52,7 +52,7 @@ public class FollowObj : MonoBehaviour
 
     void Update()
     {
-        isSleep = SingletonMonoBehaviour<DataManager>.Instance.isSleeping;
+        isSleep = DataManager.Instance.isSleeping;
         isFront = Vector3.Dot(transform.forward, Camera.main.transform.position - transform.position) > 0;
 
         bool isMoving = !isSleep && !isPickUp && (TargetObj != null || TargetPos != new Vector3(0, 0, 0));
@@ -135,7 +135,7 @@ public class FollowObj : MonoBehaviour
             {
                 if (timerRand <= 10)
                 {
-                    float area = SingletonMonoBehaviour<TouchManager>.Instance.maxAreaX - 1;
+                    float area = TouchManager.Instance.maxAreaX - 1;
                     TargetPos = new Vector3(Random.Range(-area, area), 0, Random.Range(-area, area));
                     moveSpeed = Random.Range(0.1f, 0.5f);
                     isRelax = false;
@@ -206,7 +206,7 @@ public class FollowObj : MonoBehaviour
 
     public void Touched()
     {
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_duck[Random.Range(0, 5)]);
+        SoundManager.Instance.PlaySE(SoundManager.Instance.SE_duck[Random.Range(0, 5)]);
         //止まっていたら
         if (animator.GetFloat("Speed") <= 0.1f)
         {

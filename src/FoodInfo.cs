@@ -61,7 +61,7 @@ public class FoodInfo : MonoBehaviour
 	void Update (){
 
 		//もし自分がタッチしているオブジェクトなら
-		if(SingletonMonoBehaviour<TouchManager>.Instance.touchObj == this.gameObject){
+		if(TouchManager.Instance.touchObj == this.gameObject){
 
 			//もし重力が生きてるなら
 			if(_Rigidbody.useGravity){
@@ -105,40 +105,40 @@ public class FoodInfo : MonoBehaviour
 			Destroy(this.gameObject);
 
 			//ポイント生成
-			SingletonMonoBehaviour<MainScript>.Instance.CreateHeart(foodPoint,transform,Color.white);
+			MainScript.Instance.CreateHeart(foodPoint,transform,Color.white);
 
-			SingletonMonoBehaviour<DataManager>.Instance.AddFoodCategoryPoint(foodCategory);
+			DataManager.Instance.AddFoodCategoryPoint(foodCategory);
 
 			//満腹状態における追加ポイント加算と実績
-			if(SingletonMonoBehaviour<MainScript>.Instance.hungryTime <= 0){
-				SingletonMonoBehaviour<DataManager>.Instance.AddLovePoint(-10);
-				SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(15);
+			if(MainScript.Instance.hungryTime <= 0){
+				DataManager.Instance.AddLovePoint(-10);
+				DataManager.Instance.GetAchievement(15);
 			}
 
 			//下限値を0に設定
-			SingletonMonoBehaviour<MainScript>.Instance.hungryTime = Mathf.Clamp(SingletonMonoBehaviour<MainScript>.Instance.hungryTime, 0, 24000);
+			MainScript.Instance.hungryTime = Mathf.Clamp(MainScript.Instance.hungryTime, 0, 24000);
 
 			//食べ物の数値を減算
-			SingletonMonoBehaviour<MainScript>.Instance.hungryTime -= SingletonMonoBehaviour<MainScript>.Instance.CalcReduceHungryTime();
+			MainScript.Instance.hungryTime -= MainScript.Instance.CalcReduceHungryTime();
 
 			//保存
-			SingletonMonoBehaviour<MainScript>.Instance.SaveHungryData();
+			MainScript.Instance.SaveHungryData();
 
 			//ゲージ更新
-			SingletonMonoBehaviour<MainScript>.Instance.UpdateHungrySlot();
+			MainScript.Instance.UpdateHungrySlot();
 
 			//ポックルを大きくする
-			float _pockleScale = SingletonMonoBehaviour<DataManager>.Instance.myPockleScale;
-			SingletonMonoBehaviour<MainScript>.Instance.myPockle.transform.localScale = new Vector3(_pockleScale, _pockleScale, _pockleScale);
+			float _pockleScale = DataManager.Instance.myPockleScale;
+			MainScript.Instance.myPockle.transform.localScale = new Vector3(_pockleScale, _pockleScale, _pockleScale);
 
 			//食べ物の数を減算
 			string[] _num = PlayerPrefs.GetString("ARRAY_FOOD_VALUE").Split(","[0]);
 			int _count = int.Parse(_num[foodId]) - 1;
 			PlayerPrefsEx.ExchangeIntArray("ARRAY_FOOD_VALUE",foodId,_count);
 
-			SingletonMonoBehaviour<MainScript>.Instance.currentFoodValue--;
+			MainScript.Instance.currentFoodValue--;
 
-			SingletonMonoBehaviour<PockleManager>.Instance.CheckFoodBoxChild();
+			PockleManager.Instance.CheckFoodBoxChild();
 
 		}
 
@@ -350,7 +350,7 @@ public class FoodInfo : MonoBehaviour
 				break;
 			}
 
-			SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(_index);
+			DataManager.Instance.GetAchievement(_index);
 
 			upperFood = null;
 

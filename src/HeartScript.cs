@@ -26,7 +26,7 @@ public class HeartScript : MonoBehaviour
         path[0].Set(xx,yy,0);
 
         //経験値ゲージにゴール
-        Vector3 goalPos = SingletonMonoBehaviour<UIManager>.Instance.heartGoalObj.transform.position;
+        Vector3 goalPos = UIManager.Instance.heartGoalObj.transform.position;
         path[1].Set(goalPos.x, goalPos.y, 0);
 
         rand = Random.Range(1f, 2.5f);
@@ -38,9 +38,9 @@ public class HeartScript : MonoBehaviour
 
     void DeleteHeart()
     {
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_get);
+        SoundManager.Instance.PlaySE(SoundManager.Instance.SE_get);
         //ポイント加算
-        SingletonMonoBehaviour<DataManager>.Instance.AddPoint();
+        DataManager.Instance.AddPoint();
         //ハート削除
         Destroy(this.gameObject, 0.5f);
     }

@@ -38,7 +38,7 @@ public class InteriorInfo : MonoBehaviour
 				}
 
 				//もし自分がタッチしているオブジェクトなら
-				if(SingletonMonoBehaviour<TouchManager>.Instance.touchObj == gameObject){
+				if(TouchManager.Instance.touchObj == gameObject){
 					
 					//もし重力が生きてるなら
 					if(_Rigidbody.useGravity){
@@ -75,7 +75,7 @@ public class InteriorInfo : MonoBehaviour
 		if(isPick) return;
 
 		//もし自分がタッチしているオブジェクトなら
-		if(SingletonMonoBehaviour<TouchManager>.Instance.touchObj == gameObject){
+		if(TouchManager.Instance.touchObj == gameObject){
 			if(col.tag == "Interior" || col.tag == "Pockle" || col.tag == "Food"){
 				ishitOtherObj = true;
 			}
@@ -87,7 +87,7 @@ public class InteriorInfo : MonoBehaviour
 		if(isPick) return;
 		
 		//もし自分がタッチしているオブジェクトなら
-		if(SingletonMonoBehaviour<TouchManager>.Instance.touchObj == gameObject){
+		if(TouchManager.Instance.touchObj == gameObject){
 			if(col.tag == "Interior" || col.tag == "Pockle" || col.tag == "Food"){
 				ishitOtherObj = true;
 			}
@@ -99,7 +99,7 @@ public class InteriorInfo : MonoBehaviour
 		if(isPick) return;
 		
 		//もし自分がタッチしているオブジェクトなら
-		if(SingletonMonoBehaviour<TouchManager>.Instance.touchObj == gameObject){
+		if(TouchManager.Instance.touchObj == gameObject){
 			if(col.tag == "Interior" || col.tag == "Pockle" || col.tag == "Food"){
 				ishitOtherObj = false;
 			}

@@ -22,7 +22,7 @@ public class ItemInfo : MonoBehaviour
 	void Update ()
 	{
 		//もし自分がタッチしているオブジェクトなら
-		if(SingletonMonoBehaviour<TouchManager>.Instance.touchObj == gameObject){
+		if(TouchManager.Instance.touchObj == gameObject){
 			//もし重力が生きてるなら
 			if(_Rigidbody.useGravity){
 				//重力の影響を止める
@@ -78,11 +78,11 @@ public class ItemInfo : MonoBehaviour
 			}
 
 			//アイテムの数を減算
-			SingletonMonoBehaviour<DataManager>.Instance.itemValue[itemId]--;
-			PlayerPrefsEx.SetIntArray("ARRAY_ITEM_VALUE",SingletonMonoBehaviour<DataManager>.Instance.itemValue);
+			DataManager.Instance.itemValue[itemId]--;
+			PlayerPrefsEx.SetIntArray("ARRAY_ITEM_VALUE",DataManager.Instance.itemValue);
 
 			//ポイント生成
-			SingletonMonoBehaviour<MainScript>.Instance.CreateHeart(_addPoint,transform,Color.white);
+			MainScript.Instance.CreateHeart(_addPoint,transform,Color.white);
 
 		}
 	}

@@ -54,14 +54,14 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
 
     void Start()
     {
-        DataManager data = SingletonMonoBehaviour<DataManager>.Instance;
+        DataManager data = DataManager.Instance;
 
         //BGM
-        SoundManager sound = SingletonMonoBehaviour<SoundManager>.Instance;
+        SoundManager sound = SoundManager.Instance;
         sound.PlayBGM(data.isSleeping ? sound.BGM_sleep : sound.BGM_main);
 
         //ポックル生成
-        myPockle = SingletonMonoBehaviour<PockleManager>.Instance.CreatePockle(data.myPockleName_En, pockleModel, data.myPockleScale);
+        myPockle = PockleManager.Instance.CreatePockle(data.myPockleName_En, pockleModel, data.myPockleScale);
         // A sleeping or newborn pet starts where ChangeScean saved it.
         if ((data.isSleeping || data.myPockleAge == 0) && PlayerPrefs.HasKey(DataManager.MY_POCKLE_SLEEP_POS))
         {
@@ -73,16 +73,16 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
         RoomBox.transform.localScale = new Vector3(roomScale, roomScale, roomScale);
 
         //家具と壁紙・床の復元
-        myInterior = SingletonMonoBehaviour<AssetBundleManager>.Instance.GetInteriorArray(DataManager.ARRAY_INTERIOR_SETTING, InteriorBox);
+        myInterior = AssetBundleManager.Instance.GetInteriorArray(DataManager.ARRAY_INTERIOR_SETTING, InteriorBox);
         //家具の数は、読み込まれて戻るたびにUpdateSetInteriorValueで出し直す
         interiorValueText.text = InteriorBox.transform.childCount + "";
         if (PlayerPrefs.HasKey(DataManager.WALL_TEXTURE))
         {
-            StartCoroutine(SingletonMonoBehaviour<AssetBundleManager>.Instance.ChangeMaterialFromAssetBundle("wall", PlayerPrefs.GetString(DataManager.WALL_TEXTURE), wallpaperMat));
+            StartCoroutine(AssetBundleManager.Instance.ChangeMaterialFromAssetBundle("wall", PlayerPrefs.GetString(DataManager.WALL_TEXTURE), wallpaperMat));
         }
         if (PlayerPrefs.HasKey(DataManager.FLOOR_TEXTURE))
         {
-            StartCoroutine(SingletonMonoBehaviour<AssetBundleManager>.Instance.ChangeMaterialFromAssetBundle("floor", PlayerPrefs.GetString(DataManager.FLOOR_TEXTURE), floorpaperMat));
+            StartCoroutine(AssetBundleManager.Instance.ChangeMaterialFromAssetBundle("floor", PlayerPrefs.GetString(DataManager.FLOOR_TEXTURE), floorpaperMat));
         }
 
         //経験値ゲージ
@@ -99,12 +99,12 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
         switch (PlayerPrefs.GetInt(DataManager.COMPLETE_TUTORIAL_NUMBER))
         {
             case 1:
-                SingletonMonoBehaviour<UIManager>.Instance.mainPanel.SetActive(false);
-                SingletonMonoBehaviour<TextManager>.Instance.DisplayText(1);
+                UIManager.Instance.mainPanel.SetActive(false);
+                TextManager.Instance.DisplayText(1);
                 break;
             case 3:
-                SingletonMonoBehaviour<UIManager>.Instance.mainPanel.SetActive(false);
-                SingletonMonoBehaviour<TextManager>.Instance.DisplayText(10);
+                UIManager.Instance.mainPanel.SetActive(false);
+                TextManager.Instance.DisplayText(10);
                 break;
             default:
                 Destroy(god);
@@ -121,7 +121,7 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
             CalcHungryTime();
             UpdateHungrySlot();
             //なでている間に減った寂しさは指を離した時に保存されるので、それまでは計算し直さない
-            if (!SingletonMonoBehaviour<TouchManager>.Instance.isTouchDown)
+            if (!TouchManager.Instance.isTouchDown)
             {
                 UpdateLonelyData();
             }
@@ -172,7 +172,7 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
             if (!isFullStomach)
             {
                 isFullStomach = true;
-                SingletonMonoBehaviour<UIManager>.Instance.BtnFullStomachBonus.SetActive(true);
+                UIManager.Instance.BtnFullStomachBonus.SetActive(true);
             }
         }
         else
@@ -186,7 +186,7 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
     /// </summary>
     public bool CheckCanEat()
     {
-        return !SingletonMonoBehaviour<DataManager>.Instance.isSleeping && !myPockle.GetComponent<FollowObj>().isPickUp;
+        return !DataManager.Instance.isSleeping && !myPockle.GetComponent<FollowObj>().isPickUp;
     }
     #endregion
 
@@ -222,22 +222,22 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
     /// </summary>
     public void SwitchSleep()
     {
-        DataManager data = SingletonMonoBehaviour<DataManager>.Instance;
+        DataManager data = DataManager.Instance;
         data.isSleeping = !data.isSleeping;
         //睡眠値の回復・減少はここから数え直す
         data.sleepLessTime = 0;
         data.SaveSleepData(data.isSleeping);
 
         //部屋の電気は寝ている間だけ消す
-        WeatherManager weather = SingletonMonoBehaviour<WeatherManager>.Instance;
+        WeatherManager weather = WeatherManager.Instance;
         if (weather.roomLight.activeSelf == data.isSleeping)
         {
             weather.LightOff();
         }
         weather.ChangeWeather();
-        SingletonMonoBehaviour<UIManager>.Instance.ChangeLightImage();
+        UIManager.Instance.ChangeLightImage();
 
-        SoundManager sound = SingletonMonoBehaviour<SoundManager>.Instance;
+        SoundManager sound = SoundManager.Instance;
         sound.PlaySE(sound.SE_switch);
         sound.PlayBGM(data.isSleeping ? sound.BGM_sleep : sound.BGM_main);
     }
@@ -264,7 +264,7 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
     /// </summary>
     public void LevelUp()
     {
-        DataManager data = SingletonMonoBehaviour<DataManager>.Instance;
+        DataManager data = DataManager.Instance;
 
         //はみ出し分は次のレベルに持ち越す
         data.myPoint = data.extraPoint;
@@ -288,12 +288,12 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
         PlayerPrefs.Save();
 
         //レベルアップ画面
-        UIManager ui = SingletonMonoBehaviour<UIManager>.Instance;
+        UIManager ui = UIManager.Instance;
         ui.redBarText.text = data.mySnackPt + "";
         ui.blueBarText.text = data.myVegetablePt + "";
         ui.yellowBarText.text = data.mySweetsPt + "";
         SystemManager.PopUpPanel(ui.levelupPanel, true);
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_levelup);
+        SoundManager.Instance.PlaySE(SoundManager.Instance.SE_levelup);
 
         myPointSlot.fillAmount = data.tempMyPoint / data.maxMyPoint;
         pointText.text = data.tempMyPoint + "";

@@ -62,16 +62,16 @@ public class MoveCamera : MonoBehaviour {
 					{
 						// 花
 						case "Flower":
-							SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_spray);
+							SoundManager.Instance.PlaySE(SoundManager.Instance.SE_spray);
 							touchObj.GetComponentInParent<FlowerAnimation>().timer++;
-							GameObject particle = Instantiate(SingletonMonoBehaviour<RoomScript>.Instance.particle_spray);
+							GameObject particle = Instantiate(RoomScript.Instance.particle_spray);
 							particle.transform.position = touchObj.transform.position;
 							particle.GetComponent<ParticleSystem>().Simulate(0);
 							particle.GetComponent<ParticleSystem>().Play();
 							particle.GetComponent<ParticleSystem>().maxParticles = 20;
 
 							// 汚れ洗う
-							Color mudcolor = SingletonMonoBehaviour<RoomScript>.Instance.mudMat.color;
+							Color mudcolor = RoomScript.Instance.mudMat.color;
 					        // Each channel steps down only while above its floor (75/255 ≈ 0.294
 					        // for red), so it can end up to one step below. For example, red 0.30
 					        // becomes about 0.246.
@@ -84,11 +84,11 @@ public class MoveCamera : MonoBehaviour {
 					        if (mudcolor.b > 50/255f) {
 					            mudcolor.b -= 0.06184012f;
 					        }
-					        SingletonMonoBehaviour<RoomScript>.Instance.mudMat.color = mudcolor;
-					        if (SingletonMonoBehaviour<RoomScript>.Instance.tapMark.activeSelf)
+					        RoomScript.Instance.mudMat.color = mudcolor;
+					        if (RoomScript.Instance.tapMark.activeSelf)
 					        {
 						        StartCoroutine(SystemManager.FadeImage(
-							        SingletonMonoBehaviour<RoomScript>.Instance.tapMark,
+							        RoomScript.Instance.tapMark,
 							        0.4f,
 							        0f,
 							        false));					        	
@@ -96,14 +96,14 @@ public class MoveCamera : MonoBehaviour {
 						break;
 						// ポックル
 						case "Pockle":
-							SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_duck[0]);
+							SoundManager.Instance.PlaySE(SoundManager.Instance.SE_duck[0]);
 							touchObj.GetComponent<freewalk>().Touched();
 							touchObj.GetComponent<freewalk>().isRelax = false;
 							touchObj.GetComponent<freewalk>().isSit = false;
 						break;
 						// スペシャルポックル
 						case "SpecialPockle":
-							SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_duck[UnityEngine.Random.Range(0, 4)]);
+							SoundManager.Instance.PlaySE(SoundManager.Instance.SE_duck[UnityEngine.Random.Range(0, 4)]);
 						break;
 						// モニター
 						case "TVScreen":
@@ -112,24 +112,24 @@ public class MoveCamera : MonoBehaviour {
 						// DropItem
 						case "DropItem":
 							//  Get Item
-							SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_coin);
+							SoundManager.Instance.PlaySE(SoundManager.Instance.SE_coin);
 							Vector3 pos = Camera.main.WorldToScreenPoint(touchObj.transform.position);
-							pos = SingletonMonoBehaviour<RoomScript>.Instance.UICamera.ScreenToWorldPoint(pos);
+							pos = RoomScript.Instance.UICamera.ScreenToWorldPoint(pos);
 							// Set on the prefab before Instantiate so the clone starts at this
 							// UI-space position.
-							SingletonMonoBehaviour<RoomScript>.Instance.DropItemText_prefab.transform.localPosition = pos;
-							GameObject getItem = Instantiate(SingletonMonoBehaviour<RoomScript>.Instance.DropItemText_prefab);
+							RoomScript.Instance.DropItemText_prefab.transform.localPosition = pos;
+							GameObject getItem = Instantiate(RoomScript.Instance.DropItemText_prefab);
 							string itemName = string.Empty;
 							switch (touchObj.GetComponent<DropItemInfo>().itemName)
 							{
 								case "coin":
-									SingletonMonoBehaviour<DataManager>.Instance.AddCoin(1);
-									SingletonMonoBehaviour<RoomScript>.Instance.myCoinText.text = SingletonMonoBehaviour<DataManager>.Instance.myCoin + "";
+									DataManager.Instance.AddCoin(1);
+									RoomScript.Instance.myCoinText.text = DataManager.Instance.myCoin + "";
 									itemName = "コイン1枚";
 									break;
 								case "10coin":
-									SingletonMonoBehaviour<DataManager>.Instance.AddCoin(10);
-									SingletonMonoBehaviour<RoomScript>.Instance.myCoinText.text = SingletonMonoBehaviour<DataManager>.Instance.myCoin + "";
+									DataManager.Instance.AddCoin(10);
+									RoomScript.Instance.myCoinText.text = DataManager.Instance.myCoin + "";
 									itemName = "コイン10枚";
 
 									// Gacha 用　実はdropItemGameGet
@@ -138,17 +138,17 @@ public class MoveCamera : MonoBehaviour {
 								case "food":
 									// The id indexes both the food sheet list and foodValue, so it
 									// must be in range for both.
-									itemName = SingletonMonoBehaviour<DataManager>.Instance.foodSheet.sheets[0].list[touchObj.GetComponent<DropItemInfo>().id].Name_Ja;
+									itemName = DataManager.Instance.foodSheet.sheets[0].list[touchObj.GetComponent<DropItemInfo>().id].Name_Ja;
 									// Food 持ってる数加算
-									SingletonMonoBehaviour<DataManager>.Instance.foodValue[touchObj.GetComponent<DropItemInfo>().id]++;
+									DataManager.Instance.foodValue[touchObj.GetComponent<DropItemInfo>().id]++;
 									// 保存
-									PlayerPrefsEx.SetIntArray("ARRAY_FOOD_VALUE", SingletonMonoBehaviour<DataManager>.Instance.foodValue);
+									PlayerPrefsEx.SetIntArray("ARRAY_FOOD_VALUE", DataManager.Instance.foodValue);
 
 									// 達成Fを更新
 									int tmpTtl = 0;
-									for (int i=0; i<SingletonMonoBehaviour<DataManager>.Instance.foodValue.Length; i++)
+									for (int i=0; i<DataManager.Instance.foodValue.Length; i++)
 									{
-										tmpTtl += SingletonMonoBehaviour<DataManager>.Instance.foodValue[i];
+										tmpTtl += DataManager.Instance.foodValue[i];
 									}
 									DebugManager.Log(tmpTtl + "個のフードを持ってます");
 									
@@ -157,16 +157,16 @@ public class MoveCamera : MonoBehaviour {
 									switch (tmpTtl)
 									{
 										case 20:
-											SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(23);
+											DataManager.Instance.GetAchievement(23);
 											break;
 										case 50:
-											SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(24);
+											DataManager.Instance.GetAchievement(24);
 											break;
 										case 100:
-											SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(25);
+											DataManager.Instance.GetAchievement(25);
 											break;
 										case 300:
-											SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(26);
+											DataManager.Instance.GetAchievement(26);
 											break;
 									}
 
@@ -175,9 +175,9 @@ public class MoveCamera : MonoBehaviour {
 									break;
 							}
 							// 現在表示中は更新
-							if (SingletonMonoBehaviour<RoomScript>.Instance.presentText.gameObject.activeSelf)
+							if (RoomScript.Instance.presentText.gameObject.activeSelf)
 							{
-								SingletonMonoBehaviour<RoomScript>.Instance.UpdatePresentValueText();
+								RoomScript.Instance.UpdatePresentValueText();
 							}
 							// Disappear
 							Destroy(touchObj);
@@ -185,7 +185,7 @@ public class MoveCamera : MonoBehaviour {
 							getItem.GetComponent<UnityEngine.UI.Text>().text = "<color=#FFB83AFF>「 " + itemName + " 」</color><size=30>発見！</size>";
 
 							// ----- [ Config ] ----- //
-							getItem.transform.SetParent(SingletonMonoBehaviour<RoomScript>.Instance.roomPanel.transform);
+							getItem.transform.SetParent(RoomScript.Instance.roomPanel.transform);
 							// Starts at scale zero so it grows in. Two 0.8 s tweens take 1.6 s,
 							// which ends before the 2 s Destroy.
 							getItem.transform.localScale = new Vector3(0f,0f,0f);
@@ -215,7 +215,7 @@ public class MoveCamera : MonoBehaviour {
 		}
 		// This also skips the release handling below, so touchObj and boolHold are kept until a
 		// release happens while the camera is not stopped.
-		if (SingletonMonoBehaviour<RoomScript>.Instance.isStopCam)
+		if (RoomScript.Instance.isStopCam)
 		{
 			return;
 		}
@@ -294,7 +294,7 @@ public class MoveCamera : MonoBehaviour {
 					case "TVScreen":
 						if (touchObj.GetComponent<WebImageTexture>().URL != string.Empty)
 						{
-							SingletonMonoBehaviour<WebViewManager>.Instance.OpenURL(touchObj.GetComponent<WebImageTexture>().URL, "CM");
+							WebViewManager.Instance.OpenURL(touchObj.GetComponent<WebImageTexture>().URL, "CM");
 						}
 						break;
 					case "Item":

@@ -27,11 +27,11 @@ public class PockleManager : SingletonMonoBehaviour<PockleManager>
 
     if (Application.loadedLevelName == "Main")
     {
-      if (SingletonMonoBehaviour<DataManager>.Instance.myPockleAge != 0)
+      if (DataManager.Instance.myPockleAge != 0)
         clone.transform.localPosition = new Vector3(
-          Random.Range(-(SingletonMonoBehaviour<TouchManager>.Instance.maxAreaX - 1), SingletonMonoBehaviour<TouchManager>.Instance.maxAreaX - 1),
+          Random.Range(-(TouchManager.Instance.maxAreaX - 1), TouchManager.Instance.maxAreaX - 1),
           0,
-          Random.Range(-(SingletonMonoBehaviour<TouchManager>.Instance.maxAreaZ - 1), SingletonMonoBehaviour<TouchManager>.Instance.maxAreaZ - 1));
+          Random.Range(-(TouchManager.Instance.maxAreaZ - 1), TouchManager.Instance.maxAreaZ - 1));
     }
     else
     {
@@ -60,7 +60,7 @@ public class PockleManager : SingletonMonoBehaviour<PockleManager>
 
     SelectTexture(clone, _pockleName);
 
-    if (_pockleName == SingletonMonoBehaviour<DataManager>.Instance.myPockleName_En)
+    if (_pockleName == DataManager.Instance.myPockleName_En)
     {
       float x = Random.Range(-4f, 4f);
       float z = Random.Range(-4f, 4f);
@@ -240,23 +240,23 @@ public class PockleManager : SingletonMonoBehaviour<PockleManager>
   private void _CheckFoodBoxChild()
   {
     // フードボックスの子オブジェクトが残っていなかったらフォローオブジェクトを空にする
-    if (SingletonMonoBehaviour<MainScript>.Instance.FoodBox.transform.childCount == 0 ||
-      !SingletonMonoBehaviour<MainScript>.Instance.CheckCanEat())
+    if (MainScript.Instance.FoodBox.transform.childCount == 0 ||
+      !MainScript.Instance.CheckCanEat())
     {
-      SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetObj = null;
-      SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetPos = new Vector3(0, 0, 0);
+      MainScript.Instance.myPockle.GetComponent<FollowObj>().TargetObj = null;
+      MainScript.Instance.myPockle.GetComponent<FollowObj>().TargetPos = new Vector3(0, 0, 0);
     }
     else
     {
       // 一番近いFoodタグのオブジェクトを取得する
-      GameObject magnetObj = nearTagObj(SingletonMonoBehaviour<MainScript>.Instance.myPockle, "Food");
-      SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetObj = magnetObj;
-      SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().moveSpeed = Random.Range(0.3f, 1.0f);
+      GameObject magnetObj = nearTagObj(MainScript.Instance.myPockle, "Food");
+      MainScript.Instance.myPockle.GetComponent<FollowObj>().TargetObj = magnetObj;
+      MainScript.Instance.myPockle.GetComponent<FollowObj>().moveSpeed = Random.Range(0.3f, 1.0f);
 
       // 落ち着いている状態を解除
-      SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().isRelax = false;
+      MainScript.Instance.myPockle.GetComponent<FollowObj>().isRelax = false;
       // 座っている状況を中止
-      SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().isSit = false;
+      MainScript.Instance.myPockle.GetComponent<FollowObj>().isSit = false;
     }
   }
 

@@ -56,32 +56,32 @@ public class PurchaseManager : SingletonMonoBehaviour<PurchaseManager>
     switch (productIdentifier)
     {
       case PRODUCT_ID_COIN5000:
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_coin);
-        SingletonMonoBehaviour<DataManager>.Instance.AddCoin(5000);
-        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmPopupBG.SetActive(true);
-        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmBtnOK.SetActive(true);
-        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmText.text = "おじコインが 5000枚\n追加されたぞい！\nどうもありがとうございますのじゃ！";
-        SingletonMonoBehaviour<AnalyticsManager>.Instance.SendEvent("PurchaseUser_Android", PlayerPrefs.GetString("MY_CODE"), "5000Coin", 1);
+        SoundManager.Instance.PlaySE(SoundManager.Instance.SE_coin);
+        DataManager.Instance.AddCoin(5000);
+        ShopScript.Instance.purchaseComfirmPopupBG.SetActive(true);
+        ShopScript.Instance.purchaseComfirmBtnOK.SetActive(true);
+        ShopScript.Instance.purchaseComfirmText.text = "おじコインが 5000枚\n追加されたぞい！\nどうもありがとうございますのじゃ！";
+        AnalyticsManager.Instance.SendEvent("PurchaseUser_Android", PlayerPrefs.GetString("MY_CODE"), "5000Coin", 1);
         break;
       case PRODUCT_ID_COIN28000:
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_coin);
-        SingletonMonoBehaviour<DataManager>.Instance.AddCoin(28000);
-        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmPopupBG.SetActive(true);
-        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmBtnOK.SetActive(true);
-        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmText.text = "おじコインが 28000枚\n追加されたぞい！\nどうもありがとうございますのじゃ！";
-        SingletonMonoBehaviour<AnalyticsManager>.Instance.SendEvent("PurchaseUser_Android", PlayerPrefs.GetString("MY_CODE"), "28000Coin", 1);
+        SoundManager.Instance.PlaySE(SoundManager.Instance.SE_coin);
+        DataManager.Instance.AddCoin(28000);
+        ShopScript.Instance.purchaseComfirmPopupBG.SetActive(true);
+        ShopScript.Instance.purchaseComfirmBtnOK.SetActive(true);
+        ShopScript.Instance.purchaseComfirmText.text = "おじコインが 28000枚\n追加されたぞい！\nどうもありがとうございますのじゃ！";
+        AnalyticsManager.Instance.SendEvent("PurchaseUser_Android", PlayerPrefs.GetString("MY_CODE"), "28000Coin", 1);
         break;
       case PRODUCT_ID_COIN60000:
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_coin);
-        SingletonMonoBehaviour<DataManager>.Instance.AddCoin(60000);
-        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmPopupBG.SetActive(true);
-        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmBtnOK.SetActive(true);
-        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmText.text = "おじコインが 60000枚\n追加されたぞい！\nどうもありがとうございますのじゃ！";
-        SingletonMonoBehaviour<AnalyticsManager>.Instance.SendEvent("PurchaseUser_Android", PlayerPrefs.GetString("MY_CODE"), "60000Coin", 1);
+        SoundManager.Instance.PlaySE(SoundManager.Instance.SE_coin);
+        DataManager.Instance.AddCoin(60000);
+        ShopScript.Instance.purchaseComfirmPopupBG.SetActive(true);
+        ShopScript.Instance.purchaseComfirmBtnOK.SetActive(true);
+        ShopScript.Instance.purchaseComfirmText.text = "おじコインが 60000枚\n追加されたぞい！\nどうもありがとうございますのじゃ！";
+        AnalyticsManager.Instance.SendEvent("PurchaseUser_Android", PlayerPrefs.GetString("MY_CODE"), "60000Coin", 1);
         break;
     }
 
-    SingletonMonoBehaviour<ShopScript>.Instance.coinText.text = SingletonMonoBehaviour<DataManager>.Instance.myCoin + "";
+    ShopScript.Instance.coinText.text = DataManager.Instance.myCoin + "";
   }
 
   /// <summary>
@@ -93,11 +93,11 @@ public class PurchaseManager : SingletonMonoBehaviour<PurchaseManager>
     if (result.IsSucceeded)
     {
       DebugManager.Log("StoreKit Init Succeeded Available products count: " + IOSInAppPurchaseManager.Instance.Products.Count);
-      if (IOSInAppPurchaseManager.Instance.IsStoreLoaded && SingletonMonoBehaviour<CSVManager>.Instance.isEnableInAppPurchase)
+      if (IOSInAppPurchaseManager.Instance.IsStoreLoaded && CSVManager.Instance.isEnableInAppPurchase)
       {
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
-          SingletonMonoBehaviour<ShopScript>.Instance.btnPurchaseCoin.SetActive(true);
+          ShopScript.Instance.btnPurchaseCoin.SetActive(true);
         }
       }
     }
@@ -106,7 +106,7 @@ public class PurchaseManager : SingletonMonoBehaviour<PurchaseManager>
       DebugManager.Log("Error code: " + result.Error.Code + "\n"
           + "Error description:" + result.Error.Description);
 
-      SingletonMonoBehaviour<ShopScript>.Instance.btnPurchaseCoin.SetActive(false);
+      ShopScript.Instance.btnPurchaseCoin.SetActive(false);
     }
   }
 
@@ -127,7 +127,7 @@ public class PurchaseManager : SingletonMonoBehaviour<PurchaseManager>
         break;
 
       case InAppPurchaseState.Deferred:
-        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmPanel.SetActive(false);
+        ShopScript.Instance.purchaseComfirmPanel.SetActive(false);
         DebugManager.Log("InAppPurchaseState.Deferred");
         break;
 
@@ -135,7 +135,7 @@ public class PurchaseManager : SingletonMonoBehaviour<PurchaseManager>
         DebugManager.Log("Transaction failed with error, code: " + result.Error.Code);
         DebugManager.Log("Transaction failed with error, description: " + result.Error.Description);
 
-        SingletonMonoBehaviour<ShopScript>.Instance.purchaseComfirmPanel.SetActive(false);
+        ShopScript.Instance.purchaseComfirmPanel.SetActive(false);
         break;
     }
   }

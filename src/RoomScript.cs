@@ -116,8 +116,8 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	{
 		while (!Caching.ready) yield return null;
 
-		string myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + "gameobject/room/" + _assetName + ".unity3d";
-		using (WWW www = WWW.LoadFromCacheOrDownload(myURL, SingletonMonoBehaviour<AssetBundleManager>.Instance.version))
+		string myURL = AssetBundleManager.Instance.AssetBundleURL + "gameobject/room/" + _assetName + ".unity3d";
+		using (WWW www = WWW.LoadFromCacheOrDownload(myURL, AssetBundleManager.Instance.version))
 		{
 			yield return www;
 			if (www.error != null)
@@ -137,14 +137,14 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	}
 	void Awake()
 	{
-		SingletonMonoBehaviour<AdManager>.Instance.SetUnityAdsID();
+		AdManager.Instance.SetUnityAdsID();
 	}
 
 	// Use this for initialization
 	void Start()
 	{
 		//BGM再生
-		SingletonMonoBehaviour<SoundManager>.Instance.PlayBGM(SingletonMonoBehaviour<SoundManager>.Instance.BGM_main);
+		SoundManager.Instance.PlayBGM(SoundManager.Instance.BGM_main);
 
 		// MY_ROOM_SCALE defaults to 0 when it was never saved, which would scale the room box to
 		// nothing.
@@ -165,7 +165,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 
 			isStopCam = true;
 
-			SingletonMonoBehaviour<TextManager>.Instance.DisplayText(1);
+			TextManager.Instance.DisplayText(1);
 
 			//プロローグ表示
 			god = Instantiate(god_model) as GameObject;
@@ -179,8 +179,8 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 
 			Camera.main.GetComponent<MoveCamera>().cameraAngle = 2f;
 
-			SingletonMonoBehaviour<WeatherManager>.Instance.TimeHour = 20;
-			SingletonMonoBehaviour<WeatherManager>.Instance.ChangeWeather();
+			WeatherManager.Instance.TimeHour = 20;
+			WeatherManager.Instance.ChangeWeather();
 
 			Application.targetFrameRate = 30;
 		}
@@ -203,7 +203,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 
 				isStopCam = true;
 
-				SingletonMonoBehaviour<TextManager>.Instance.DirectDeisplayText("神ぽっくる", "新しい種を植えておいたから\nまた妖精水を吹きかけてほしいのじゃ");
+				TextManager.Instance.DirectDeisplayText("神ぽっくる", "新しい種を植えておいたから\nまた妖精水を吹きかけてほしいのじゃ");
 
 				//プロローグ表示
 				god = Instantiate(god_model) as GameObject;
@@ -222,11 +222,11 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 			else
 			{
 				//ルームインテリアを読み込む
-				if (SingletonMonoBehaviour<CSVManager>.Instance.roomInteriorList.Count != 0)
+				if (CSVManager.Instance.roomInteriorList.Count != 0)
 				{
-					for (int i = 0; i < SingletonMonoBehaviour<CSVManager>.Instance.roomInteriorList.Count; i++)
+					for (int i = 0; i < CSVManager.Instance.roomInteriorList.Count; i++)
 					{
-						string _interior = SingletonMonoBehaviour<CSVManager>.Instance.roomInteriorList[i];
+						string _interior = CSVManager.Instance.roomInteriorList[i];
 						StartCoroutine(RoomInteriorFromAssetBundle(_interior));
 					}
 				}
@@ -252,11 +252,11 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 				// pet is visiting.
 				if (PlayerPrefs.GetInt("COMPLETE_TUTORIAL_NUMBER") < 5)
 				{
-					SingletonMonoBehaviour<TextManager>.Instance.DisplayText(180);
+					TextManager.Instance.DisplayText(180);
 				}
 				else if (PlayerPrefs.GetInt("COMPLETE_TUTORIAL_NUMBER") < 6 && myPreviousPockle != null)
 				{
-					SingletonMonoBehaviour<TextManager>.Instance.DisplayText(190);
+					TextManager.Instance.DisplayText(190);
 				}
 
 				UpdateGameCount();
@@ -272,9 +272,9 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 				bestScoreUnit.SetActive(false);
 
 				UpdateGameCount();
-				myCoinText.text = SingletonMonoBehaviour<DataManager>.Instance.myCoin + "";
+				myCoinText.text = DataManager.Instance.myCoin + "";
 
-				resultMyCoinText.text = SingletonMonoBehaviour<DataManager>.Instance.myCoin + "";
+				resultMyCoinText.text = DataManager.Instance.myCoin + "";
 			}
 		}
 	}
@@ -295,7 +295,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	{
 		// fullGameTime is the UTC tick at which all three stars are full again, so this is the
 		// seconds still to wait; it goes negative once that moment has passed.
-		timeToFull = (int)((SingletonMonoBehaviour<DataManager>.Instance.fullGameTime - System.DateTime.UtcNow.Ticks) / TimeSpan.TicksPerSecond);
+		timeToFull = (int)((DataManager.Instance.fullGameTime - System.DateTime.UtcNow.Ticks) / TimeSpan.TicksPerSecond);
 		// Clamped to 0..2700 because three stars at 900 seconds each is the longest possible wait,
 		// and a past refill time must read as zero rather than a negative count.
 		timeToFull = Mathf.Clamp(timeToFull, 0, 2700);
@@ -334,7 +334,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 			gameCountStar[i].gameObject.SetActive(i < playValue);
 		}
 
-		gameTicketText.text = "x" + SingletonMonoBehaviour<DataManager>.Instance.itemValue[2];
+		gameTicketText.text = "x" + DataManager.Instance.itemValue[2];
 
 		useTicketIcon.SetActive(playValue <= 0);
 		retryTicketIcon.SetActive(playValue <= 0);
@@ -343,7 +343,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		if (playValue == 0 && Advertisement.isReady())
 		{
 			// Seconds since the last rewarded video, taken from the tick saved in WatchMovie.
-			int elapsedTime = (int)((System.DateTime.UtcNow.Ticks - SingletonMonoBehaviour<DataManager>.Instance.lastWatchMovieAdTime) / TimeSpan.TicksPerSecond);
+			int elapsedTime = (int)((System.DateTime.UtcNow.Ticks - DataManager.Instance.lastWatchMovieAdTime) / TimeSpan.TicksPerSecond);
 
 			// The add-ticket button is offered only when no stars remain, an ad is ready, and more
 			// than 30 minutes have passed since the last video.
@@ -361,16 +361,16 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	public void WatchMovie()
 	{
 		//ハート一個追加
-		SingletonMonoBehaviour<DataManager>.Instance.AddGameTicket(1);
+		DataManager.Instance.AddGameTicket(1);
 
 		//Unity広告表示
-		SingletonMonoBehaviour<AdManager>.Instance.ShowUnityAds();
+		AdManager.Instance.ShowUnityAds();
 
 		OpenAddTicketPanel(false);
 
 		//広告を見た時間を保存
-		SingletonMonoBehaviour<DataManager>.Instance.lastWatchMovieAdTime = System.DateTime.UtcNow.Ticks;
-		PlayerPrefs.SetString("LAST_WATCH_MOVIE_AD_TIME", SingletonMonoBehaviour<DataManager>.Instance.lastWatchMovieAdTime.ToString());
+		DataManager.Instance.lastWatchMovieAdTime = System.DateTime.UtcNow.Ticks;
+		PlayerPrefs.SetString("LAST_WATCH_MOVIE_AD_TIME", DataManager.Instance.lastWatchMovieAdTime.ToString());
 
 		btnAddTicket.SetActive(false);
 	}
@@ -379,16 +379,16 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	//プレイ回数を1回分回復(ドロップアイテム獲得毎に増える)
 	public void AddStar()
 	{
-		SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_coin);
+		SoundManager.Instance.PlaySE(SoundManager.Instance.SE_coin);
 
 		// Moving the full time 900 seconds earlier restores one star; when the stars are already
 		// full this only pushes the time further into the past, which the clamp in UpdateGameCount
 		// absorbs.
-		SingletonMonoBehaviour<DataManager>.Instance.fullGameTime -= 900 * TimeSpan.TicksPerSecond;
+		DataManager.Instance.fullGameTime -= 900 * TimeSpan.TicksPerSecond;
 
 		// The full time is persisted as a tick string so the refill keeps counting while the app
 		// is closed.
-		PlayerPrefs.SetString("FULL_GAME_TIME", SingletonMonoBehaviour<DataManager>.Instance.fullGameTime.ToString());
+		PlayerPrefs.SetString("FULL_GAME_TIME", DataManager.Instance.fullGameTime.ToString());
 		UpdateGameCount();
 	}
 
@@ -396,7 +396,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	{
 		// A past-generation pet needs at least one earlier generation, so the first generation
 		// never gets a visitor.
-		if (SingletonMonoBehaviour<DataManager>.Instance.latestPockleGeneration <= 1)
+		if (DataManager.Instance.latestPockleGeneration <= 1)
 		{
 			return;
 		}
@@ -424,7 +424,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 
 				// The generation is picked from 1 up to latestPockleGeneration - 1, so the newest
 				// generation never visits.
-				generationNum = UnityEngine.Random.Range(1, SingletonMonoBehaviour<DataManager>.Instance.latestPockleGeneration);
+				generationNum = UnityEngine.Random.Range(1, DataManager.Instance.latestPockleGeneration);
 				PlayerPrefs.SetInt("PREVIOUS_POCKLE_GENERATION", generationNum);
 
 				// A new visitor brings a fresh set of three gifts.
@@ -439,7 +439,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 			_hour = System.DateTime.Now.Hour;
 			PlayerPrefs.SetString("PREVIOUS_POCKLE_DATE", _day + "," + _hour);
 
-			generationNum = UnityEngine.Random.Range(1, SingletonMonoBehaviour<DataManager>.Instance.latestPockleGeneration);
+			generationNum = UnityEngine.Random.Range(1, DataManager.Instance.latestPockleGeneration);
 			PlayerPrefs.SetInt("PREVIOUS_POCKLE_GENERATION", generationNum);
 
 			PlayerPrefs.SetInt("GET_DROP_ITEM_VALUE", 0);
@@ -466,7 +466,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 
 				// A LikeFood of 20 marks the special favourite, ten-coin pieces; any other value
 				// indexes the food sheet.
-				int _likeFoodValue = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets[0].list[_seed].LikeFood;
+				int _likeFoodValue = DataManager.Instance.characterSheet.sheets[0].list[_seed].LikeFood;
 
 				//特別好物
 				if (_likeFoodValue == 20)
@@ -475,20 +475,20 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 				}
 				else
 				{
-					nowPreviousPockleLikeFoodName = SingletonMonoBehaviour<DataManager>.Instance.foodSheet.sheets[0].list[_likeFoodValue].Name_Ja;
+					nowPreviousPockleLikeFoodName = DataManager.Instance.foodSheet.sheets[0].list[_likeFoodValue].Name_Ja;
 				}
 
-				string pockleName = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets[0].list[_seed].Name_En;
+				string pockleName = DataManager.Instance.characterSheet.sheets[0].list[_seed].Name_En;
 
 				// This returns before presentText is updated, so the present label keeps whatever
 				// state it had.
-				if (_seed == SingletonMonoBehaviour<DataManager>.Instance.myPockleNo)
+				if (_seed == DataManager.Instance.myPockleNo)
 				{
 					DebugManager.Log("現在と名前がかぶった");
 					return;
 				}
 
-				GameObject previousPockle = SingletonMonoBehaviour<PockleManager>.Instance.CreatePockle(pockleName, freewalk_model, _seed_sat);
+				GameObject previousPockle = PockleManager.Instance.CreatePockle(pockleName, freewalk_model, _seed_sat);
 				myPreviousPockle = previousPockle;
 
 				CreatePockleDropItem(_likeFoodValue);
@@ -523,7 +523,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		else
 		{
 			int _foodNo = _likeFoodNo;
-			string foodPath = SingletonMonoBehaviour<DataManager>.Instance.foodSheet.sheets[0].list[_foodNo].Name_En;
+			string foodPath = DataManager.Instance.foodSheet.sheets[0].list[_foodNo].Name_En;
 
 			for (int j = 0; j < _value; j++)
 			{
@@ -620,7 +620,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	/// </summary>
 	public void UseStar()
 	{
-		SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_get);
+		SoundManager.Instance.PlaySE(SoundManager.Instance.SE_get);
 
 		// Hides the rightmost lit star, so playValue must be at least 1 here or the index is -1.
 		GameObject displayObj = gameCountStar[playValue - 1].gameObject;
@@ -633,20 +633,20 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		//ハートが全回復している場合
 		if (timeToFull <= 0)
 		{
-			SingletonMonoBehaviour<DataManager>.Instance.fullGameTime = now + fullGameTime;
+			DataManager.Instance.fullGameTime = now + fullGameTime;
 		}
 		//ハートが１～２個回復している場合
 		else if (timeToFull <= 1800)
 		{
-			SingletonMonoBehaviour<DataManager>.Instance.fullGameTime += fullGameTime;
+			DataManager.Instance.fullGameTime += fullGameTime;
 		}
 		//ハートが回復していない場合
 		else
 		{
-			SingletonMonoBehaviour<DataManager>.Instance.fullGameTime = now + fullGameTime * 3;
+			DataManager.Instance.fullGameTime = now + fullGameTime * 3;
 		}
 
-		PlayerPrefs.SetString("FULL_GAME_TIME", SingletonMonoBehaviour<DataManager>.Instance.fullGameTime.ToString());
+		PlayerPrefs.SetString("FULL_GAME_TIME", DataManager.Instance.fullGameTime.ToString());
 	}
 
 	void StartUseAnimation()
@@ -677,7 +677,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 			isUseStar = true;
 		}
 
-		SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_coin);
+		SoundManager.Instance.PlaySE(SoundManager.Instance.SE_coin);
 
 		//フェードしながら消える
 		StartCoroutine(SystemManager.FadeImage(iconObj, 1.0f, 0, false));
@@ -700,7 +700,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	public void PlayEscapeGame()
 	{
 		// A run can start with a star or with at least one ticket in itemValue[2].
-		if (playValue > 0 || (SingletonMonoBehaviour<DataManager>.Instance.itemValue[2] > 0))
+		if (playValue > 0 || (DataManager.Instance.itemValue[2] > 0))
 		{
 			roomPanel.SetActive(false);
 			btnAddTicket.SetActive(false);
@@ -738,7 +738,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 			iTween.ShakeScale(starUnit, iTween.Hash("y", 1.1, "time", 1f));
 			iTween.ShakeScale(gameTicketUnit, iTween.Hash("y", 1.1, "time", 1f));
 
-			SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_duck[0]);
+			SoundManager.Instance.PlaySE(SoundManager.Instance.SE_duck[0]);
 		}
 	}
 
@@ -822,7 +822,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	public void PauseGame()
 	{
 		Time.timeScale = 0;
-		SingletonMonoBehaviour<SoundManager>.Instance.PauseBGM();
+		SoundManager.Instance.PauseBGM();
 
 		pausePopUp.SetActive(true);
 	}
@@ -831,17 +831,17 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	{
 		Time.timeScale = 1;
 		// PauseBGM toggles, so this plays again the music that PauseGame paused.
-		SingletonMonoBehaviour<SoundManager>.Instance.PauseBGM();
+		SoundManager.Instance.PauseBGM();
 		pausePopUp.SetActive(false);
 	}
 
 	public void RetryGame()
 	{
 		//回数が残っているか有料アイテムを持っている場合
-		if (playValue > 0 || (SingletonMonoBehaviour<DataManager>.Instance.itemValue[2] > 0))
+		if (playValue > 0 || (DataManager.Instance.itemValue[2] > 0))
 		{
 			//選ぶ用ポックルの削除
-			foreach (Transform _body in SingletonMonoBehaviour<PockleManager>.Instance.pockleBox.transform)
+			foreach (Transform _body in PockleManager.Instance.pockleBox.transform)
 			{
 				Destroy(_body.gameObject);
 			}
@@ -870,20 +870,20 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 	public void RetireGame()
 	{
 		//星を使用している場合
-		if (SingletonMonoBehaviour<RoomScript>.Instance.isUseStar)
+		if (RoomScript.Instance.isUseStar)
 		{
 			DebugManager.Log("星使用");
-			SingletonMonoBehaviour<RoomScript>.Instance.UseStar();
-			SingletonMonoBehaviour<RoomScript>.Instance.isUseStar = false;
+			RoomScript.Instance.UseStar();
+			RoomScript.Instance.isUseStar = false;
 		}
 		//チケットを使用している場合
 		else
 		{
-			SingletonMonoBehaviour<DataManager>.Instance.AddGameTicket(-1);
+			DataManager.Instance.AddGameTicket(-1);
 		}
 
 		//スコアに応じたコインをもらう
-		SingletonMonoBehaviour<DataManager>.Instance.AddCoin(Camera.main.GetComponent<EscapeGame>().getCoin);
+		DataManager.Instance.AddCoin(Camera.main.GetComponent<EscapeGame>().getCoin);
 
 		// The round ends here, as a catch ends it, so no hunter can finish it once more.
 		Camera.main.GetComponent<EscapeGame>().isPlayingGame = false;
@@ -898,16 +898,16 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		//リザルトで徐々に増えるコインを表示したのが０になるように
 		Camera.main.GetComponent<EscapeGame>().getCoin = 0;
 
-		SingletonMonoBehaviour<SystemManager>.Instance.ChangeScean("Room");
+		SystemManager.Instance.ChangeScean("Room");
 	}
 
 	public void SkipCoinCount()
 	{
 		// Jumps the displayed coins to one below the total, so the counting loop ends after one
 		// more step.
-		if (instantMyCoin < SingletonMonoBehaviour<DataManager>.Instance.myCoin)
+		if (instantMyCoin < DataManager.Instance.myCoin)
 		{
-			instantMyCoin = SingletonMonoBehaviour<DataManager>.Instance.myCoin - 1;
+			instantMyCoin = DataManager.Instance.myCoin - 1;
 			Camera.main.GetComponent<EscapeGame>().getCoin = 1;
 		}
 	}
@@ -918,7 +918,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		yield return new WaitForSeconds(waittime);
 
 		// Counts up one coin about every 0.06 seconds until the display reaches the stored total.
-		while (instantMyCoin < SingletonMonoBehaviour<DataManager>.Instance.myCoin)
+		while (instantMyCoin < DataManager.Instance.myCoin)
 		{
 			float time = 0;
 			while (time <= 0.06f)
@@ -932,11 +932,11 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 			myCoinText.text = instantMyCoin + "";
 			resultMyCoinText.text = instantMyCoin + "";
 
-			SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_coin);
+			SoundManager.Instance.PlaySE(SoundManager.Instance.SE_coin);
 			yield return null;
 		}
 
 		// Once the count ends, the room label shows the stored total.
-		myCoinText.text = SingletonMonoBehaviour<DataManager>.Instance.myCoin + "";
+		myCoinText.text = DataManager.Instance.myCoin + "";
 	}
 }

@@ -20,7 +20,7 @@ public class RotateZukanPockle : MonoBehaviour, IEventSystemHandler,IBeginDragHa
         // Less than 10 pixels of horizontal movement counts as a tap and closes the detail view.
         if (Mathf.Abs(beginPosY - Input.mousePosition.x) < 10)
         {
-            SingletonMonoBehaviour<UIManager>.Instance.OpenZukanDetail(false);
+            UIManager.Instance.OpenZukanDetail(false);
         }
     }
 
@@ -37,14 +37,14 @@ public class RotateZukanPockle : MonoBehaviour, IEventSystemHandler,IBeginDragHa
                 // Measured from the press point, not per frame, so turning speeds up the further
                 // the drag goes. 100 pixels gives 2° per frame.
                 dragDistanceX = beginPosY - Input.mousePosition.x;
-                SingletonMonoBehaviour<UIManager>.Instance.displaying_MyPockle.transform.Rotate(0, dragDistanceX / 50, 0);
+                UIManager.Instance.displaying_MyPockle.transform.Rotate(0, dragDistanceX / 50, 0);
             }
         }
         else
         {
             // Spins 0.5° per frame while no button is held. displaying_MyPockle must already be
             // set.
-            SingletonMonoBehaviour<UIManager>.Instance.displaying_MyPockle.transform.Rotate(0, 0.5f, 0);
+            UIManager.Instance.displaying_MyPockle.transform.Rotate(0, 0.5f, 0);
         }
     }
 

@@ -26,15 +26,15 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
     {
         // Recording buttons are shown only when both the device supports Everyplay and the CSV
         // setting enables it; either check failing hides both buttons.
-        if (Everyplay.IsSupported() && SingletonMonoBehaviour<CSVManager>.Instance.isEnableEveryPlay)
+        if (Everyplay.IsSupported() && CSVManager.Instance.isEnableEveryPlay)
          {
-            SingletonMonoBehaviour<UIManager>.Instance.Btn_Menu_Movie.SetActive(true);
-            SingletonMonoBehaviour<UIManager>.Instance.Btn_Watch_Movie.SetActive(true);
+            UIManager.Instance.Btn_Menu_Movie.SetActive(true);
+            UIManager.Instance.Btn_Watch_Movie.SetActive(true);
             DebugManager.Log("EveryPlay対応");
            
         }else {
-            SingletonMonoBehaviour<UIManager>.Instance.Btn_Menu_Movie.SetActive(false);
-            SingletonMonoBehaviour<UIManager>.Instance.Btn_Watch_Movie.SetActive(false);
+            UIManager.Instance.Btn_Menu_Movie.SetActive(false);
+            UIManager.Instance.Btn_Watch_Movie.SetActive(false);
             DebugManager.Log("EveryPlay対応していません");
         }
     }
@@ -48,7 +48,7 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
         
             // While recording, the mark flips on each tick, so it blinks with a two-second period.
             if (Everyplay.IsRecordingSupported() && Everyplay.IsRecording()) {
-                SingletonMonoBehaviour<UIManager>.Instance.recordingMark.SetActive(!SingletonMonoBehaviour<UIManager>.Instance.recordingMark.activeSelf);
+                UIManager.Instance.recordingMark.SetActive(!UIManager.Instance.recordingMark.activeSelf);
             }
         }
     }
@@ -60,9 +60,9 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
         if (pause && Everyplay.IsRecording())
         {
             Everyplay.StopRecording();
-            SingletonMonoBehaviour<UIManager>.Instance.recordingMark.SetActive(false);
-            SingletonMonoBehaviour<UIManager>.Instance.btnStopRecording.SetActive(false);
-            SingletonMonoBehaviour<UIManager>.Instance.transitionTabs.SetActive(true);
+            UIManager.Instance.recordingMark.SetActive(false);
+            UIManager.Instance.btnStopRecording.SetActive(false);
+            UIManager.Instance.transitionTabs.SetActive(true);
             
         }
     }
@@ -72,9 +72,9 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
         if (Everyplay.IsRecording())
         {
             Everyplay.StopRecording();
-            SingletonMonoBehaviour<UIManager>.Instance.recordingMark.SetActive(false);
-            SingletonMonoBehaviour<UIManager>.Instance.btnStopRecording.SetActive(false);
-            SingletonMonoBehaviour<UIManager>.Instance.transitionTabs.SetActive(true);
+            UIManager.Instance.recordingMark.SetActive(false);
+            UIManager.Instance.btnStopRecording.SetActive(false);
+            UIManager.Instance.transitionTabs.SetActive(true);
 
         }
     }
@@ -91,13 +91,13 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
             {
                 // An open menu is toggled closed before recording so it does not appear in the
                 // video.
-                if (SingletonMonoBehaviour<UIManager>.Instance.isOpenMenu)
+                if (UIManager.Instance.isOpenMenu)
                 {
-                    SingletonMonoBehaviour<UIManager>.Instance.OpenMenu();
+                    UIManager.Instance.OpenMenu();
                 }
 
                 // バナーを非表示にする
-                SingletonMonoBehaviour<AdManager>.Instance.HideBanner();
+                AdManager.Instance.HideBanner();
 
                 // 少し間を開ける
                 Invoke("StartRecord", 0.6f);
@@ -117,9 +117,9 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
 
         Everyplay.StartRecording();
 
-        SingletonMonoBehaviour<UIManager>.Instance.recordingMark.SetActive(true);
-        SingletonMonoBehaviour<UIManager>.Instance.btnStopRecording.SetActive(true);
-        SingletonMonoBehaviour<UIManager>.Instance.transitionTabs.SetActive(false);
+        UIManager.Instance.recordingMark.SetActive(true);
+        UIManager.Instance.btnStopRecording.SetActive(true);
+        UIManager.Instance.transitionTabs.SetActive(false);
     }
 
 
@@ -129,9 +129,9 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
         // The finished clip is opened for playback straight after every manual stop.
         Everyplay.PlayLastRecording();
 
-        SingletonMonoBehaviour<UIManager>.Instance.recordingMark.SetActive(false);
-        SingletonMonoBehaviour<UIManager>.Instance.btnStopRecording.SetActive(false);
-        SingletonMonoBehaviour<UIManager>.Instance.transitionTabs.SetActive(true);
+        UIManager.Instance.recordingMark.SetActive(false);
+        UIManager.Instance.btnStopRecording.SetActive(false);
+        UIManager.Instance.transitionTabs.SetActive(true);
     
     }
 
@@ -148,16 +148,16 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
         // by DisplayCanvas) closes the preview and resumes.
         if (Time.timeScale != 0.0f)
 		{
-            if(SingletonMonoBehaviour<CameraManager>.Instance) {
-                SingletonMonoBehaviour<CameraManager>.Instance.orbitSpeedX = 0.0f;
-                SingletonMonoBehaviour<CameraManager>.Instance.orbitSpeedY = 0.0f;
+            if(CameraManager.Instance) {
+                CameraManager.Instance.orbitSpeedX = 0.0f;
+                CameraManager.Instance.orbitSpeedY = 0.0f;
             }
 
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_camera);
+            SoundManager.Instance.PlaySE(SoundManager.Instance.SE_camera);
 
             // The main panel is hidden before capture so UI is left out of the image; the capture
             // coroutine reads pixels only at end of frame, after this change is drawn.
-            SingletonMonoBehaviour<UIManager>.Instance.mainPanel.SetActive(false);
+            UIManager.Instance.mainPanel.SetActive(false);
 
             GetScreenshot();
 
@@ -165,16 +165,16 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
 			// not captured itself.
 			this.Invoke("DisplayCanvas", 0.05f);
 
-            SingletonMonoBehaviour<AdManager>.Instance.HideBanner();
+            AdManager.Instance.HideBanner();
 
         }else {
             Time.timeScale = 1.0f;
 
             // PauseBGM toggles, so calling it here resumes the music paused in DisplayCanvas, as
             // long as the BGM setting is on.
-            SingletonMonoBehaviour<SoundManager>.Instance.PauseBGM();
+            SoundManager.Instance.PauseBGM();
 
-            SingletonMonoBehaviour<UIManager>.Instance.mainPanel.SetActive(true);
+            UIManager.Instance.mainPanel.SetActive(true);
 
             ScreenShotPanel.gameObject.SetActive(false);
         }
@@ -185,7 +185,7 @@ public class ScreenShotManager : SingletonMonoBehaviour<ScreenShotManager>
         // Freezing time makes the next TakePicture call take the close branch.
         Time.timeScale = 0f;
 
-        SingletonMonoBehaviour<SoundManager>.Instance.PauseBGM();
+        SoundManager.Instance.PauseBGM();
 
         ScreenShotPanel.gameObject.SetActive(true);
     }

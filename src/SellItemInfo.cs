@@ -57,12 +57,12 @@ public class SellItemInfo : MonoBehaviour {
 	public void SelectThisItem()
 	{
 		if (isLoadedAssetBundle) {
-			string [] itemInfo = SingletonMonoBehaviour<CSVManager>.Instance.FindNamePriceFromAssetName (myCategory, myAssetName);
+			string [] itemInfo = CSVManager.Instance.FindNamePriceFromAssetName (myCategory, myAssetName);
 			myName_Ja = itemInfo [0];
 			// Selling pays a quarter of the list price with integer division, e.g. 150 gives 37.
 			myPrice = int.Parse (itemInfo [1]) / 4;
 			myMaxStock = int.Parse (itemInfo [2]);
-			SingletonMonoBehaviour<ShopScript>.Instance.SelectItem_Sell (myName_Ja, myPrice, gameObject);
+			ShopScript.Instance.SelectItem_Sell (myName_Ja, myPrice, gameObject);
 		} else if (loadingText.activeSelf) {
 			StartCoroutine (LoadAssetBundle ());
 		}
@@ -182,14 +182,14 @@ public class SellItemInfo : MonoBehaviour {
 
 
 			if (is3D) {
-				myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + "gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
+				myURL = AssetBundleManager.Instance.AssetBundleURL + "gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
 			} else {
-				myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + "image/shop/" + myCategory + "/" + myAssetName + ".unity3d";
+				myURL = AssetBundleManager.Instance.AssetBundleURL + "image/shop/" + myCategory + "/" + myAssetName + ".unity3d";
 			}
 
 			// The version number selects the cached copy; the same URL with a new version
 			// downloads again.
-			using(www = WWW.LoadFromCacheOrDownload(myURL, SingletonMonoBehaviour<AssetBundleManager>.Instance.version)) {
+			using(www = WWW.LoadFromCacheOrDownload(myURL, AssetBundleManager.Instance.version)) {
 				yield return www;
 				//WWWのダウンロード中にエラーがあった場合
 				if (www.error != null) {

@@ -98,7 +98,7 @@ public class ShopItemInfo : MonoBehaviour {
 				// The debug category loads from Resources and only in debug mode; otherwise it
 				// stays blank.
 				if (myCategory == "debug") {
-					if (SingletonMonoBehaviour<DataManager>.Instance.isDebug) {
+					if (DataManager.Instance.isDebug) {
 						LoadResource ();
 					}
 				} else {
@@ -140,7 +140,7 @@ public class ShopItemInfo : MonoBehaviour {
 	void Start()
 	{
 		// The New badge shows only on items whose level equals the player's current level.
-		if (SingletonMonoBehaviour<DataManager>.Instance.myLevel == myLevel) {
+		if (DataManager.Instance.myLevel == myLevel) {
 			NewInfo.SetActive (true);
 		} else {
 			NewInfo.SetActive (false);
@@ -208,13 +208,13 @@ public class ShopItemInfo : MonoBehaviour {
 
 			string myURL = string.Empty;
 			if (is3D) {
-				myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + "gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
+				myURL = AssetBundleManager.Instance.AssetBundleURL + "gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
 			} else {
-				myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + "image/shop/" + myCategory + "/" + myAssetName + ".unity3d";
+				myURL = AssetBundleManager.Instance.AssetBundleURL + "image/shop/" + myCategory + "/" + myAssetName + ".unity3d";
 			}
 
 			// The using block disposes the request, but www keeps pointing at it for OnDestroy.
-			using(www = WWW.LoadFromCacheOrDownload(myURL, SingletonMonoBehaviour<AssetBundleManager>.Instance.version)) {
+			using(www = WWW.LoadFromCacheOrDownload(myURL, AssetBundleManager.Instance.version)) {
 				yield return www;
 				//WWWのダウンロード中にエラーがあった場合
 				if (www.error != null) {
@@ -290,7 +290,7 @@ public class ShopItemInfo : MonoBehaviour {
 	/// </summary>
 	void LoadResource()
 	{
-		if (SingletonMonoBehaviour<DataManager>.Instance.isDebug) {
+		if (DataManager.Instance.isDebug) {
 			myItem3D = Instantiate (Resources.Load ("Prefab/Debug/" + myAssetName)) as GameObject;
 			myItem3D.transform.parent = this.transform;
 			myItem3D.layer = 5;

@@ -26,7 +26,7 @@ public class ShopItemInfo_CantExchange : MonoBehaviour {
 	void Start()
 	{
 		//開放に必要なレベルまであと5以内なら、プリロードしておく
-		if (SingletonMonoBehaviour<DataManager>.Instance.myLevel +5 >= myLevel) {
+		if (DataManager.Instance.myLevel +5 >= myLevel) {
 			StartCoroutine (PreLoadAssetBundle ());
 		}
 	}
@@ -46,11 +46,11 @@ public class ShopItemInfo_CantExchange : MonoBehaviour {
 
 			string myURL = string.Empty;
 			if (is3D) {
-				myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + "gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
+				myURL = AssetBundleManager.Instance.AssetBundleURL + "gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
 			} else {
-				myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + "image/shop/" + myCategory + "/" + myAssetName + ".unity3d";
+				myURL = AssetBundleManager.Instance.AssetBundleURL + "image/shop/" + myCategory + "/" + myAssetName + ".unity3d";
 			}
-			using (WWW www = WWW.LoadFromCacheOrDownload (myURL, SingletonMonoBehaviour<AssetBundleManager>.Instance.version)) {
+			using (WWW www = WWW.LoadFromCacheOrDownload (myURL, AssetBundleManager.Instance.version)) {
 				yield return www;
 				//WWWのダウンロード中にエラーがあった場合
 				if (www.error != null) {
@@ -68,7 +68,7 @@ public class ShopItemInfo_CantExchange : MonoBehaviour {
 				myAssetbundle.Unload (false);
 				myAssetbundle = null;
 
-				DebugManager.LogWarning ("【" + myAssetName + "】プリロード成功 あと" + (myLevel - SingletonMonoBehaviour<DataManager>.Instance.myLevel) + "レベルで出現予定");
+				DebugManager.LogWarning ("【" + myAssetName + "】プリロード成功 あと" + (myLevel - DataManager.Instance.myLevel) + "レベルで出現予定");
 			} else {
 				DebugManager.LogWarning ("【" + myAssetName + "】プリロード失敗");
 			}

@@ -56,6 +56,6 @@ public class ShopItemInfo_Item : MonoBehaviour {
 
 	public void SelectThisItem()
 	{
-		SingletonMonoBehaviour<ShopScript>.Instance.SelectItem(myName_Ja, myPrice, gameObject);
+		ShopScript.Instance.SelectItem(myName_Ja, myPrice, gameObject);
 	}
 }

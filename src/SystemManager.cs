@@ -22,9 +22,9 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
             {
                // ------------- タイトル --------------------
                 case "Title":
-                    if(SingletonMonoBehaviour<WebViewManager>.Instance.webPanel.activeSelf) {
+                    if(WebViewManager.Instance.webPanel.activeSelf) {
                         // WEBビューを閉じる
-                        SingletonMonoBehaviour<WebViewManager>.Instance.CloseWebView();
+                        WebViewManager.Instance.CloseWebView();
                     }
                     break;
              // ------------- ホーム --------------------
@@ -33,56 +33,56 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
                         // ゲームが始動していない内は処理しない
 
                     } else {
-                        if (SingletonMonoBehaviour<WebViewManager>.Instance.webPanel.activeSelf)
+                        if (WebViewManager.Instance.webPanel.activeSelf)
                         {
                             // WEBビューを閉じる
-                            SingletonMonoBehaviour<WebViewManager>.Instance.CloseWebView();
+                            WebViewManager.Instance.CloseWebView();
                         }
-                        else if (SingletonMonoBehaviour<UIManager>.Instance.SettingPanel.activeSelf)
+                        else if (UIManager.Instance.SettingPanel.activeSelf)
                     {
-                        SingletonMonoBehaviour<UIManager>.Instance.OpenSetting(false);
+                        UIManager.Instance.OpenSetting(false);
                     }
-                    else if (SingletonMonoBehaviour<ScreenShotManager>.Instance.ScreenShotPanel.gameObject.activeSelf)
+                    else if (ScreenShotManager.Instance.ScreenShotPanel.gameObject.activeSelf)
                     {
                         // スクショを閉じる
-                        SingletonMonoBehaviour<ScreenShotManager>.Instance.TakePicture();
+                        ScreenShotManager.Instance.TakePicture();
 
                     }
-                    else if (SingletonMonoBehaviour<UIManager>.Instance.pocketBookPanel.activeSelf)
+                    else if (UIManager.Instance.pocketBookPanel.activeSelf)
                     {
                         // 他のパネルが開いていない状況であれば図鑑を閉じる
-                        SingletonMonoBehaviour<UIManager>.Instance.CloseAchevementPanel();
-                        SingletonMonoBehaviour<UIManager>.Instance.OpenPocketBook();
+                        UIManager.Instance.CloseAchevementPanel();
+                        UIManager.Instance.OpenPocketBook();
                     }
-                    else if(SingletonMonoBehaviour<UIManager>.Instance.rearrangePanel.activeSelf) {
-                        if (SingletonMonoBehaviour<UIManager>.Instance.isOpenItemPanel)
+                    else if(UIManager.Instance.rearrangePanel.activeSelf) {
+                        if (UIManager.Instance.isOpenItemPanel)
                         {
                             // アイテムパネルを閉める
-                            SingletonMonoBehaviour<UIManager>.Instance.OpenItemPanel(false);
+                            UIManager.Instance.OpenItemPanel(false);
                         }
                         else {
                             // 模様替えを閉める
-                            SingletonMonoBehaviour<UIManager>.Instance.RearrangeInterior(false);
+                            UIManager.Instance.RearrangeInterior(false);
                         }
 
                     }
-                    else if (SingletonMonoBehaviour<UIManager>.Instance.isOpenMenu)
+                    else if (UIManager.Instance.isOpenMenu)
                     {
 
-                        if (SingletonMonoBehaviour<UIManager>.Instance.isOpenFoodPanel) {
-                            SingletonMonoBehaviour<UIManager>.Instance.OpenFoodPanel();
+                        if (UIManager.Instance.isOpenFoodPanel) {
+                            UIManager.Instance.OpenFoodPanel();
                         }
-                        if (SingletonMonoBehaviour<UIManager>.Instance.isOpenLight) {
-                            SingletonMonoBehaviour<UIManager>.Instance.OpenLight();
+                        if (UIManager.Instance.isOpenLight) {
+                            UIManager.Instance.OpenLight();
                         }
 
                         // 体幹ポケがいるメイン画面で戻るボタンが押されたら、メニュをを閉める
-                        SingletonMonoBehaviour<UIManager>.Instance.OpenMenu();
+                        UIManager.Instance.OpenMenu();
                     }
                     else
                     {
                         // ダイヤログを表示させずゲームを終了する場合を変更。
-                        SingletonMonoBehaviour<AdManager>.Instance.ShowIntersFinishAdfuri();
+                        AdManager.Instance.ShowIntersFinishAdfuri();
                     }
                     }
                     break;
@@ -96,12 +96,12 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
                     }
                     else
                     {
-                        if (SingletonMonoBehaviour<WebViewManager>.Instance.webPanel.activeSelf)
+                        if (WebViewManager.Instance.webPanel.activeSelf)
                         {
                             // WEBビューを閉じる
-                            SingletonMonoBehaviour<WebViewManager>.Instance.CloseWebView();
+                            WebViewManager.Instance.CloseWebView();
                         }
-                        else if (SingletonMonoBehaviour<RoomScript>.Instance.roomPanel.activeSelf)
+                        else if (RoomScript.Instance.roomPanel.activeSelf)
                         {
                             ChangeScean("Main");
                         }
@@ -128,10 +128,10 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
                     }
                     else
                     {
-                        if (SingletonMonoBehaviour<WebViewManager>.Instance.webPanel.activeSelf)
+                        if (WebViewManager.Instance.webPanel.activeSelf)
                         {
                             // WEBビューを閉じる
-                            SingletonMonoBehaviour<WebViewManager>.Instance.CloseWebView();
+                            WebViewManager.Instance.CloseWebView();
                         }
                         else
                         {
@@ -201,7 +201,7 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
 
     private void Start()
     {
-        if (SingletonMonoBehaviour<DataManager>.Instance.isDebug)
+        if (DataManager.Instance.isDebug)
         {
             Application.LoadLevelAdditive("Debug");
         }
@@ -241,13 +241,13 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
     public void ChangeScean(string _nextScean)
     {
 
-        if (SingletonMonoBehaviour<DataManager>.Instance.nowPockleGeneration == 1 && SingletonMonoBehaviour<DataManager>.Instance.myPockleAge == 0)
+        if (DataManager.Instance.nowPockleGeneration == 1 && DataManager.Instance.myPockleAge == 0)
         {
             if (Application.loadedLevelName == "Main" || Application.loadedLevelName == "Farm")
             {
                 if (_nextScean == "Room" || _nextScean == "Shop")
                 {
-                    SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_duck[0]);
+                    SoundManager.Instance.PlaySE(SoundManager.Instance.SE_duck[0]);
                     return;
                 }
             }
@@ -256,7 +256,7 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
         if (PlayerPrefs.GetInt("COMPLETE_TUTORIAL_NUMBER") < 2 && _nextScean == "Farm")
         {
             // 畑に行く条件を満たせていなければ、枝豆畑に行けないようにする
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_duck[0]);
+            SoundManager.Instance.PlaySE(SoundManager.Instance.SE_duck[0]);
             return;
         }
 
@@ -266,46 +266,46 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
 
             case "Main":
                 // 寝てる場合は位置情報を記録する
-                if (SingletonMonoBehaviour<DataManager>.Instance.isSleeping || SingletonMonoBehaviour<DataManager>.Instance.myPockleAge == 0)
+                if (DataManager.Instance.isSleeping || DataManager.Instance.myPockleAge == 0)
                 {
                     // いつ画面遷移しても寝た位置から始まるようにするため
-                    PlayerPrefsEx.SetVector3("MY_POCKLE_SLEEP_POS", SingletonMonoBehaviour<MainScript>.Instance.myPockle.transform.position);
+                    PlayerPrefsEx.SetVector3("MY_POCKLE_SLEEP_POS", MainScript.Instance.myPockle.transform.position);
                     PlayerPrefs.Save();
                 }
 
-                if (SingletonMonoBehaviour<MainScript>.Instance.myPockle != null)
+                if (MainScript.Instance.myPockle != null)
                 {
-                    SingletonMonoBehaviour<MainScript>.Instance.myPockle = null;
+                    MainScript.Instance.myPockle = null;
                 }
-                if (SingletonMonoBehaviour<MainScript>.Instance.myPreviousPockle != null)
+                if (MainScript.Instance.myPreviousPockle != null)
                 {
-                    SingletonMonoBehaviour<MainScript>.Instance.myPreviousPockle = null;
+                    MainScript.Instance.myPreviousPockle = null;
                 }
-                for (int i = 0; i < SingletonMonoBehaviour<MainScript>.Instance.myInterior.Length; i++)
+                for (int i = 0; i < MainScript.Instance.myInterior.Length; i++)
                 {
-                    if (SingletonMonoBehaviour<MainScript>.Instance.myInterior[i] != null)
+                    if (MainScript.Instance.myInterior[i] != null)
                     {
-                        SingletonMonoBehaviour<MainScript>.Instance.myInterior[i] = null;
+                        MainScript.Instance.myInterior[i] = null;
                     }
                 }
-                for (int i = 0; i < SingletonMonoBehaviour<AssetBundleManager>.Instance.gameObjectArray.Length; i++)
+                for (int i = 0; i < AssetBundleManager.Instance.gameObjectArray.Length; i++)
                 {
-                    if (SingletonMonoBehaviour<AssetBundleManager>.Instance.gameObjectArray[i] != null)
+                    if (AssetBundleManager.Instance.gameObjectArray[i] != null)
                     {
-                        SingletonMonoBehaviour<AssetBundleManager>.Instance.gameObjectArray[i] = null;
+                        AssetBundleManager.Instance.gameObjectArray[i] = null;
                     }
                 }
                 break;
 
             case "Room":
 
-                if (SingletonMonoBehaviour<RoomScript>.Instance.god != null)
+                if (RoomScript.Instance.god != null)
                 {
-                    SingletonMonoBehaviour<RoomScript>.Instance.god = null;
+                    RoomScript.Instance.god = null;
                 }
-                if (SingletonMonoBehaviour<RoomScript>.Instance.myPreviousPockle != null)
+                if (RoomScript.Instance.myPreviousPockle != null)
                 {
-                    SingletonMonoBehaviour<RoomScript>.Instance.myPreviousPockle = null;
+                    RoomScript.Instance.myPreviousPockle = null;
                 }
                 if (Camera.main.GetComponent<EscapeGame>().myPockle != null)
                 {
@@ -313,9 +313,9 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
                 }
                 break;
             case "Farm":
-                if (SingletonMonoBehaviour<FarmScript>.Instance.god != null)
+                if (FarmScript.Instance.god != null)
                 {
-                    SingletonMonoBehaviour<FarmScript>.Instance.god = null;
+                    FarmScript.Instance.god = null;
                 }
                 break;
         }
@@ -327,7 +327,7 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
         switch (_nextScean)
         {
             case "Title":
-                SingletonMonoBehaviour<CSVManager>.Instance.CheckWWWCSV();
+                CSVManager.Instance.CheckWWWCSV();
                 break;
         }
 
@@ -339,10 +339,10 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
         if (Application.loadedLevelName == "Main" || Application.loadedLevelName == "Room" || Application.loadedLevelName == "Farm")
         {
             // バナーを非表示にする
-            SingletonMonoBehaviour<AdManager>.Instance.HideBanner();
+            AdManager.Instance.HideBanner();
         }
         // 保存されている食べ物の数を読み込み直す
-        SingletonMonoBehaviour<DataManager>.Instance.foodValue = PlayerPrefsEx.GetIntArray("ARRAY_FOOD_VALUE");
+        DataManager.Instance.foodValue = PlayerPrefsEx.GetIntArray("ARRAY_FOOD_VALUE");
 
         // 未使用のアセットをアンロード
         Resources.UnloadUnusedAssets();

@@ -101,22 +101,22 @@ public class TextManager : SingletonMonoBehaviour<TextManager>{
       if(IsShowingText == false) {
         // The first line of a paragraph plays no send sound; only later lines do.
         if(textNo != startNo){
-          SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_sendMessage);
+          SoundManager.Instance.PlaySE(SoundManager.Instance.SE_sendMessage);
         }
         NovelText.text = string.Empty;
         /*** エクセルから情報を取得 ***/
         //別メソッドを呼び出し
-        nextMethod = SingletonMonoBehaviour<DataManager>.Instance.novelSheet.sheets[sheetNo].list[textNo].Method;
+        nextMethod = DataManager.Instance.novelSheet.sheets[sheetNo].list[textNo].Method;
         if(nextMethod != string.Empty){
           // The sheet's Method column names a method on this GameObject, invoked before the
           // speaker and text are read for the same row.
           SendMessage(nextMethod);
         }
-        nextName = SingletonMonoBehaviour<DataManager>.Instance.novelSheet.sheets[sheetNo].list[textNo].Character + string.Empty;
+        nextName = DataManager.Instance.novelSheet.sheets[sheetNo].list[textNo].Character + string.Empty;
 
         ChangeNovelName();
 
-        nextText = SingletonMonoBehaviour<DataManager>.Instance.novelSheet.sheets[sheetNo].list[textNo].Text_Ja;
+        nextText = DataManager.Instance.novelSheet.sheets[sheetNo].list[textNo].Text_Ja;
         //表示位置を決める
         if(nextName == "tutorial"){
           TextPos(2);

@@ -22,11 +22,11 @@ public class TitlePreLoadInterior : MonoBehaviour {
 
         // Category "chair" and asset "sofa" give the base URL plus
         // "gameobject/shop/chair/sofa.unity3d".
-        string myURL = SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetBundleURL + @"gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
+        string myURL = AssetBundleManager.Instance.AssetBundleURL + @"gameobject/shop/" + myCategory + "/" + myAssetName + ".unity3d";
 
         // Only fills the cache. Disposing www keeps the cached copy, and a changed version forces
         // a new download.
-        using (WWW www = WWW.LoadFromCacheOrDownload(myURL, SingletonMonoBehaviour<AssetBundleManager>.Instance.version))
+        using (WWW www = WWW.LoadFromCacheOrDownload(myURL, AssetBundleManager.Instance.version))
         {
             yield return www;
 

@@ -13,7 +13,7 @@ public class TitleScript : MonoBehaviour {
 
    void Start () {
      /*** BGM再生 ***/
-    SingletonMonoBehaviour<SoundManager>.Instance.PlayBGM(SingletonMonoBehaviour<SoundManager>.Instance.BGM_title);
+    SoundManager.Instance.PlayBGM(SoundManager.Instance.BGM_title);
      //コルーチンでフェードイン処理を呼び出しfalseで明けていく演出
      StartCoroutine( SystemManager.FadeImage( ColorCover,1.5f,0.0f, false ));
 
@@ -35,13 +35,13 @@ public class TitleScript : MonoBehaviour {
 
 
    public void TransitNextScean () {
-     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_duck[2]);
+     SoundManager.Instance.PlaySE(SoundManager.Instance.SE_duck[2]);
      // Players with no completed tutorial go to Room, where the tutorial plays; a missing key
      // reads as 0.
      if(PlayerPrefs.GetInt ("COMPLETE_TUTORIAL_NUMBER") >= 1){
-       SingletonMonoBehaviour<SystemManager>.Instance.ChangeScean("Main");
+       SystemManager.Instance.ChangeScean("Main");
      }else{
-       SingletonMonoBehaviour<SystemManager>.Instance.ChangeScean("Room");
+       SystemManager.Instance.ChangeScean("Room");
      }
   }
 

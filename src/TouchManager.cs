@@ -59,7 +59,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
         {
             if (touchObj == null)
             {
-                SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = false;
+                CameraManager.Instance.enableMoveCam = false;
                 return;
             }
         }
@@ -70,14 +70,14 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
 
         if (Input.GetMouseButtonDown(0))
         {
-            if (SingletonMonoBehaviour<UIManager>.Instance.isOpenFoodPanel)
-                SingletonMonoBehaviour<UIManager>.Instance.OpenFoodPanel();
-            if (SingletonMonoBehaviour<UIManager>.Instance.isOpenItemPanel)
-                SingletonMonoBehaviour<UIManager>.Instance.OpenItemPanel(false);
-            if (SingletonMonoBehaviour<UIManager>.Instance.isOpenMenu)
-                SingletonMonoBehaviour<UIManager>.Instance.OpenMenu();
-            if (SingletonMonoBehaviour<UIManager>.Instance.isOpenLight)
-                SingletonMonoBehaviour<UIManager>.Instance.OpenLight();
+            if (UIManager.Instance.isOpenFoodPanel)
+                UIManager.Instance.OpenFoodPanel();
+            if (UIManager.Instance.isOpenItemPanel)
+                UIManager.Instance.OpenItemPanel(false);
+            if (UIManager.Instance.isOpenMenu)
+                UIManager.Instance.OpenMenu();
+            if (UIManager.Instance.isOpenLight)
+                UIManager.Instance.OpenLight();
 
             //タッチ時の位置を記録
             touchDownPos = Input.mousePosition;
@@ -109,7 +109,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                     break;
 
                 case "Interior":
-                    if (SingletonMonoBehaviour<UIManager>.Instance.rearrangePanel.activeSelf)
+                    if (UIManager.Instance.rearrangePanel.activeSelf)
                         TouchTagInterior();
                     break;
 
@@ -128,10 +128,10 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                 case "Balloon":
                     if (Input.GetMouseButtonUp(0))
                     {
-                        SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_breakBalloon);
+                        SoundManager.Instance.PlaySE(SoundManager.Instance.SE_breakBalloon);
                         Destroy(touchObj.gameObject);
                         //---風船取得---//
-                        SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(5);
+                        DataManager.Instance.GetAchievement(5);
                         //--------------//
                     }
                     break;
@@ -154,7 +154,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                         touchObj.GetComponent<Rigidbody>().useGravity = true;
                         touchObj.GetComponent<Rigidbody>().GetComponent<Collider>().enabled = true;
                         touchObj = null;
-                        SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = true;
+                        CameraManager.Instance.enableMoveCam = true;
                         break;
 
                     default:
@@ -172,7 +172,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
     {
         if (Input.GetMouseButtonUp(0))
         {
-            SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = true;
+            CameraManager.Instance.enableMoveCam = true;
             touchObj = null;
             isHold = false;
 
@@ -193,7 +193,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
             holdTimer += Time.deltaTime;
             holdMark.SetActive(true);
             Vector3 holdMarkPos = Input.mousePosition;
-            holdMarkPos = SingletonMonoBehaviour<CameraManager>.Instance.UICamera.ScreenToWorldPoint(holdMarkPos);
+            holdMarkPos = CameraManager.Instance.UICamera.ScreenToWorldPoint(holdMarkPos);
             holdMarkPos.z = 0;
             holdMarkPos.y += 3;
             holdMark.transform.position = holdMarkPos;
@@ -351,7 +351,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                 // mark or tap reaction follows.
                 if (touchObj.GetComponent<FollowObj>().isSleep)
                 {
-                    SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_duck[0]);
+                    SoundManager.Instance.PlaySE(SoundManager.Instance.SE_duck[0]);
                 }
                 else
                 {
@@ -361,9 +361,9 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                     handMark.SetActive(true);
                     // The hand mark is dimmed when hungryTime is 24000 or more, or when
                     // lonelyPoint is 0. Petting then gives nothing.
-                    if ((SingletonMonoBehaviour<MainScript>.Instance.hungryTime < 24000))
+                    if ((MainScript.Instance.hungryTime < 24000))
                     {
-                        if ((SingletonMonoBehaviour<MainScript>.Instance.lonelyPoint > 0))
+                        if ((MainScript.Instance.lonelyPoint > 0))
                             handMark.GetComponent<Image>().color = new Color(1, 1, 1, 1);
                         else
                             handMark.GetComponent<Image>().color = new Color(1, 1, 1, 0.4f);
@@ -373,7 +373,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                         handMark.GetComponent<Image>().color = new Color(1, 1, 1, 0.4f);
                     }
                 }
-                SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = false;
+                CameraManager.Instance.enableMoveCam = false;
             }
         }
 
@@ -391,14 +391,14 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                 if (isTouchDown)
                 {
                     var markPos = Input.mousePosition;
-                    markPos = SingletonMonoBehaviour<CameraManager>.Instance.UICamera.ScreenToWorldPoint(markPos);
+                    markPos = CameraManager.Instance.UICamera.ScreenToWorldPoint(markPos);
                     markPos.z = 0;
                     markPos.y += 3;
                     handMark.transform.position = markPos;
 
                     // Each held frame that moves 5 pixels or more since the last frame counts one
                     // stroke. pettingPos is updated every frame, so slow drags never count.
-                    if ((SingletonMonoBehaviour<MainScript>.Instance.hungryTime < 24000) && (Vector3.Distance(pettingPos, Input.mousePosition) >= 5))
+                    if ((MainScript.Instance.hungryTime < 24000) && (Vector3.Distance(pettingPos, Input.mousePosition) >= 5))
                     {
                         if ((touchObj.GetComponent<FollowObj>().isJoy == false))
                             touchObj.GetComponent<FollowObj>().isJoy = true;
@@ -408,29 +408,29 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                         // Stroke count needed per reward: lonelyPoint above 20 needs 8, above 10
                         // needs 10, otherwise 12.
                         int pettingAmount;
-                        if (SingletonMonoBehaviour<MainScript>.Instance.lonelyPoint > 20)
+                        if (MainScript.Instance.lonelyPoint > 20)
                             pettingAmount = 8;
-                        else if (SingletonMonoBehaviour<MainScript>.Instance.lonelyPoint > 10)
+                        else if (MainScript.Instance.lonelyPoint > 10)
                             pettingAmount = 10;
                         else
                             pettingAmount = 12;
 
                         if (pettingDist >= pettingAmount)
                         {
-                            SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_petting);
+                            SoundManager.Instance.PlaySE(SoundManager.Instance.SE_petting);
                             // Each reward lowers lonelyPoint by 1, never below 0, and adds 0.1
                             // love.
-                            if (SingletonMonoBehaviour<MainScript>.Instance.lonelyPoint > 0)
+                            if (MainScript.Instance.lonelyPoint > 0)
                             {
-                                SingletonMonoBehaviour<MainScript>.Instance.lonelyPoint--;
+                                MainScript.Instance.lonelyPoint--;
 
                                 //---なでなで割合---//
-                                SingletonMonoBehaviour<DataManager>.Instance.AddLovePoint(0.1f);
+                                DataManager.Instance.AddLovePoint(0.1f);
 
-                                SingletonMonoBehaviour<MainScript>.Instance.CreateHeart(1, touchObj.transform, Color.white);
+                                MainScript.Instance.CreateHeart(1, touchObj.transform, Color.white);
                                 //------------------//
 
-                                if (SingletonMonoBehaviour<MainScript>.Instance.lonelyPoint == 0)
+                                if (MainScript.Instance.lonelyPoint == 0)
                                 {
                                     //------実績------//
                                     int getPettingCount = PlayerPrefs.GetInt("ACHIEVEMENT_PETTING_COUNT");
@@ -440,19 +440,19 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                                     switch (getPettingCount)
                                     {
                                         case 1:
-                                            SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(2);
+                                            DataManager.Instance.GetAchievement(2);
                                             break;
 
                                         case 10:
-                                            SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(9);
+                                            DataManager.Instance.GetAchievement(9);
                                             break;
 
                                         case 100:
-                                            SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(10);
+                                            DataManager.Instance.GetAchievement(10);
                                             break;
 
                                         case 300:
-                                            SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(11);
+                                            DataManager.Instance.GetAchievement(11);
                                             break;
                                     }
                                     //------ここまで------//
@@ -476,14 +476,14 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
             touchObj.GetComponent<FollowObj>().isPickUp = false;
             // The first release on a pet that is not the camera target only retargets the camera.
             // Tap and petting reactions need it to be the target already.
-            if (SingletonMonoBehaviour<CameraManager>.Instance.camTarget != touchObj)
+            if (CameraManager.Instance.camTarget != touchObj)
             {
-                SingletonMonoBehaviour<CameraManager>.Instance.ChangeCamTarget(touchObj);
+                CameraManager.Instance.ChangeCamTarget(touchObj);
             }
             else if (isTouchDown)
             {
-                SingletonMonoBehaviour<MainScript>.Instance.SaveLonelyData();
-                SingletonMonoBehaviour<MainScript>.Instance.UpdateLonelyData();
+                MainScript.Instance.SaveLonelyData();
+                MainScript.Instance.UpdateLonelyData();
 
                 // After petting, the joy state is ended. A plain tap without strokes plays Touched
                 // and makes the pet stand.
@@ -508,15 +508,15 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
     {
         if (Input.GetMouseButtonDown(0))
         {
-            SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = false;
-            SingletonMonoBehaviour<CameraManager>.Instance.isSmoothMove = true;
-            SingletonMonoBehaviour<CameraManager>.Instance.camTarget = null;
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_liftUp);
+            CameraManager.Instance.enableMoveCam = false;
+            CameraManager.Instance.isSmoothMove = true;
+            CameraManager.Instance.camTarget = null;
+            SoundManager.Instance.PlaySE(SoundManager.Instance.SE_liftUp);
         }
 
         if (Input.GetMouseButton(0))
         {
-            SingletonMonoBehaviour<CameraManager>.Instance.MoveHome();
+            CameraManager.Instance.MoveHome();
             //Rigidbodyの動きを停止
             touchObj.GetComponent<Rigidbody>().velocity = Vector3.zero;
             touchObj.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
@@ -525,22 +525,22 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
 
         if (Input.GetMouseButtonUp(0))
         {
-            SingletonMonoBehaviour<PockleManager>.Instance.CheckFoodBoxChild();
+            PockleManager.Instance.CheckFoodBoxChild();
             //食べ物が20個の場合は実績を取得する。
-            if (SingletonMonoBehaviour<MainScript>.Instance.currentFoodValue == 20)
+            if (MainScript.Instance.currentFoodValue == 20)
             {
-                int firstFoodID = SingletonMonoBehaviour<MainScript>.Instance.FoodBox.transform.GetChild(0).GetComponent<FoodInfo>().foodId;
-                for (int i = 1; i < SingletonMonoBehaviour<MainScript>.Instance.FoodBox.transform.childCount; i++)
+                int firstFoodID = MainScript.Instance.FoodBox.transform.GetChild(0).GetComponent<FoodInfo>().foodId;
+                for (int i = 1; i < MainScript.Instance.FoodBox.transform.childCount; i++)
                 {
-                    if (firstFoodID != SingletonMonoBehaviour<MainScript>.Instance.FoodBox.transform.GetChild(i).GetComponent<FoodInfo>().foodId)
+                    if (firstFoodID != MainScript.Instance.FoodBox.transform.GetChild(i).GetComponent<FoodInfo>().foodId)
                         return;
                 }
                 if (firstFoodID < 5)
-                    SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(12);
+                    DataManager.Instance.GetAchievement(12);
                 else if (firstFoodID < 10)
-                    SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(13);
+                    DataManager.Instance.GetAchievement(13);
                 else
-                    SingletonMonoBehaviour<DataManager>.Instance.GetAchievement(14);
+                    DataManager.Instance.GetAchievement(14);
             }
         }
     }
@@ -555,7 +555,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                 // the floor grid.
                 if (touchObj.GetComponent<InteriorInfo>().isPick)
                 {
-                    SingletonMonoBehaviour<CameraManager>.Instance.MoveHome();
+                    CameraManager.Instance.MoveHome();
                     //Rigidbodyの動きを停止
                     touchObj.GetComponent<Rigidbody>().velocity = Vector3.zero;
                     touchObj.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
@@ -583,18 +583,18 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
     {
         if (Input.GetMouseButtonDown(0))
         {
-            SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = false;
-            SingletonMonoBehaviour<CameraManager>.Instance.isSmoothMove = true;
-            SingletonMonoBehaviour<CameraManager>.Instance.camTarget = null;
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_liftUp);
+            CameraManager.Instance.enableMoveCam = false;
+            CameraManager.Instance.isSmoothMove = true;
+            CameraManager.Instance.camTarget = null;
+            SoundManager.Instance.PlaySE(SoundManager.Instance.SE_liftUp);
 
-            SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetObj = touchObj;
-            SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().moveSpeed = 1;
+            MainScript.Instance.myPockle.GetComponent<FollowObj>().TargetObj = touchObj;
+            MainScript.Instance.myPockle.GetComponent<FollowObj>().moveSpeed = 1;
         }
 
         if (Input.GetMouseButton(0))
         {
-            SingletonMonoBehaviour<CameraManager>.Instance.MoveHome();
+            CameraManager.Instance.MoveHome();
             //Rigidbodyの動きを停止
             touchObj.GetComponent<Rigidbody>().velocity = Vector3.zero;
             touchObj.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
@@ -609,18 +609,18 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
     {
         if (Input.GetMouseButtonDown(0))
         {
-            SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = false;
-            SingletonMonoBehaviour<CameraManager>.Instance.isSmoothMove = true;
-            SingletonMonoBehaviour<CameraManager>.Instance.camTarget = null;
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_liftUp);
+            CameraManager.Instance.enableMoveCam = false;
+            CameraManager.Instance.isSmoothMove = true;
+            CameraManager.Instance.camTarget = null;
+            SoundManager.Instance.PlaySE(SoundManager.Instance.SE_liftUp);
 
-            SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().TargetObj = touchObj;
-            SingletonMonoBehaviour<MainScript>.Instance.myPockle.GetComponent<FollowObj>().moveSpeed = 1;
+            MainScript.Instance.myPockle.GetComponent<FollowObj>().TargetObj = touchObj;
+            MainScript.Instance.myPockle.GetComponent<FollowObj>().moveSpeed = 1;
         }
 
         if (Input.GetMouseButton(0))
         {
-            SingletonMonoBehaviour<CameraManager>.Instance.MoveHome();
+            CameraManager.Instance.MoveHome();
             //Rigidbodyの動きを停止
             touchObj.GetComponent<Rigidbody>().velocity = Vector3.zero;
             touchObj.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
@@ -635,7 +635,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
     {
         if (Input.GetMouseButtonDown(0))
         {
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_spray);
+            SoundManager.Instance.PlaySE(SoundManager.Instance.SE_spray);
             // Each press adds one to the flower's timer and sprays 20 particles.
             touchObj.GetComponentInParent<FlowerAnimation>().timer++;
             createParticle(particle_spray, touchObj, 20);
@@ -644,17 +644,17 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
 
     public void CarryPockleEnter()
     {
-        SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = false;
-        SingletonMonoBehaviour<CameraManager>.Instance.isSmoothMove = true;
-        SingletonMonoBehaviour<CameraManager>.Instance.camTarget = null;
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_liftUp);
+        CameraManager.Instance.enableMoveCam = false;
+        CameraManager.Instance.isSmoothMove = true;
+        CameraManager.Instance.camTarget = null;
+        SoundManager.Instance.PlaySE(SoundManager.Instance.SE_liftUp);
         // Marks the pet as carried; the mark is cleared on release in TouchTagPockle.
         touchObj.GetComponent<FollowObj>().isPickUp = true;
     }
 
     public void CarryPockleMove()
     {
-        SingletonMonoBehaviour<CameraManager>.Instance.MoveHome();
+        CameraManager.Instance.MoveHome();
         PickUpObj();
     }
 
@@ -664,8 +664,8 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
         // frame.
         objScaleX = obj.GetComponent<InteriorInfo>().ScaleX;
         objScaleZ = obj.GetComponent<InteriorInfo>().ScaleZ;
-        SingletonMonoBehaviour<CameraManager>.Instance.MoveHome();
-        SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = false;
+        CameraManager.Instance.MoveHome();
+        CameraManager.Instance.enableMoveCam = false;
         // While carried the collider is a trigger, so the object passes through others. Overlaps
         // are reported through ishitOtherObj instead.
         touchObj.GetComponent<Rigidbody>().GetComponent<Collider>().isTrigger = true;
@@ -766,20 +766,20 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
             isOutOfArea = false;
 
             // Every slot holding this object is cleared, so duplicates are removed too.
-            for (int i = 0; i < SingletonMonoBehaviour<MainScript>.Instance.myInterior.Length; i++)
+            for (int i = 0; i < MainScript.Instance.myInterior.Length; i++)
             {
-                if (SingletonMonoBehaviour<MainScript>.Instance.myInterior[i] == obj)
-                    SingletonMonoBehaviour<MainScript>.Instance.myInterior[i] = null;
+                if (MainScript.Instance.myInterior[i] == obj)
+                    MainScript.Instance.myInterior[i] = null;
             }
-            SingletonMonoBehaviour<MainScript>.Instance.UpdateSetInteriorValue(obj.GetComponent<InteriorInfo>().myAssetName, false);
+            MainScript.Instance.UpdateSetInteriorValue(obj.GetComponent<InteriorInfo>().myAssetName, false);
 
             // Removed furniture is returned to the set-interior count before it is destroyed.
             Destroy(obj);
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_pon);
+            SoundManager.Instance.PlaySE(SoundManager.Instance.SE_pon);
         }
         else
         {
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_put);
+            SoundManager.Instance.PlaySE(SoundManager.Instance.SE_put);
         }
         // Delayed because Destroy takes effect at the end of the frame. Saving and counting
         // children right away would still include the removed object.
@@ -788,8 +788,8 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
 
     void ReNewInteriorValurText()
     {
-        PlayerPrefsEx.SetInteriorArray("ARRAY_INTERIOR_SETTING", SingletonMonoBehaviour<MainScript>.Instance.myInterior);
-        SingletonMonoBehaviour<MainScript>.Instance.interiorValueText.text = SingletonMonoBehaviour<MainScript>.Instance.InteriorBox.transform.childCount + ""; //インテリア総数変更    
+        PlayerPrefsEx.SetInteriorArray("ARRAY_INTERIOR_SETTING", MainScript.Instance.myInterior);
+        MainScript.Instance.interiorValueText.text = MainScript.Instance.InteriorBox.transform.childCount + ""; //インテリア総数変更    
     }
 
     public void createParticle(GameObject particle_obj, GameObject parent_obj, int value)

@@ -58,7 +58,7 @@ public class WeatherManager : SingletonMonoBehaviour<WeatherManager>
         bool inputSleepData = false;
         if (Application.loadedLevelName == "Main")
         {
-            inputSleepData = SingletonMonoBehaviour<DataManager>.Instance.isSleeping;
+            inputSleepData = DataManager.Instance.isSleeping;
         }
         // Minutes since midnight, so 10:30 gives 630. The keys morning 360, sunset 900 and night
         // 1140 are 6:00, 15:00 and 19:00.

@@ -37,7 +37,7 @@ public class WebViewManager : SingletonMonoBehaviour<WebViewManager> {
 
 	public void OpenPurchase(){
 		OpenURL ("https://www.mivanix.example/ojipockle2/Webview/purchase", "コインを購入する");
-		SingletonMonoBehaviour<ShopScript>.Instance.DisplayExchangeBox (false);
+		ShopScript.Instance.DisplayExchangeBox (false);
 	}
 
 	public void OpenMivanixSite(){
@@ -51,8 +51,8 @@ public class WebViewManager : SingletonMonoBehaviour<WebViewManager> {
 		// Main panel hiding and the top bar slide happen only in the Main scene while the settings
 		// panel is closed. CloseWebView checks the same condition, so it restores the main panel
 		// only when this hid it.
-		if (Application.loadedLevelName == "Main" && SingletonMonoBehaviour<UIManager>.Instance.SettingPanel.activeSelf == false) {
-			SingletonMonoBehaviour<UIManager>.Instance.mainPanel.SetActive (false);
+		if (Application.loadedLevelName == "Main" && UIManager.Instance.SettingPanel.activeSelf == false) {
+			UIManager.Instance.mainPanel.SetActive (false);
 			// MoveFrom starts the top bar at local y 412 and moves it back to its current position
 			// over 0.2 seconds.
 			iTween.MoveFrom (webPanel.transform.FindChild ("TopBar").gameObject, iTween.Hash ("y", 412, "easeType", iTween.EaseType.linear, "Time", 0.2, "islocal", true));
@@ -84,13 +84,13 @@ public class WebViewManager : SingletonMonoBehaviour<WebViewManager> {
 
 		// The banner stays visible in the Title and Shop scenes.
 		if (Application.loadedLevelName != "Title" && Application.loadedLevelName != "Shop") {
-			SingletonMonoBehaviour<AdManager>.Instance.HideBanner ();
+			AdManager.Instance.HideBanner ();
 		}
 	}
 
 	public void CloseWebView(){
-		if (Application.loadedLevelName == "Main" && SingletonMonoBehaviour<UIManager>.Instance.SettingPanel.activeSelf == false) {
-			SingletonMonoBehaviour<UIManager>.Instance.mainPanel.SetActive (true);
+		if (Application.loadedLevelName == "Main" && UIManager.Instance.SettingPanel.activeSelf == false) {
+			UIManager.Instance.mainPanel.SetActive (true);
 		}
 
 		webPanel.SetActive(false);
@@ -162,7 +162,7 @@ public class WebViewManager : SingletonMonoBehaviour<WebViewManager> {
 			break;
 
 		case "deletecache":
-			SingletonMonoBehaviour<DataManager>.Instance.DeleteCache();
+			DataManager.Instance.DeleteCache();
 			break;
 			
 		case "reload":
@@ -170,32 +170,32 @@ public class WebViewManager : SingletonMonoBehaviour<WebViewManager> {
 			break;
 
 		case "resolutiondefault":
-			SingletonMonoBehaviour<SystemManager>.Instance.ChangeResolutionOriginal();
+			SystemManager.Instance.ChangeResolutionOriginal();
 			break;
 			
 		case "resolution750":
 			// On screens 750 pixels tall or less nothing changes.
 			if(Screen.height > 750)
-				SingletonMonoBehaviour<SystemManager>.Instance.ChangeResolution750();
+				SystemManager.Instance.ChangeResolution750();
 			break;
 			
 		case "purchase5000coin":
-			SingletonMonoBehaviour<PurchaseManager>.Instance.PurchaseCoin5000();
+			PurchaseManager.Instance.PurchaseCoin5000();
 			// The web view closes before the purchase confirmation panel is shown.
 			CloseWebView();
-			SingletonMonoBehaviour<ShopScript>.Instance.DisplayPurchaseComfirmPanel(true);
+			ShopScript.Instance.DisplayPurchaseComfirmPanel(true);
 			break;
 			
 		case "purchase28000coin":
-			SingletonMonoBehaviour<PurchaseManager>.Instance.PurchaseCoin28000();
+			PurchaseManager.Instance.PurchaseCoin28000();
 			CloseWebView();
-			SingletonMonoBehaviour<ShopScript>.Instance.DisplayPurchaseComfirmPanel(true);
+			ShopScript.Instance.DisplayPurchaseComfirmPanel(true);
 			break;
 			
 		case "purchase60000coin":
-			SingletonMonoBehaviour<PurchaseManager>.Instance.PurchaseCoin60000();
+			PurchaseManager.Instance.PurchaseCoin60000();
 			CloseWebView();
-			SingletonMonoBehaviour<ShopScript>.Instance.DisplayPurchaseComfirmPanel(true);
+			ShopScript.Instance.DisplayPurchaseComfirmPanel(true);
 			break;
 	
 		case "showeveryplay":

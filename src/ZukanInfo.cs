@@ -13,17 +13,17 @@ public class ZukanInfo : MonoBehaviour
     public void OpenDetail()
     {
         // A count above zero means the creature is owned. Otherwise only a sound plays.
-        if (SingletonMonoBehaviour<DataManager>.Instance.getPockle[myPockleNo] > 0)
+        if (DataManager.Instance.getPockle[myPockleNo] > 0)
         {
             // The Character sheet list is indexed by myPockleNo, so its order must match
             // getPockle.
-            string myJapaneseName = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myPockleNo].Name_Ja;
-            string myEnglishName = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myPockleNo].Name_En;
-            string myCaption = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myPockleNo].Caption_Ja;
+            string myJapaneseName = DataManager.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myPockleNo].Name_Ja;
+            string myEnglishName = DataManager.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myPockleNo].Name_En;
+            string myCaption = DataManager.Instance.characterSheet.sheets.Find(s => s.name.Equals("Character")).list[myPockleNo].Caption_Ja;
 
-            SingletonMonoBehaviour<UIManager>.Instance.pockleDetailBox.SetActive(true);
-            SingletonMonoBehaviour<UIManager>.Instance.detailNameText.text = "No." + myPockleNo + " " + myJapaneseName;
-            SingletonMonoBehaviour<UIManager>.Instance.detailCaptionText.text = "" + myCaption;
+            UIManager.Instance.pockleDetailBox.SetActive(true);
+            UIManager.Instance.detailNameText.text = "No." + myPockleNo + " " + myJapaneseName;
+            UIManager.Instance.detailCaptionText.text = "" + myCaption;
 
             //孵化前のポケルから成長する場合pockledetailの窓の下半分に表示されるもの
             if (myPockleNo >= 1 && myPockleNo < 45)
@@ -52,32 +52,32 @@ public class ZukanInfo : MonoBehaviour
                 {
                     prePockleNo = 4;
                 }
-                SingletonMonoBehaviour<UIManager>.Instance.prePockleImage.gameObject.SetActive(true);
-                SingletonMonoBehaviour<UIManager>.Instance.prePockleImage.sprite = SingletonMonoBehaviour<UIManager>.Instance.prePockleSprite[prePockleNo];
-                SingletonMonoBehaviour<UIManager>.Instance.prePockleText.gameObject.SetActive(true);
-                SingletonMonoBehaviour<UIManager>.Instance.prePockleText.text = SingletonMonoBehaviour<DataManager>.Instance.characterSheet.sheets[0].list[prePockleNo].Name_Ja + "\nから成長";
+                UIManager.Instance.prePockleImage.gameObject.SetActive(true);
+                UIManager.Instance.prePockleImage.sprite = UIManager.Instance.prePockleSprite[prePockleNo];
+                UIManager.Instance.prePockleText.gameObject.SetActive(true);
+                UIManager.Instance.prePockleText.text = DataManager.Instance.characterSheet.sheets[0].list[prePockleNo].Name_Ja + "\nから成長";
             }
             else //それ以外の時は非表示
             {
-                SingletonMonoBehaviour<UIManager>.Instance.prePockleImage.gameObject.SetActive(false);
-                SingletonMonoBehaviour<UIManager>.Instance.prePockleText.gameObject.SetActive(false);
+                UIManager.Instance.prePockleImage.gameObject.SetActive(false);
+                UIManager.Instance.prePockleText.gameObject.SetActive(false);
             }
-            SingletonMonoBehaviour<UIManager>.Instance.OpenZukanDetail(true);
+            UIManager.Instance.OpenZukanDetail(true);
             // A new model is created on every open. RotateZukanPockle turns whatever
             // displaying_MyPockle points to.
-            SingletonMonoBehaviour<UIManager>.Instance.displaying_MyPockle = Instantiate(SingletonMonoBehaviour<UIManager>.Instance.pockleModel_UI);//ゲーム内の予備ポケル
-            SingletonMonoBehaviour<PockleManager>.Instance.SelectTexture(SingletonMonoBehaviour<UIManager>.Instance.displaying_MyPockle, myEnglishName);
+            UIManager.Instance.displaying_MyPockle = Instantiate(UIManager.Instance.pockleModel_UI);//ゲーム内の予備ポケル
+            PockleManager.Instance.SelectTexture(UIManager.Instance.displaying_MyPockle, myEnglishName);
             // Parented first so the position and the 150 scale are local to detailPocklePos. The
             // 120° rotation is set in world space.
-            SingletonMonoBehaviour<UIManager>.Instance.displaying_MyPockle.transform.parent = SingletonMonoBehaviour<UIManager>.Instance.detailPocklePos.transform;
-            SingletonMonoBehaviour<UIManager>.Instance.displaying_MyPockle.transform.localPosition = new Vector3(0, -80, -200);
-            SingletonMonoBehaviour<UIManager>.Instance.displaying_MyPockle.transform.eulerAngles = new Vector3(0, 120, 0);
-            SingletonMonoBehaviour<UIManager>.Instance.displaying_MyPockle.transform.localScale = new Vector3(150, 150, 150);
-            SingletonMonoBehaviour<UIManager>.Instance.displaying_MyPockle.name = myEnglishName;
+            UIManager.Instance.displaying_MyPockle.transform.parent = UIManager.Instance.detailPocklePos.transform;
+            UIManager.Instance.displaying_MyPockle.transform.localPosition = new Vector3(0, -80, -200);
+            UIManager.Instance.displaying_MyPockle.transform.eulerAngles = new Vector3(0, 120, 0);
+            UIManager.Instance.displaying_MyPockle.transform.localScale = new Vector3(150, 150, 150);
+            UIManager.Instance.displaying_MyPockle.name = myEnglishName;
         }
         else
         {
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_duck[0]);
+            SoundManager.Instance.PlaySE(SoundManager.Instance.SE_duck[0]);
         }
     }
 }

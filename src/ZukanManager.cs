@@ -13,7 +13,7 @@ public class ZukanManager : SingletonMonoBehaviour<ZukanManager>
 	void Start () 
     {
         //BGM開始
-        SingletonMonoBehaviour<SoundManager>.Instance.PlayBGM(SingletonMonoBehaviour<SoundManager>.Instance.BGM_main);
+        SoundManager.Instance.PlayBGM(SoundManager.Instance.BGM_main);
 
         //CSVの項目の数だけポケットモンとカードを作成してパネル上に配置する
         for (int i = 0; i < 53; i++)

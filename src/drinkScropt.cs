@@ -7,7 +7,7 @@ public class drinkScropt : MonoBehaviour {
 	void OnCollisionStay(Collision hit){
 		switch(hit.gameObject.tag){
 			case "Floor":
-				float pocklemag = SingletonMonoBehaviour<DataManager>.Instance.myPockleScale;
+				float pocklemag = DataManager.Instance.myPockleScale;
 				transform.localPosition = new Vector3(UnityEngine.Random.Range(-6f*pocklemag, 6f*pocklemag), 0, UnityEngine.Random.Range(-6f*pocklemag, 6f*pocklemag));
 				break;
 		}

@@ -152,7 +152,7 @@ public class freewalk : MonoBehaviour {
 
 	public void Touched()
 	{
-		SingletonMonoBehaviour<SoundManager>.Instance.PlaySE (SingletonMonoBehaviour<SoundManager>.Instance.SE_duck [Random.Range (0, 5)]);
+		SoundManager.Instance.PlaySE (SoundManager.Instance.SE_duck [Random.Range (0, 5)]);
 		//止まっていたら
 		if (animator.GetFloat ("Speed") <= 0.1f) {
 			// Stopped ducks get a touch reaction 1..6, moving ones 11..12.
@@ -195,7 +195,7 @@ public class freewalk : MonoBehaviour {
 
 	void TumbleSound()
 	{
-		SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SingletonMonoBehaviour<SoundManager>.Instance.SE_poka);
+		SoundManager.Instance.PlaySE(SoundManager.Instance.SE_poka);
 	}
 
 	void OnControllerColliderHit(ControllerColliderHit hit)

@@ -10,6 +10,6 @@ public class unDraggableArea : MonoBehaviour, IPointerDownHandler
     public void OnPointerDown(PointerEventData eventData)
     {
         //カメラの操作を禁止
-        SingletonMonoBehaviour<CameraManager>.Instance.enableMoveCam = false;
+        CameraManager.Instance.enableMoveCam = false;
     }
 }
