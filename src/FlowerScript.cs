@@ -104,17 +104,17 @@ public class FlowerScript : MonoBehaviour
 
 
             //残り時間をテキストに落とし込む
-            int floatToInt = (int)restOfTime + 1;
-            string inHour = string.Empty;
-            if (floatToInt > 60)
+            int restSeconds = (int)restOfTime + 1;
+            string restText = string.Empty;
+            if (restSeconds > 60)
             {
-                inHour = floatToInt / 60 + "分" + ((int)floatToInt % 60) + "秒";
+                restText = restSeconds / 60 + "分" + (restSeconds % 60) + "秒";
             }
             else
             {
-                inHour = floatToInt + "秒";
+                restText = restSeconds + "秒";
             }
-            timeText.text = inHour;
+            timeText.text = restText;
 
             // The bar fills from 0 at planting to 1 at ready, and goes past 1 once time is up.
             bar.fillAmount = 1 - restOfTime / myInterval;
