@@ -157,12 +157,11 @@ public class FarmScript : SingletonMonoBehaviour<FarmScript> {
 		if (DataManager.Instance.itemValue [3] > 0) {
 			SoundManager.Instance.PlaySE (SoundManager.Instance.SE_twinkle);
 			for (int i = 0; i < 5; ++i) {
-				// 500000000/10 ticks is 5 seconds, so every flower becomes ready 5 seconds from
-				// now.
-				flower [i].GetComponent<FlowerScript> ().goalTime = System.DateTime.UtcNow.Ticks + 500000000/10;
+				// Every flower becomes ready 5 seconds from now.
+				flower [i].GetComponent<FlowerScript> ().goalTime = System.DateTime.UtcNow.Ticks + 5*System.TimeSpan.TicksPerSecond;
 				// Plant time is moved back by the full interval so a restarted flower computes a
 				// goal of now; this is what gets saved.
-				DataManager.Instance.plantTime [i] = System.DateTime.UtcNow.Ticks - flower [i].GetComponent<FlowerScript> ().myInterval*10000000L;
+				DataManager.Instance.plantTime [i] = System.DateTime.UtcNow.Ticks - flower [i].GetComponent<FlowerScript> ().myInterval*System.TimeSpan.TicksPerSecond;
 			}
 			PlayerPrefsEx.SetLongArray ("ARRAY_PLANT_TIME", DataManager.Instance.plantTime);
 			DataManager.Instance.AddFertilizer (-1);

@@ -67,7 +67,7 @@ public class FlowerScript : MonoBehaviour
 
         myInterval = DataManager.Instance.IntGetFoodInterval( mySlotNo );
 		// myInterval is in seconds; times 10000000 converts it to DateTime ticks.
-		goalTime = DataManager.Instance.plantTime[mySlotNo] + myInterval*10000000L;
+		goalTime = DataManager.Instance.plantTime[mySlotNo] + myInterval*System.TimeSpan.TicksPerSecond;
 		
 		flower.SetActive(false);
 		tsubomi.SetActive(true);

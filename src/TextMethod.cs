@@ -359,7 +359,7 @@ public class TextMethod : SingletonMonoBehaviour<TextMethod>
 			// of the profile is then never saved.
 			long birthTimeLong = Convert.ToInt64(birthTime);
 			//現在　引き算　誕生時間　= 生存時間
-			generationTime = (int)((DateTime.Now.Ticks - birthTimeLong) / 10000000);	//単位は秒
+			generationTime = (int)((DateTime.Now.Ticks - birthTimeLong) / TimeSpan.TicksPerSecond);	//単位は秒
 		}
 		// This is written only after the old start time is read above, so generationTime measures
 		// how long the previous pet lived before the new birth resets the clock.
