@@ -20,7 +20,7 @@ public class Farm_TouchManager : SingletonMonoBehaviour<Farm_TouchManager>
 	public GameObject touchObj;	//タッチされたオブジェクト
 	public GameObject plant;	//タッチされた花植物
 
-	int isTutorialHarvestFoodValue = 0;
+	int tutorialHarvestCount = 0;
 
 
 	void Update ()
@@ -161,11 +161,11 @@ public class Farm_TouchManager : SingletonMonoBehaviour<Farm_TouchManager>
 		}
 
 		if (PlayerPrefs.GetInt ("COMPLETE_TUTORIAL_NUMBER") < 3) {
-			isTutorialHarvestFoodValue ++;
+			tutorialHarvestCount ++;
 			// After five harvests in the tutorial, the next tutorial text shows and the pointing
 			// hand is hidden.
-			if (isTutorialHarvestFoodValue >= 5) {
-				SingletonMonoBehaviour<TextManager >.Instance.DisplayText(81);
+			if (tutorialHarvestCount >= 5) {
+				TextManager.Instance.DisplayText(81);
 				FarmScript.Instance.hand_point.SetActive (false);
 			}
 		}
