@@ -7,7 +7,7 @@ public class RotateZukanPockle : MonoBehaviour, IEventSystemHandler,IBeginDragHa
     /// <summary>
     /// Holds the pointer's x at press.
     /// </summary>
-    float beginPosY;
+    float beginPosX;
     public bool rotatng;
     float dragDistanceX;
 
@@ -18,7 +18,7 @@ public class RotateZukanPockle : MonoBehaviour, IEventSystemHandler,IBeginDragHa
     public void OnPointerUp(PointerEventData eventData)
     {
         // Less than 10 pixels of horizontal movement counts as a tap and closes the detail view.
-        if (Mathf.Abs(beginPosY - Input.mousePosition.x) < 10)
+        if (Mathf.Abs(beginPosX - Input.mousePosition.x) < 10)
         {
             UIManager.Instance.OpenZukanDetail(false);
         }
@@ -28,7 +28,7 @@ public class RotateZukanPockle : MonoBehaviour, IEventSystemHandler,IBeginDragHa
     {
         if (Input.GetMouseButtonDown(0))
         {
-            beginPosY = Input.mousePosition.x;
+            beginPosX = Input.mousePosition.x;
         }
         if (Input.GetMouseButton(0))
         {
@@ -36,7 +36,7 @@ public class RotateZukanPockle : MonoBehaviour, IEventSystemHandler,IBeginDragHa
             {
                 // Measured from the press point, not per frame, so turning speeds up the further
                 // the drag goes. 100 pixels gives 2° per frame.
-                dragDistanceX = beginPosY - Input.mousePosition.x;
+                dragDistanceX = beginPosX - Input.mousePosition.x;
                 UIManager.Instance.displaying_MyPockle.transform.Rotate(0, dragDistanceX / 50, 0);
             }
         }
@@ -62,6 +62,6 @@ public class RotateZukanPockle : MonoBehaviour, IEventSystemHandler,IBeginDragHa
     public void OnEndDrag(PointerEventData eventData)
     {
         rotatng = false;
-        beginPosY = 0;
+        beginPosX = 0;
     }
 }
