@@ -112,9 +112,9 @@ public class WeatherManager : SingletonMonoBehaviour<WeatherManager>
                 // At 12:00 this gives (30, 187, -4). The y term uses integer division, so it only
                 // changes on the hour.
                 sunLight.transform.rotation = Quaternion.Euler(
-                    ((float)(-3.5f * now / 60f + 72.00f)),
+                    -3.5f * now / 60f + 72.00f,
                     (float)(now / 60 + 175),
-                    ((float)(0.500f * now / 60f - 10.00f))
+                    0.500f * now / 60f - 10.00f
                     );
             }
             else
