@@ -153,8 +153,8 @@ public class TextManager : SingletonMonoBehaviour<TextManager>{
     /// <summary>
     /// Cases 0 and 1 give the same bottom position; any other value leaves the box where it is.
     /// </summary>
-    public void TextPos(int tutorial){// 0がメッセージ　1がサトコ　2が中央表示
-      switch(tutorial){
+    public void TextPos(int posType){// 0がメッセージ　1がサトコ　2が中央表示
+      switch(posType){
       case 0:
         NovelPanel.transform.FindChild("NovelBox").transform.localPosition = new Vector3(0,-270f,0);
         break;
