@@ -19,10 +19,10 @@ public class RainbowColor : MonoBehaviour
 
     void ChangeColor()
     {
-        int speed = 2;//何秒かけて1周するか
-        // Uses integer division: speed 2 gives 180° per second, and a speed that does not divide
+        int cycleSeconds = 2;//何秒かけて1周するか
+        // Uses integer division: cycleSeconds 2 gives 180° per second, and one that does not divide
         // 360 is truncated. Hue falls and wraps to stay above zero.
-        hue -= Time.deltaTime * (360 / speed);
+        hue -= Time.deltaTime * (360 / cycleSeconds);
         if (hue <= 0f)
         {
             hue += 360f;
