@@ -55,7 +55,7 @@ namespace UnityEngine.UI
 			// character 3 units.
 			var pos = Vector3.zero;
 			//Scaleとフォントサイズで移動距離を割る
-			var pixel = (float)spacing * (float)text.fontSize / 100f;
+			var pixel = spacing * (float)text.fontSize / 100f;
 			//配置方法に合わせて、文字と文字の空き部分を埋める
 			var space = 0f;
 			int i = 0;
@@ -93,17 +93,17 @@ namespace UnityEngine.UI
 			}
 
 			//1行ごとに１文字ずつ
-			for (int i_ = 0; i_ < lines.Length; ++i_)
+			for (int lineIndex = 0; lineIndex < lines.Length; ++lineIndex)
 			{
 				// After each line i steps once more, counting the newline as a character so quads
 				// stay at i*4.
-				string line = lines[i_];
+				string line = lines[lineIndex];
 				// Example: 5 characters, pixel 3, centred gives left = 4*3*0.5 = 6, so shifts are
 				// -6, -3, 0, 3, 6.
 				float left = (float)(line.Length - 1) * pixel * space;	//スペース長さ分だけスペースをずらす
 
 				//文字限界数繰り返す
-				for ( int i__ = 0; i__ < line.Length; ++i__, ++i )
+				for ( int charIndex = 0; charIndex < line.Length; ++charIndex, ++i )
 				{
 					//UnityのUIはテキストが4頂点で表示されている
 					//矩形を４つの点で表現し、１文字毎に先四つ多く生成している
@@ -129,7 +129,7 @@ namespace UnityEngine.UI
 					//１文字分
 
 					//文字間隔分、右に移動
-					pos = Vector3.right * (pixel * (float)( i__ ) - left);
+					pos = Vector3.right * (pixel * (float)( charIndex ) - left);
 
 					vertex0.position += pos;
 					vertex1.position += pos;
