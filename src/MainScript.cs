@@ -140,7 +140,7 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
             SaveHungryData();
         }
         long lastMealTime = System.Convert.ToInt64(PlayerPrefs.GetString(DataManager.LAST_MEAL_TIME));
-        hungryTime = Mathf.Min((int)((System.DateTime.UtcNow.Ticks - lastMealTime) / 10000000L), MaxHungryTime);
+        hungryTime = Mathf.Min((int)((System.DateTime.UtcNow.Ticks - lastMealTime) / System.TimeSpan.TicksPerSecond), MaxHungryTime);
     }
 
     /// <summary>
@@ -156,7 +156,7 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
     /// </summary>
     public void SaveHungryData()
     {
-        long lastMealTime = System.DateTime.UtcNow.Ticks - hungryTime * 10000000L;
+        long lastMealTime = System.DateTime.UtcNow.Ticks - hungryTime * System.TimeSpan.TicksPerSecond;
         PlayerPrefs.SetString(DataManager.LAST_MEAL_TIME, lastMealTime.ToString());
     }
 
@@ -196,7 +196,7 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
     /// </summary>
     public void SaveLonelyData()
     {
-        long lastPettingTime = System.DateTime.UtcNow.Ticks - lonelyPoint * LonelyInterval * 10000000L;
+        long lastPettingTime = System.DateTime.UtcNow.Ticks - lonelyPoint * LonelyInterval * System.TimeSpan.TicksPerSecond;
         PlayerPrefs.SetString(DataManager.LAST_PETTING_TIME, lastPettingTime.ToString());
     }
 
@@ -211,7 +211,7 @@ public class MainScript : SingletonMonoBehaviour<MainScript>
             SaveLonelyData();
         }
         long lastPettingTime = System.Convert.ToInt64(PlayerPrefs.GetString(DataManager.LAST_PETTING_TIME));
-        lonelyPoint = Mathf.Clamp((int)((System.DateTime.UtcNow.Ticks - lastPettingTime) / 10000000L / LonelyInterval), 0, MaxLonelyPoint);
+        lonelyPoint = Mathf.Clamp((int)((System.DateTime.UtcNow.Ticks - lastPettingTime) / System.TimeSpan.TicksPerSecond / LonelyInterval), 0, MaxLonelyPoint);
         lonelySlot.fillAmount = (float)lonelyPoint / MaxLonelyPoint;
     }
     #endregion
