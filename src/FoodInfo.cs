@@ -116,7 +116,7 @@ public class FoodInfo : MonoBehaviour
 			}
 
 			//下限値を0に設定
-			MainScript.Instance.hungryTime = Mathf.Clamp(MainScript.Instance.hungryTime, 0, 24000);
+			MainScript.Instance.hungryTime = Mathf.Clamp(MainScript.Instance.hungryTime, 0, MainScript.MaxHungryTime);
 
 			//食べ物の数値を減算
 			MainScript.Instance.hungryTime -= MainScript.Instance.CalcReduceHungryTime();

@@ -361,7 +361,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
                     handMark.SetActive(true);
                     // The hand mark is dimmed when hungryTime is 24000 or more, or when
                     // lonelyPoint is 0. Petting then gives nothing.
-                    if ((MainScript.Instance.hungryTime < 24000))
+                    if ((MainScript.Instance.hungryTime < MainScript.MaxHungryTime))
                     {
                         if ((MainScript.Instance.lonelyPoint > 0))
                             handMark.GetComponent<Image>().color = new Color(1, 1, 1, 1);
@@ -398,7 +398,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
 
                     // Each held frame that moves 5 pixels or more since the last frame counts one
                     // stroke. pettingPos is updated every frame, so slow drags never count.
-                    if ((MainScript.Instance.hungryTime < 24000) && (Vector3.Distance(pettingPos, Input.mousePosition) >= 5))
+                    if ((MainScript.Instance.hungryTime < MainScript.MaxHungryTime) && (Vector3.Distance(pettingPos, Input.mousePosition) >= 5))
                     {
                         if ((touchObj.GetComponent<FollowObj>().isJoy == false))
                             touchObj.GetComponent<FollowObj>().isJoy = true;
