@@ -14,7 +14,7 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 	Vector3 closeLinePos;
 
 	public bool withinCreateDist;
-	private float beginPosY;
+	private float beginPosX;
 
 	public Text uiName;
 	public Text uiValue;
@@ -134,9 +134,9 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 
 	public void OnBeginDrag (PointerEventData eventData)
 	{
-		// Despite its name, beginPosY holds the horizontal start position, and OnDrag compares it
+		// beginPosX holds the horizontal start position, and OnDrag compares it
 		// against x.
-		beginPosY = eventData.position.x;
+		beginPosX = eventData.position.x;
 		withinCreateDist = true;
 
 		FindInterface.DoParentEventSystemHandler<IBeginDragHandler> (transform, parent => {
@@ -161,7 +161,7 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 	{
 		// Moving more than 100 pixels sideways counts as scrolling the list, so the card stops
 		// being able to spawn food for the rest of this drag.
-		if(Mathf.Abs(beginPosY - eventData.position.x) > 100 && withinCreateDist){
+		if(Mathf.Abs(beginPosX - eventData.position.x) > 100 && withinCreateDist){
 			iTween.ScaleTo(gameObject,iTween.Hash("x",1,"y",1,"time",0.2f));
 			withinCreateDist = false;
 		}

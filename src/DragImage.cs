@@ -12,7 +12,7 @@ public class DragImage : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, 
 	public string myAssetName;
 	public RawImage rawImage;
 	public bool withinCreateDist;
-	private float beginPosY;
+	private float beginPosX;
 	private AssetBundle myAssetbundle;
 	private WWW www;
 
@@ -33,7 +33,7 @@ public class DragImage : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, 
 	public void OnBeginDrag (PointerEventData eventData)
 	{
 		// Horizontal start position, compared against x in OnDrag to detect sideways scrolling.
-		beginPosY = eventData.position.x;
+		beginPosX = eventData.position.x;
 		withinCreateDist = true;
 
 		FindInterface.DoParentEventSystemHandler<IBeginDragHandler> (transform, parent => {
@@ -50,7 +50,7 @@ public class DragImage : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, 
 	{
 		// Sideways movement beyond 100 pixels means the list is being scrolled, so this drag can
 		// no longer apply a design.
-		if(Mathf.Abs(beginPosY - eventData.position.x) > 100 && withinCreateDist){
+		if(Mathf.Abs(beginPosX - eventData.position.x) > 100 && withinCreateDist){
 			iTween.ScaleTo(gameObject,iTween.Hash("x",1,"y",1,"time",0.2f));
 			withinCreateDist = false;
 		}

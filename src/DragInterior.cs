@@ -13,7 +13,7 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 	public string myAssetName;
 	public int purchasedValue;
 	public bool withinCreateDist;
-	private float beginPosY;
+	private float beginPosX;
 	private GameObject myItem3D;
 	private AssetBundle myAssetbundle;
 	private WWW www;
@@ -43,7 +43,7 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 	public void OnBeginDrag (PointerEventData eventData)
 	{
 		// Horizontal start position, compared against x in OnDrag to detect sideways scrolling.
-		beginPosY = eventData.position.x;
+		beginPosX = eventData.position.x;
 		withinCreateDist = true;
 
 		FindInterface.DoParentEventSystemHandler<IBeginDragHandler> (transform, parent => {
@@ -59,7 +59,7 @@ public class DragInterior : MonoBehaviour, IEventSystemHandler, IBeginDragHandle
 	{
 		// Sideways movement beyond 100 pixels means the list is being scrolled, so this drag can
 		// no longer place furniture.
-		if(Mathf.Abs(beginPosY - eventData.position.x) > 100 && withinCreateDist){
+		if(Mathf.Abs(beginPosX - eventData.position.x) > 100 && withinCreateDist){
 			iTween.ScaleTo(gameObject,iTween.Hash("x",1,"y",1,"time",0.2f));
 			withinCreateDist = false;
 		}
