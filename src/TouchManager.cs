@@ -278,8 +278,8 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
 
         // At 90° or 270° the footprint is turned, so the X and Z sizes swap. Other angles are
         // treated as unrotated.
-        int objCheck = Mathf.RoundToInt(touchObj.transform.eulerAngles.y);
-        if (objCheck == 90 || objCheck == 270) //部屋からはみ出したとき振り向かせるロジックに使用
+        int angleY = Mathf.RoundToInt(touchObj.transform.eulerAngles.y);
+        if (angleY == 90 || angleY == 270) //部屋からはみ出したとき振り向かせるロジックに使用
         {
             objSizeX = objScaleZ;
             objSizeZ = objScaleX;
@@ -680,8 +680,8 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager>
             float objSizeX;
             float objSizeZ;
 
-            int objCheck = Mathf.RoundToInt(obj.transform.eulerAngles.y);
-            if (objCheck == 90 || objCheck == 270) //部屋からはみ出したとき振り向かせるロジックに使用
+            int angleY = Mathf.RoundToInt(obj.transform.eulerAngles.y);
+            if (angleY == 90 || angleY == 270) //部屋からはみ出したとき振り向かせるロジックに使用
             {
                 objSizeX = objScaleZ;
                 objSizeZ = objScaleX;
