@@ -78,8 +78,8 @@ public class SellItemInfo : MonoBehaviour {
 			isRendered = true;
 
 			//一番表示順の大きいものを記録しておく
-			if (SingletonMonoBehaviour<ShopScript> .Instance.displayedNo < cardNo) {
-				SingletonMonoBehaviour<ShopScript> .Instance.displayedNo = cardNo;
+			if (ShopScript.Instance.displayedNo < cardNo) {
+				ShopScript.Instance.displayedNo = cardNo;
 			}
 		}
 	}

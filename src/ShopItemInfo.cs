@@ -64,7 +64,7 @@ public class ShopItemInfo : MonoBehaviour {
 		
 		// A card that is not loaded yet cannot be bought.
 		if (isLoadedAssetBundle) {
-			SingletonMonoBehaviour<ShopScript> .Instance.SelectItem (myName_Ja, myPrice, gameObject);
+			ShopScript.Instance.SelectItem (myName_Ja, myPrice, gameObject);
 		} else if (loadingText.activeSelf) {
 			StartCoroutine (LoadAssetBundle ());
 		}
@@ -77,8 +77,8 @@ public class ShopItemInfo : MonoBehaviour {
 			isRendered = true;
 
 			//一番表示順の大きいものを記録しておく
-			if (SingletonMonoBehaviour<ShopScript> .Instance.displayedNo < cardNo) {
-				SingletonMonoBehaviour<ShopScript> .Instance.displayedNo = cardNo;
+			if (ShopScript.Instance.displayedNo < cardNo) {
+				ShopScript.Instance.displayedNo = cardNo;
 			}
 		}
 	}
