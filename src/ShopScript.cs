@@ -561,19 +561,19 @@ public class ShopScript : SingletonMonoBehaviour<ShopScript>
 				popUpValueText_sale.text = "所持数" + _currentCard.GetComponent<SellItemInfo>().exchangedValue + "/" + _currentCard.GetComponent<SellItemInfo>().myMaxStock;
 
 				//おしゃれ番付の3Dオブジェットを出力する
-				GameObject currentCard = Instantiate(_currentCard.GetComponent<SellItemInfo>().myItem3D) as GameObject;
+				GameObject item3D = Instantiate(_currentCard.GetComponent<SellItemInfo>().myItem3D) as GameObject;
 
-				currentItem3D = currentCard;
+				currentItem3D = item3D;
 
 				//大きさを調整する
-				currentCard.transform.localScale = currentCard.transform.localScale / 70f;
+				item3D.transform.localScale = item3D.transform.localScale / 70f;
 
 				//ポップアップの親オブジェクトにする
-				currentCard.transform.parent = popUpItemBackImage_sale.transform;
+				item3D.transform.parent = popUpItemBackImage_sale.transform;
 
 				//座標を調整する
 				Vector3 popPos = popUpItemBackImage_sale.transform.position;
-				currentCard.transform.position = popPos;
+				item3D.transform.position = popPos;
 
 				break;
 
@@ -790,11 +790,11 @@ public class ShopScript : SingletonMonoBehaviour<ShopScript>
 		int.TryParse(CSVManager.Instance.GetText(_category, _id, 6), out maxStock);
 
 		//レベルは所有制限見るため整数変換する
-		int myLevel;
-		int.TryParse(CSVManager.Instance.GetText(_category, _id, 7), out myLevel);
+		int needLevel;
+		int.TryParse(CSVManager.Instance.GetText(_category, _id, 7), out needLevel);
 
 		//【購入画面】カテゴリ別個数とレベルジャッジ
-		if (DataManager.Instance.myLevel >= myLevel)
+		if (DataManager.Instance.myLevel >= needLevel)
 		{
 			//所持個数の個数を抜き出す
 			Dictionary<string, int> nowDic = new Dictionary<string, int>();
@@ -1194,19 +1194,19 @@ public class ShopScript : SingletonMonoBehaviour<ShopScript>
 			case 3:
 			case 4:
 				popUpValueText.text = "所持数" + _currentCard.GetComponent<ShopItemInfo>().exchangedValue + "/" + _currentCard.GetComponent<ShopItemInfo>().myMaxStock;
-				GameObject currentCard = Instantiate(_currentCard.GetComponent<ShopItemInfo>().myItem3D) as GameObject;
+				GameObject item3D = Instantiate(_currentCard.GetComponent<ShopItemInfo>().myItem3D) as GameObject;
 
-				currentItem3D = currentCard;
+				currentItem3D = item3D;
 
 				//大きさを調整する
-				currentCard.transform.localScale = currentCard.transform.localScale / 70f;
+				item3D.transform.localScale = item3D.transform.localScale / 70f;
 
 				//ポップアップの親オブジェクトにする
-				currentCard.transform.parent = popUpItemBackImage.transform;
+				item3D.transform.parent = popUpItemBackImage.transform;
 
 				//座標を調整する
 				Vector3 popPos = popUpItemBackImage.transform.position;
-				currentCard.transform.position = popPos;
+				item3D.transform.position = popPos;
 
 				break;
 
@@ -1220,11 +1220,11 @@ public class ShopScript : SingletonMonoBehaviour<ShopScript>
 
 			case 7:
 				//お払い箱の各アイテム情報を出力する
-				currentCard = Instantiate(_currentCard.GetComponent<ShopItemInfo_Item>().myItem3D) as GameObject;
-				currentItem3D = currentCard;
+				item3D = Instantiate(_currentCard.GetComponent<ShopItemInfo_Item>().myItem3D) as GameObject;
+				currentItem3D = item3D;
 				//大きさを調整する
-				currentCard.transform.localScale /= 70;
-				currentCard.transform.parent = popUpItemBackImage.transform;
+				item3D.transform.localScale /= 70;
+				item3D.transform.parent = popUpItemBackImage.transform;
 				popPos = popUpItemBackImage.transform.position;
 
 				switch (_currentCard.GetComponent<ShopItemInfo_Item>().myID)
@@ -1240,11 +1240,11 @@ public class ShopScript : SingletonMonoBehaviour<ShopScript>
 						// Derived from the saved room scale: each 0.10 above 0.70 counts as one
 						// box extension already applied, e.g. a scale of 0.90 gives (0.90 - 0.70)
 						// / 0.10 = 2, so myValue 5 shows 3. Rounded, as the float quotient may fall just short.
-						int reducePos = Mathf.RoundToInt((PlayerPrefs.GetFloat("MY_ROOM_SCALE") - 0.70f) / 0.10f);
-						popUpValueText.text = "所持数" + " " + (_currentCard.GetComponent<ShopItemInfo_Item>().myValue - reducePos);
+						int appliedExtensions = Mathf.RoundToInt((PlayerPrefs.GetFloat("MY_ROOM_SCALE") - 0.70f) / 0.10f);
+						popUpValueText.text = "所持数" + " " + (_currentCard.GetComponent<ShopItemInfo_Item>().myValue - appliedExtensions);
 						break;
 				}
-				currentCard.transform.position = popPos;
+				item3D.transform.position = popPos;
 
 				break;
 		}
