@@ -458,15 +458,15 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 				string[] pockleGenerationInfo = UIManager.SplitPockleGeneration(pockleGenerationSheets[generationNum]);
 
 				//pockleのNo取得
-				int _seed = int.Parse(pockleGenerationInfo[1]);
+				int _pockleNo = int.Parse(pockleGenerationInfo[1]);
 
-				float _seed_sat = float.Parse(pockleGenerationInfo[5], System.Globalization.CultureInfo.InvariantCulture);
+				float _pockleScale = float.Parse(pockleGenerationInfo[5], System.Globalization.CultureInfo.InvariantCulture);
 
 				nowPreviousPockleName = pockleGenerationInfo[2];
 
 				// A LikeFood of 20 marks the special favourite, ten-coin pieces; any other value
 				// indexes the food sheet.
-				int _likeFoodValue = DataManager.Instance.characterSheet.sheets[0].list[_seed].LikeFood;
+				int _likeFoodValue = DataManager.Instance.characterSheet.sheets[0].list[_pockleNo].LikeFood;
 
 				//特別好物
 				if (_likeFoodValue == 20)
@@ -478,17 +478,17 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 					nowPreviousPockleLikeFoodName = DataManager.Instance.foodSheet.sheets[0].list[_likeFoodValue].Name_Ja;
 				}
 
-				string pockleName = DataManager.Instance.characterSheet.sheets[0].list[_seed].Name_En;
+				string pockleName = DataManager.Instance.characterSheet.sheets[0].list[_pockleNo].Name_En;
 
 				// This returns before presentText is updated, so the present label keeps whatever
 				// state it had.
-				if (_seed == DataManager.Instance.myPockleNo)
+				if (_pockleNo == DataManager.Instance.myPockleNo)
 				{
 					DebugManager.Log("現在と名前がかぶった");
 					return;
 				}
 
-				GameObject previousPockle = PockleManager.Instance.CreatePockle(pockleName, freewalk_model, _seed_sat);
+				GameObject previousPockle = PockleManager.Instance.CreatePockle(pockleName, freewalk_model, _pockleScale);
 				myPreviousPockle = previousPockle;
 
 				CreatePockleDropItem(_likeFoodValue);
