@@ -522,8 +522,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		}
 		else
 		{
-			int _foodNo = _likeFoodNo;
-			string foodPath = DataManager.Instance.foodSheet.sheets[0].list[_foodNo].Name_En;
+			string foodPath = DataManager.Instance.foodSheet.sheets[0].list[_likeFoodNo].Name_En;
 
 			for (int j = 0; j < _value; j++)
 			{
@@ -536,7 +535,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 
 				// Lifts each food by its own height so it sits on the floor instead of sinking in;
 				// foods 7 and 10 and any number above 14 get no lift.
-				switch (_foodNo)
+				switch (_likeFoodNo)
 				{
 					case 0:
 						pos.y = pos.y + 0.01f;
@@ -593,7 +592,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 				// The tag and DropItemInfo let pickup code treat this object as food with this id.
 				_dropItemObject.tag = "DropItem";
 				_dropItemObject.AddComponent<DropItemInfo>().itemName = "food";
-				_dropItemObject.GetComponent<DropItemInfo>().id = _foodNo;
+				_dropItemObject.GetComponent<DropItemInfo>().id = _likeFoodNo;
 			}
 		}
 
