@@ -626,23 +626,23 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		displayObj.SetActive(false);
 
 		//15分
-		long fullGameTime = 900 * TimeSpan.TicksPerSecond;
+		long oneStarTime = 900 * TimeSpan.TicksPerSecond;
 		long now = System.DateTime.UtcNow.Ticks;
 
 		//ハートが全回復している場合
 		if (timeToFull <= 0)
 		{
-			DataManager.Instance.fullGameTime = now + fullGameTime;
+			DataManager.Instance.fullGameTime = now + oneStarTime;
 		}
 		//ハートが１～２個回復している場合
 		else if (timeToFull <= 1800)
 		{
-			DataManager.Instance.fullGameTime += fullGameTime;
+			DataManager.Instance.fullGameTime += oneStarTime;
 		}
 		//ハートが回復していない場合
 		else
 		{
-			DataManager.Instance.fullGameTime = now + fullGameTime * 3;
+			DataManager.Instance.fullGameTime = now + oneStarTime * 3;
 		}
 
 		PlayerPrefs.SetString("FULL_GAME_TIME", DataManager.Instance.fullGameTime.ToString());
