@@ -301,7 +301,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		timeToFull = Mathf.Clamp(timeToFull, 0, 2700);
 		// This value is always replaced by the threshold chain below, which treats exact multiples
 		// of 900 as the lower star count.
-		playValue = 3 - timeToFull / 900;
+		playValue = 3 - timeToFull / DataManager.gameInterval;
 
 		// Example: 1000 seconds left gives one star, 900 gives two, 1 gives two, and 0 gives
 		// three.
@@ -322,7 +322,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		{
 			// The timer shows only the time until the next single star, e.g. 1000 seconds left
 			// shows 01:40 toward the second star.
-			TimeSpan time = new TimeSpan(0, 0, timeToFull % 900);
+			TimeSpan time = new TimeSpan(0, 0, timeToFull % DataManager.gameInterval);
 			gameCountText.text = string.Format(@"{0}{1}:{2}",
 				string.Empty,
 				time.Minutes.ToString("D2"),
@@ -384,7 +384,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		// Moving the full time 900 seconds earlier restores one star; when the stars are already
 		// full this only pushes the time further into the past, which the clamp in UpdateGameCount
 		// absorbs.
-		DataManager.Instance.fullGameTime -= 900 * TimeSpan.TicksPerSecond;
+		DataManager.Instance.fullGameTime -= DataManager.gameInterval * TimeSpan.TicksPerSecond;
 
 		// The full time is persisted as a tick string so the refill keeps counting while the app
 		// is closed.
@@ -626,7 +626,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		displayObj.SetActive(false);
 
 		//15分
-		long oneStarTime = 900 * TimeSpan.TicksPerSecond;
+		long oneStarTime = DataManager.gameInterval * TimeSpan.TicksPerSecond;
 		long now = System.DateTime.UtcNow.Ticks;
 
 		//ハートが全回復している場合
