@@ -168,15 +168,15 @@ public class freewalk : MonoBehaviour {
 
 	void GoToTargetPos(Vector3 _pos)
 	{
-		Vector3 fre = animator.rootRotation * Vector3.forward;
-		Vector3 taget = (_pos - animator.rootPosition).normalized;
+		Vector3 forward = animator.rootRotation * Vector3.forward;
+		Vector3 toTarget = (_pos - animator.rootPosition).normalized;
 
 		// Ahead of the duck the turn is proportional to the cross product; behind it the turn is
 		// forced to full left or right, so a target straight behind does not stall at zero.
-		if (Vector3.Dot(fre, taget) > 0) {
-			animator.SetFloat("Direction", Vector3.Cross(fre, taget).y, DirectionDampTime, Time.deltaTime);
+		if (Vector3.Dot(forward, toTarget) > 0) {
+			animator.SetFloat("Direction", Vector3.Cross(forward, toTarget).y, DirectionDampTime, Time.deltaTime);
 		} else {
-			animator.SetFloat("Direction", Vector3.Cross(fre, taget).y>0? 1: -1, DirectionDampTime, Time.deltaTime);
+			animator.SetFloat("Direction", Vector3.Cross(forward, toTarget).y>0? 1: -1, DirectionDampTime, Time.deltaTime);
 		}
 	}
 
