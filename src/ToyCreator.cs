@@ -31,7 +31,7 @@ public class ToyCreator : MonoBehaviour
             ShabonPos.y = 3;
             ShabonPos.z = Mathf.Clamp(ShabonPos.z, -6, 6);
             string path = "Prefab/Toy/bubble";
-            if (!!Resources.Load(path) == true)
+            if (Resources.Load(path))
             {
                 bubble = Instantiate(Resources.Load(path)) as GameObject;
                 bubble.transform.position = ShabonPos;
