@@ -95,25 +95,25 @@ public class EscapeGame : MonoBehaviour {
                 {
                     case "Floor":
 
-                        Vector3 taPos;
+                        Vector3 targetPos;
                         //指したところが処理内なら
                         if(Vector3.Distance(hit.point, myPockle.transform.position) <= pointerRange)
                         {
                          //タッチした場所取得
-                            taPos = hit.point;
+                            targetPos = hit.point;
                             // Targets sit at y 0 because EscaperScript measures arrival against
                             // its flattened x,z position.
-                            taPos.y = 0;
+                            targetPos.y = 0;
                         }
                         else
                         {
                         //処理外なら制限ギリギリを取得
-                            taPos = myPockle.transform.position + (hit.point - myPockle.transform.position).normalized * pointerRange;
-                            taPos.y = 0;
+                            targetPos = myPockle.transform.position + (hit.point - myPockle.transform.position).normalized * pointerRange;
+                            targetPos.y = 0;
                         }
 
                         //ジェイを指したところまで移動させる
-                        myPockle.GetComponent<EscaperScript>().TargetPos = taPos;
+                        myPockle.GetComponent<EscaperScript>().TargetPos = targetPos;
                         //移動中ジェイが速さアップしてたら10km　していなければ7.8km
                         if (myPockle.GetComponent<EscaperScript>().isSpeedUp)
                         {
@@ -129,10 +129,10 @@ public class EscapeGame : MonoBehaviour {
                         
                         //ポインターを表示
                         pointer.SetActive(true);
-                        // The marker is lifted to y 1 so it shows above the floor; taPos is not
+                        // The marker is lifted to y 1 so it shows above the floor; targetPos is not
                         // used for movement after this.
-                        taPos.y = 1;
-                        pointer.transform.position = taPos;
+                        targetPos.y = 1;
+                        pointer.transform.position = targetPos;
                         
                         break;
 
@@ -452,10 +452,10 @@ public class EscapeGame : MonoBehaviour {
             //自分のポケルを取得
             nextLoc = myPockle.transform.position;
             //ターゲットの距離を見る
-            Vector3 VecA = myPockle.transform.TransformDirection(Vector3.forward);
-            VecA = VecA.normalized * camDist;
+            Vector3 followOffset = myPockle.transform.TransformDirection(Vector3.forward);
+            followOffset = followOffset.normalized * camDist;
             // The follow point sits camDist behind the pet along its facing.
-            nextLoc -= VecA;
+            nextLoc -= followOffset;
 
             float Dist = Vector3.Distance(myPockle.transform.position, nextLoc);
 
