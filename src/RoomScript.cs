@@ -301,7 +301,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		timeToFull = Mathf.Clamp(timeToFull, 0, 2700);
 		// This value is always replaced by the threshold chain below, which treats exact multiples
 		// of 900 as the lower star count.
-		playValue = 3 - timeToFull / 900;
+		playValue = 3 - timeToFull / DataManager.gameInterval;
 
 		// Example: 1000 seconds left gives one star, 900 gives two, 1 gives two, and 0 gives
 		// three.
@@ -322,7 +322,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		{
 			// The timer shows only the time until the next single star, e.g. 1000 seconds left
 			// shows 01:40 toward the second star.
-			TimeSpan time = new TimeSpan(0, 0, timeToFull % 900);
+			TimeSpan time = new TimeSpan(0, 0, timeToFull % DataManager.gameInterval);
 			gameCountText.text = string.Format(@"{0}{1}:{2}",
 				string.Empty,
 				time.Minutes.ToString("D2"),
@@ -384,7 +384,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		// Moving the full time 900 seconds earlier restores one star; when the stars are already
 		// full this only pushes the time further into the past, which the clamp in UpdateGameCount
 		// absorbs.
-		DataManager.Instance.fullGameTime -= 900 * TimeSpan.TicksPerSecond;
+		DataManager.Instance.fullGameTime -= DataManager.gameInterval * TimeSpan.TicksPerSecond;
 
 		// The full time is persisted as a tick string so the refill keeps counting while the app
 		// is closed.
@@ -458,15 +458,15 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 				string[] pockleGenerationInfo = UIManager.SplitPockleGeneration(pockleGenerationSheets[generationNum]);
 
 				//pockleのNo取得
-				int _seed = int.Parse(pockleGenerationInfo[1]);
+				int _pockleNo = int.Parse(pockleGenerationInfo[1]);
 
-				float _seed_sat = float.Parse(pockleGenerationInfo[5], System.Globalization.CultureInfo.InvariantCulture);
+				float _pockleScale = float.Parse(pockleGenerationInfo[5], System.Globalization.CultureInfo.InvariantCulture);
 
 				nowPreviousPockleName = pockleGenerationInfo[2];
 
 				// A LikeFood of 20 marks the special favourite, ten-coin pieces; any other value
 				// indexes the food sheet.
-				int _likeFoodValue = DataManager.Instance.characterSheet.sheets[0].list[_seed].LikeFood;
+				int _likeFoodValue = DataManager.Instance.characterSheet.sheets[0].list[_pockleNo].LikeFood;
 
 				//特別好物
 				if (_likeFoodValue == 20)
@@ -478,17 +478,17 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 					nowPreviousPockleLikeFoodName = DataManager.Instance.foodSheet.sheets[0].list[_likeFoodValue].Name_Ja;
 				}
 
-				string pockleName = DataManager.Instance.characterSheet.sheets[0].list[_seed].Name_En;
+				string pockleName = DataManager.Instance.characterSheet.sheets[0].list[_pockleNo].Name_En;
 
 				// This returns before presentText is updated, so the present label keeps whatever
 				// state it had.
-				if (_seed == DataManager.Instance.myPockleNo)
+				if (_pockleNo == DataManager.Instance.myPockleNo)
 				{
 					DebugManager.Log("現在と名前がかぶった");
 					return;
 				}
 
-				GameObject previousPockle = PockleManager.Instance.CreatePockle(pockleName, freewalk_model, _seed_sat);
+				GameObject previousPockle = PockleManager.Instance.CreatePockle(pockleName, freewalk_model, _pockleScale);
 				myPreviousPockle = previousPockle;
 
 				CreatePockleDropItem(_likeFoodValue);
@@ -522,8 +522,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		}
 		else
 		{
-			int _foodNo = _likeFoodNo;
-			string foodPath = DataManager.Instance.foodSheet.sheets[0].list[_foodNo].Name_En;
+			string foodPath = DataManager.Instance.foodSheet.sheets[0].list[_likeFoodNo].Name_En;
 
 			for (int j = 0; j < _value; j++)
 			{
@@ -536,7 +535,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 
 				// Lifts each food by its own height so it sits on the floor instead of sinking in;
 				// foods 7 and 10 and any number above 14 get no lift.
-				switch (_foodNo)
+				switch (_likeFoodNo)
 				{
 					case 0:
 						pos.y = pos.y + 0.01f;
@@ -593,7 +592,7 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 				// The tag and DropItemInfo let pickup code treat this object as food with this id.
 				_dropItemObject.tag = "DropItem";
 				_dropItemObject.AddComponent<DropItemInfo>().itemName = "food";
-				_dropItemObject.GetComponent<DropItemInfo>().id = _foodNo;
+				_dropItemObject.GetComponent<DropItemInfo>().id = _likeFoodNo;
 			}
 		}
 
@@ -627,23 +626,23 @@ public class RoomScript : SingletonMonoBehaviour<RoomScript>
 		displayObj.SetActive(false);
 
 		//15分
-		long fullGameTime = 900 * TimeSpan.TicksPerSecond;
+		long oneStarTime = DataManager.gameInterval * TimeSpan.TicksPerSecond;
 		long now = System.DateTime.UtcNow.Ticks;
 
 		//ハートが全回復している場合
 		if (timeToFull <= 0)
 		{
-			DataManager.Instance.fullGameTime = now + fullGameTime;
+			DataManager.Instance.fullGameTime = now + oneStarTime;
 		}
 		//ハートが１～２個回復している場合
 		else if (timeToFull <= 1800)
 		{
-			DataManager.Instance.fullGameTime += fullGameTime;
+			DataManager.Instance.fullGameTime += oneStarTime;
 		}
 		//ハートが回復していない場合
 		else
 		{
-			DataManager.Instance.fullGameTime = now + fullGameTime * 3;
+			DataManager.Instance.fullGameTime = now + oneStarTime * 3;
 		}
 
 		PlayerPrefs.SetString("FULL_GAME_TIME", DataManager.Instance.fullGameTime.ToString());
