@@ -80,7 +80,7 @@ public class AttachZukanCard : MonoBehaviour
         var textureObj = Resources.Load(path) as Texture2D;
         // Only the body texture is required; when it is absent an error is logged and parts still
         // load.
-        if (!!Resources.Load(path))
+        if (Resources.Load(path))
         {
             _clone.transform.FindChild("BODY").GetComponent<Renderer>().material.mainTexture = textureObj;
         }
@@ -93,7 +93,7 @@ public class AttachZukanCard : MonoBehaviour
         //ポケットモンの各パーツのテクスチャを選択
 
         path = "Prefab/Pockle/" + _pockleName + "/head"; //設定
-        if (!!Resources.Load(path) == true)
+        if (Resources.Load(path))
         {
             GameObject instansiateObject = Instantiate(Resources.Load(path)) as GameObject;
             // Parts reuse the body texture, so they get null when tex was not found.
@@ -108,7 +108,7 @@ public class AttachZukanCard : MonoBehaviour
         }
 
         path = "Prefab/Pockle/" + _pockleName + "/body"; //設定
-        if (!!Resources.Load(path) == true)
+        if (Resources.Load(path))
         {
             GameObject instansiateObject = Instantiate(Resources.Load(path)) as GameObject;
             instansiateObject.GetComponent<Renderer>().material.mainTexture = textureObj;
@@ -119,7 +119,7 @@ public class AttachZukanCard : MonoBehaviour
         }
 
         path = "Prefab/Pockle/" + _pockleName + "/wing"; //設定
-        if (!!Resources.Load(path) == true)
+        if (Resources.Load(path))
         {
             GameObject instansiateObject = Instantiate(Resources.Load(path)) as GameObject;
             instansiateObject.GetComponent<Renderer>().material.mainTexture = textureObj;
@@ -129,7 +129,7 @@ public class AttachZukanCard : MonoBehaviour
         }
 
         path = "Prefab/Pockle/" + _pockleName + "/hand"; //設定
-        if (!!Resources.Load(path) == true)
+        if (Resources.Load(path))
         {
             GameObject instansiateObject = Instantiate(Resources.Load(path)) as GameObject;
             instansiateObject.GetComponent<Renderer>().material.mainTexture = textureObj;
