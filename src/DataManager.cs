@@ -578,13 +578,13 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
         int _second = 0;
         switch (_slotNo) {
             case 0:
-                _second = SleepRecoveryInterval;
+                _second = 60;
                 break;
             case 1:
                 _second = 300;
                 break;
             case 2:
-                _second = MoveTireInterval;
+                _second = 600;
                 break;
             case 3:
                 _second = 1800;
