@@ -552,8 +552,8 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
             for (int i= 0; i<plantValue; i++) {
                 // A slot is ready once planting time plus its interval in seconds has passed. A
                 // slot with a 300 s interval planted 200 s ago gives f = 100 and is not counted.
-                long t = plantTime[i]+IntGetFoodInterval(i)*10000000L;
-                float f = (float)(t -now) /10000000;
+                long t = plantTime[i]+IntGetFoodInterval(i)*System.TimeSpan.TicksPerSecond;
+                float f = (float)(t -now) /System.TimeSpan.TicksPerSecond;
                 if (f <= 0) {
                     count++;
                 }
@@ -599,7 +599,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
     void UpdateSleepData()
     {
         //取得したTicks値（一番アクセスを細かく行えるため）を秒に直している
-        sleepLessTime= (int)((System.DateTime.UtcNow.Ticks-lastBedTime)/10000000);
+        sleepLessTime= (int)((System.DateTime.UtcNow.Ticks-lastBedTime)/System.TimeSpan.TicksPerSecond);
 
         //寝ていたら回復時間を計算
         if (DataManager.Instance.isSleeping) {
@@ -739,7 +739,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
         // Zero or negative remainders are not backdated, so the reference time is never set in the
         // future.
         if (sleepLessTime > 0) {
-            savedSecond = sleepLessTime *10000000L;
+            savedSecond = sleepLessTime *System.TimeSpan.TicksPerSecond;
         }
         lastBedTime = System.DateTime.UtcNow.Ticks-savedSecond;
         PlayerPrefs.SetString(LAST_BED_TIME, lastBedTime.ToString());
