@@ -299,8 +299,8 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
             //------------------------------------------睡眠関連データのロード-----------------------------------------
 
             if (PlayerPrefs.HasKey(LAST_BED_TIME)){
-                string savedLoginTime = PlayerPrefs.GetString(LAST_BED_TIME);
-                lastBedTime = System.Convert.ToInt64(savedLoginTime);
+                string savedTicks = PlayerPrefs.GetString(LAST_BED_TIME);
+                lastBedTime = System.Convert.ToInt64(savedTicks);
             }
             else{
                 sleepPoint = 100;
@@ -321,8 +321,8 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 
             //ゲーム開始時間、最後にムービー広告見た時間
             if (PlayerPrefs.HasKey(FULL_GAME_TIME)){
-                string savedLoginTime = PlayerPrefs.GetString(FULL_GAME_TIME);
-                fullGameTime = System.Convert.ToInt64(savedLoginTime);
+                string savedTicks = PlayerPrefs.GetString(FULL_GAME_TIME);
+                fullGameTime = System.Convert.ToInt64(savedTicks);
             }
             else{
                 fullGameTime = System.DateTime.UtcNow.Ticks;
@@ -330,8 +330,8 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
              }
 
             if (PlayerPrefs.HasKey(LAST_WATCH_MOVIE_AD_TIME)){
-                string savedLoginTime = PlayerPrefs.GetString(LAST_WATCH_MOVIE_AD_TIME);
-                lastWatchMovieAdTime = System.Convert.ToInt64(savedLoginTime);
+                string savedTicks = PlayerPrefs.GetString(LAST_WATCH_MOVIE_AD_TIME);
+                lastWatchMovieAdTime = System.Convert.ToInt64(savedTicks);
             }
             else{
                 // 36,000,000,000 ticks is 3600 s × 10, i.e. 10 hours, so the ad timer starts as if
@@ -436,10 +436,10 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 
             //広告名ダウンロード
             if (PlayerPrefs.HasKey(CSV_AD_NUMBER)) {
-                string valuePath = PlayerPrefs.GetString(CSV_AD_NUMBER);
+                string adCsv = PlayerPrefs.GetString(CSV_AD_NUMBER);
                 // The saved CSV needs at least four lines, each with a second comma-separated
                 // column. Lines are banner, smart banner, interstitial and movie, in that order.
-                string[] value = valuePath.Replace("\r\n", "\n").Split("\n"[0]);
+                string[] value = adCsv.Replace("\r\n", "\n").Split("\n"[0]);
                 ad_banner       = value[0].Split(","[0])[1];
                 ad_smartbanner  = value[1].Split(","[0])[1];
                 ad_inters       = value[2].Split(","[0])[1];
