@@ -46,10 +46,10 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 					float ay = float.Parse(_data[4], CultureInfo.InvariantCulture);
 					float az = float.Parse(_data[5], CultureInfo.InvariantCulture);
 
-					Vector3 _pos = new Vector3(0,y,0);
-					Vector3 _angle = new Vector3(ax,ay,az);
+					Vector3 _angle = new Vector3(0,y,0);
+					Vector3 _pos = new Vector3(ax,ay,az);
 					
-					StartCoroutine(InitialSetInteriorFromAssetBundle(i, _category, _assetName, box, _pos, _angle, gameObjectArray));
+					StartCoroutine(InitialSetInteriorFromAssetBundle(i, _category, _assetName, box, _angle, _pos, gameObjectArray));
 				}
 				
 			}
