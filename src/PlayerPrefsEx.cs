@@ -81,9 +81,9 @@ public static class PlayerPrefsEx
 		if (PlayerPrefs.HasKey(key))
 		{
 			string[] tmpStr = PlayerPrefs.GetString(key).Split(',');
-			float[] tmpInt = new float[tmpStr.Length];
-			for (int i = 0; i < tmpStr.Length; i++) { tmpInt[i] = float.Parse(tmpStr[i], CultureInfo.InvariantCulture); }
-			return tmpInt;
+			float[] tmpFloat = new float[tmpStr.Length];
+			for (int i = 0; i < tmpStr.Length; i++) { tmpFloat[i] = float.Parse(tmpStr[i], CultureInfo.InvariantCulture); }
+			return tmpFloat;
 		}
 		else { return new float[0]; }
 	}
@@ -179,12 +179,12 @@ public static class PlayerPrefsEx
 		if (PlayerPrefs.HasKey(key))
 		{
 			string[] tmpStr = PlayerPrefs.GetString(key).Split(',');
-			long[] tmpInt = new long[tmpStr.Length];
+			long[] tmpLong = new long[tmpStr.Length];
 			for (int i = 0; i < tmpStr.Length; i++)
 			{
-				tmpInt[i] = long.Parse(tmpStr[i]);
+				tmpLong[i] = long.Parse(tmpStr[i]);
 			}
-			return tmpInt;
+			return tmpLong;
 		}
 		else { return new long[0]; }
 	}
@@ -256,14 +256,14 @@ public static class PlayerPrefsEx
 			DebugManager.LogError("まだデータに値がありません");
 			return;
 		}
-		string returnValue = string.Empty;
+		string tmp = string.Empty;
 		foreach (KeyValuePair<string, int> value in _distionary)
 		{
 			// Each entry is prefixed with "|", e.g. {a:1, b:2} → "|a:1|b:2"; keys must not contain
 			// "|" or ":".
-			returnValue += ("|" + value.Key + ":" + value.Value);
+			tmp += ("|" + value.Key + ":" + value.Value);
 		}
-		PlayerPrefs.SetString(key, returnValue);
+		PlayerPrefs.SetString(key, tmp);
 	}
 
 	///////////////////////////Dictionary<string, int>型の辞書を取得/////////////////////////
