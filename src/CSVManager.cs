@@ -625,7 +625,7 @@ public class CSVManager : SingletonMonoBehaviour<CSVManager>
 			if (list[i] != string.Empty)
 			{
 				// もし引数のアセット名がCSVに含まれていたら、
-				if (_AssetName == list[i].Split(',')[0])
+				if (_AssetName == list[i].Split(',')[ASSETNAME])
 				{
 					matchLine = list[i];
 					break;
