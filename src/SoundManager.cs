@@ -51,12 +51,12 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
     /// <summary>
     /// BGMを再生するメソッド
     /// </summary>
-    public void PlayBGM(AudioClip name)
+    public void PlayBGM(AudioClip clip)
     {
 
         if (PlayerPrefsEx.GetBool("SETTING_BGM"))
         {
-            audioBGM.clip = name;
+            audioBGM.clip = clip;
             audioBGM.Play();
         }
     }
