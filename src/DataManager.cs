@@ -299,8 +299,8 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
             //------------------------------------------睡眠関連データのロード-----------------------------------------
 
             if (PlayerPrefs.HasKey(LAST_BED_TIME)){
-                string savedLoginTime = PlayerPrefs.GetString(LAST_BED_TIME);
-                lastBedTime = System.Convert.ToInt64(savedLoginTime);
+                string savedTicks = PlayerPrefs.GetString(LAST_BED_TIME);
+                lastBedTime = System.Convert.ToInt64(savedTicks);
             }
             else{
                 sleepPoint = 100;
@@ -321,8 +321,8 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 
             //ゲーム開始時間、最後にムービー広告見た時間
             if (PlayerPrefs.HasKey(FULL_GAME_TIME)){
-                string savedLoginTime = PlayerPrefs.GetString(FULL_GAME_TIME);
-                fullGameTime = System.Convert.ToInt64(savedLoginTime);
+                string savedTicks = PlayerPrefs.GetString(FULL_GAME_TIME);
+                fullGameTime = System.Convert.ToInt64(savedTicks);
             }
             else{
                 fullGameTime = System.DateTime.UtcNow.Ticks;
@@ -330,8 +330,8 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
              }
 
             if (PlayerPrefs.HasKey(LAST_WATCH_MOVIE_AD_TIME)){
-                string savedLoginTime = PlayerPrefs.GetString(LAST_WATCH_MOVIE_AD_TIME);
-                lastWatchMovieAdTime = System.Convert.ToInt64(savedLoginTime);
+                string savedTicks = PlayerPrefs.GetString(LAST_WATCH_MOVIE_AD_TIME);
+                lastWatchMovieAdTime = System.Convert.ToInt64(savedTicks);
             }
             else{
                 // 36,000,000,000 ticks is 3600 s × 10, i.e. 10 hours, so the ad timer starts as if
@@ -436,10 +436,10 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 
             //広告名ダウンロード
             if (PlayerPrefs.HasKey(CSV_AD_NUMBER)) {
-                string valuePath = PlayerPrefs.GetString(CSV_AD_NUMBER);
+                string adCsv = PlayerPrefs.GetString(CSV_AD_NUMBER);
                 // The saved CSV needs at least four lines, each with a second comma-separated
                 // column. Lines are banner, smart banner, interstitial and movie, in that order.
-                string[] value = valuePath.Replace("\r\n", "\n").Split("\n"[0]);
+                string[] value = adCsv.Replace("\r\n", "\n").Split("\n"[0]);
                 ad_banner       = value[0].Split(","[0])[1];
                 ad_smartbanner  = value[1].Split(","[0])[1];
                 ad_inters       = value[2].Split(","[0])[1];
@@ -552,8 +552,8 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
             for (int i= 0; i<plantValue; i++) {
                 // A slot is ready once planting time plus its interval in seconds has passed. A
                 // slot with a 300 s interval planted 200 s ago gives f = 100 and is not counted.
-                long t = plantTime[i]+IntGetFoodInterval(i)*10000000L;
-                float f = (float)(t -now) /10000000;
+                long t = plantTime[i]+IntGetFoodInterval(i)*System.TimeSpan.TicksPerSecond;
+                float f = (float)(t -now) /System.TimeSpan.TicksPerSecond;
                 if (f <= 0) {
                     count++;
                 }
@@ -578,13 +578,13 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
         int _second = 0;
         switch (_slotNo) {
             case 0:
-                _second = SleepRecoveryInterval;
+                _second = 60;
                 break;
             case 1:
                 _second = 300;
                 break;
             case 2:
-                _second = MoveTireInterval;
+                _second = 600;
                 break;
             case 3:
                 _second = 1800;
@@ -599,7 +599,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
     void UpdateSleepData()
     {
         //取得したTicks値（一番アクセスを細かく行えるため）を秒に直している
-        sleepLessTime= (int)((System.DateTime.UtcNow.Ticks-lastBedTime)/10000000);
+        sleepLessTime= (int)((System.DateTime.UtcNow.Ticks-lastBedTime)/System.TimeSpan.TicksPerSecond);
 
         //寝ていたら回復時間を計算
         if (DataManager.Instance.isSleeping) {
@@ -739,7 +739,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
         // Zero or negative remainders are not backdated, so the reference time is never set in the
         // future.
         if (sleepLessTime > 0) {
-            savedSecond = sleepLessTime *10000000L;
+            savedSecond = sleepLessTime *System.TimeSpan.TicksPerSecond;
         }
         lastBedTime = System.DateTime.UtcNow.Ticks-savedSecond;
         PlayerPrefs.SetString(LAST_BED_TIME, lastBedTime.ToString());
