@@ -849,27 +849,27 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
                 break;
             case 2:
                 //表彰状の獲得数をカウント
-                int tmpCount2 = 0;
+                int achievedCount = 0;
                 for (int i = 0; i < DataManager.Instance.getAchievement.Length; i++)
                 {
                     if (DataManager.Instance.getAchievement[i] >= 2)
                     {
-                        tmpCount2++;
+                        achievedCount++;
                     }
                 }
                 //あと何個で特別アイテムがもらえるかを計算
                 int restCount = 0;
                 // Below 30, a reward comes at every fifth certificate. For example, 12 earned
                 // gives 5 - 2, which is 3 more. From 30 onward, the next goal is all 37.
-                if (tmpCount2 < 30)
+                if (achievedCount < 30)
                 {
-                    restCount = (5 - (tmpCount2 % 5));
-                    getSpecialItemText.text = "現在" + tmpCount2 + "つ獲得" + "<color=red>" + "あと" + restCount + "つ" + "</color>" + "で特別アイテムゲット！";
+                    restCount = (5 - (achievedCount % 5));
+                    getSpecialItemText.text = "現在" + achievedCount + "つ獲得" + "<color=red>" + "あと" + restCount + "つ" + "</color>" + "で特別アイテムゲット！";
                 }
-                else if (tmpCount2 < 37)
+                else if (achievedCount < 37)
                 {
-                    restCount = 37 - tmpCount2;
-                    getSpecialItemText.text = "現在" + tmpCount2 + "つ獲得" + "<color=red>" + "あと" + restCount + "つ" + "</color>" + "で特別アイテムゲット！";
+                    restCount = 37 - achievedCount;
+                    getSpecialItemText.text = "現在" + achievedCount + "つ獲得" + "<color=red>" + "あと" + restCount + "つ" + "</color>" + "で特別アイテムゲット！";
                 }
                 else
                 {
@@ -878,16 +878,16 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
                 break;
             case 3:
                 //おじポケの獲得数をカウント
-                int tmpCount3 = 0;
+                int gotPockleCount = 0;
                 for (int i = 0; i < DataManager.Instance.getPockle.Length; i++)
                 {
                     if (DataManager.Instance.getPockle[i] != 0)
                     {
-                        tmpCount3++;
+                        gotPockleCount++;
                     }
                 }
                 //百分率
-                percentageText.text = (Mathf.FloorToInt(((float)tmpCount3 / (float)53) * 100)) + "%";
+                percentageText.text = (Mathf.FloorToInt(((float)gotPockleCount / 53f) * 100)) + "%";
                 break;
         }
 
@@ -1345,19 +1345,19 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
             // During evolution, the certificate reward message is skipped.
             if (MainScript.Instance.isEvolutionTime) return;
             //獲得した表彰状カウント
-            int tmpCount3 = 0;
+            int achievedCount = 0;
             for (int i = 0; i < DataManager.Instance.getAchievement.Length; i++)
             {
                 if (DataManager.Instance.getAchievement[i] >= 2)
                 {
-                    tmpCount3++;
+                    achievedCount++;
                 }
             }
             // A reward is given at every multiple of five. With 37 certificates the first branch
             // does not match, so the full-complete message is shown instead.
-            if (tmpCount3 % 5 == 0)
+            if (achievedCount % 5 == 0)
             {
-                TextManager.Instance.DirectDeisplayText("神ぽっくる", "表彰状 " + tmpCount3 + "つ獲得おめでとのう！" + "\n" +
+                TextManager.Instance.DirectDeisplayText("神ぽっくる", "表彰状 " + achievedCount + "つ獲得おめでとのう！" + "\n" +
                                                                         "「おじレンジャーフィギュア」" + "\n" + "をプレゼントなのじゃ！");
                 // The text counters are pointed at entry 149 so that text continues from there
                 // after the message.
@@ -1365,7 +1365,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
                 TextManager.Instance.textNo = 149;
                 SoundManager.Instance.PlaySE(SoundManager.Instance.SE_coin);
             }
-            else if (tmpCount3 == 37)
+            else if (achievedCount == 37)
             {
                 TextManager.Instance.DirectDeisplayText("神ぽっくる", "表彰状フルコンプおめでとのう！" + "\n" +
                                                                         "「おじレンジャーフィギュア」" + "\n" + "をプレゼントなのじゃ！");
