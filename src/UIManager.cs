@@ -1463,21 +1463,21 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
             DebugManager.Log("配列データが存在していなかったため、配列を作成");
         }
 
-        int tmp0 = PlayerPrefs.GetInt("NOW_POCKLE_GENERATION");
-        int tmp1 = PlayerPrefs.GetInt("MY_POCKLE_NO");
-        string tmp2 = PlayerPrefs.GetString("MY_POCKLE_NICKNAME");
-        string tmp3 = PlayerPrefs.GetString("MY_POCKLE_BIRTHDAY");
-        int tmp4 = PlayerPrefs.GetInt("MY_POCKLE_AGE");
-        float tmp5 = PlayerPrefs.GetFloat("MY_POCKLE_SCALE");
-        int tmp6 = PlayerPrefs.GetInt("MY_SNACK_PT");
-        int tmp7 = PlayerPrefs.GetInt("MY_VEGETABLE_PT");
-        int tmp8 = PlayerPrefs.GetInt("MY_SWEETS_PT");
-        float tmp9 = PlayerPrefs.GetFloat("MY_LOVE_PT");
-        int tmp10 = PlayerPrefs.GetInt("SLEEP_POINT");
+        int generation = PlayerPrefs.GetInt("NOW_POCKLE_GENERATION");
+        int pockleNo = PlayerPrefs.GetInt("MY_POCKLE_NO");
+        string nickname = PlayerPrefs.GetString("MY_POCKLE_NICKNAME");
+        string birthDay = PlayerPrefs.GetString("MY_POCKLE_BIRTHDAY");
+        int age = PlayerPrefs.GetInt("MY_POCKLE_AGE");
+        float scale = PlayerPrefs.GetFloat("MY_POCKLE_SCALE");
+        int snackPt = PlayerPrefs.GetInt("MY_SNACK_PT");
+        int vegetablePt = PlayerPrefs.GetInt("MY_VEGETABLE_PT");
+        int sweetsPt = PlayerPrefs.GetInt("MY_SWEETS_PT");
+        float lovePt = PlayerPrefs.GetFloat("MY_LOVE_PT");
+        int sleepPoint = PlayerPrefs.GetInt("SLEEP_POINT");
 
         // The nickname is joined in unescaped; SplitPockleGeneration joins a nickname that holds
         // commas back together. The floats are written with a dot whatever the device's culture.
-        string str = tmp0 + "," + tmp1 + "," + tmp2 + "," + tmp3 + "," + tmp4 + "," + tmp5.ToString(CultureInfo.InvariantCulture) + "," + tmp6 + "," + tmp7 + "," + tmp8 + "," + tmp9.ToString(CultureInfo.InvariantCulture) + "," + tmp10;
+        string str = generation + "," + pockleNo + "," + nickname + "," + birthDay + "," + age + "," + scale.ToString(CultureInfo.InvariantCulture) + "," + snackPt + "," + vegetablePt + "," + sweetsPt + "," + lovePt.ToString(CultureInfo.InvariantCulture) + "," + sleepPoint;
 
         // Each generation's record sits at the index equal to its generation number, so index 0 is
         // never written and a fresh array has two slots (0 and 1) to hold generation 1. Fields are
@@ -1485,7 +1485,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         // scale, snack, vegetable, sweets, love, sleep. GetNewPockleData and ShowPage read them
         // back by the same positions, so any change to this order has to be made in all three
         // places.
-        arrayPockleGeneration[tmp0] = str;
+        arrayPockleGeneration[generation] = str;
         PlayerPrefsEx.SetStringArray("ARRAY_POCKLE_GENERATION", arrayPockleGeneration);
         DebugManager.Log("今のぽっくるのデータを保存：" + str);
 
