@@ -1274,21 +1274,17 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
     //食事データをUIに伝達
     private void ChangeFoodUI(int _sweets, int _snack, int _vegetable)
     {
-        int tmp_sweets = _sweets;
-        int tmp_snack = _snack;
-        int tmp_vegetable = _vegetable;
-
         // If all three scores are 0, every ratio is NaN. The percent labels keep their old text,
         // the labels are not moved, and the vegetable bar is hidden.
-        int all = tmp_sweets + tmp_snack + tmp_vegetable;
-        float snack = (float)tmp_snack / (float)all;
-        float vege = (float)tmp_vegetable / (float)all;
-        float sweets = (float)tmp_sweets / (float)all;
-        if (tmp_snack != 0)
+        int all = _sweets + _snack + _vegetable;
+        float snack = (float)_snack / (float)all;
+        float vege = (float)_vegetable / (float)all;
+        float sweets = (float)_sweets / (float)all;
+        if (_snack != 0)
             snackPerText.text = Math.Floor(snack * 100) + "%";
-        if (tmp_vegetable != 0)
+        if (_vegetable != 0)
             vegetablePerText.text = Math.Floor(vege * 100) + "%";
-        if (tmp_sweets != 0)
+        if (_sweets != 0)
             sweetsPerText.text = Math.Floor(sweets * 100) + "%";
 
         //円グラフを各要素の割合に基づいて展開する
