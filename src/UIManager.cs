@@ -685,8 +685,8 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
             if (ListPageDot.Count > 20)
             {
                 float dotCount = ListPageDot.Count;
-                Vector2 paramater = new Vector2(20f - (dotCount - 20f) * (2f / 7f), 0f);
-                pageDotBox.GetComponent<GridLayoutGroup>().spacing = paramater;
+                Vector2 dotSpacing = new Vector2(20f - (dotCount - 20f) * (2f / 7f), 0f);
+                pageDotBox.GetComponent<GridLayoutGroup>().spacing = dotSpacing;
             }
             // The book opens on the live pet's generation. ChangeTabPocketBook(1) then sets the
             // same page again.
@@ -780,8 +780,8 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         //タブ表示変更処理
         for (int i = 1; i <= 3; i++)
         {
-            int boundScale = (i == _no) ? 15 : 0;
-            iTween.MoveTo(Tab_PocketBook[i], iTween.Hash("y", boundScale,
+            int tabY = (i == _no) ? 15 : 0;
+            iTween.MoveTo(Tab_PocketBook[i], iTween.Hash("y", tabY,
                 "easeType", iTween.EaseType.easeOutBack,
                 "Time", 0.4,
                 "islocal", true
