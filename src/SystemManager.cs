@@ -223,13 +223,13 @@ public class SystemManager : SingletonMonoBehaviour<SystemManager>
         if (PlayerPrefs.GetInt("SETTING_RESOLUTION") != 0)
         {
             int _height = PlayerPrefs.GetInt("SETTING_RESOLUTION");
-            float _myRadio = (float)_height / (float)Screen.height;
+            float _ratio = (float)_height / (float)Screen.height;
 
-            if (_myRadio > 1.0f)
+            if (_ratio > 1.0f)
             {
-                _myRadio = 1.0f;
+                _ratio = 1.0f;
             }
-            int _width = (int)((float)Screen.width * _myRadio);
+            int _width = (int)(Screen.width * _ratio);
             Screen.SetResolution(_width, _height, true);
         }
     }
