@@ -149,9 +149,8 @@ public class WebViewManager : SingletonMonoBehaviour<WebViewManager> {
 	void OnReceivedMessage(UniWebView webView, UniWebViewMessage message) {
 		
 		Debug.Log(message.rawMessage);
-		string tmp = message.path;
 
-		switch (tmp) {
+		switch (message.path) {
 			
 		case "close":
 			CloseWebView ();
