@@ -71,9 +71,9 @@ public class DebugMoveCamera : MonoBehaviour
 	void HoldMove(){
 		// In hold mode the vertical swipe raises or lowers the rig and it also creeps forward at
 		// 1.5 units per second.
-		float moveZ = swipeDistanceY / 5000;
-		float moveY = 1.5f * Time.deltaTime;
-		transform.parent.Translate(0, moveZ, moveY);
+		float moveY = swipeDistanceY / 5000;
+		float moveZ = 1.5f * Time.deltaTime;
+		transform.parent.Translate(0, moveY, moveZ);
 	}
 
 	void SlideMove(){
