@@ -685,8 +685,8 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
             if (ListPageDot.Count > 20)
             {
                 float dotCount = ListPageDot.Count;
-                Vector2 paramater = new Vector2(20f - (dotCount - 20f) * (2f / 7f), 0f);
-                pageDotBox.GetComponent<GridLayoutGroup>().spacing = paramater;
+                Vector2 dotSpacing = new Vector2(20f - (dotCount - 20f) * (2f / 7f), 0f);
+                pageDotBox.GetComponent<GridLayoutGroup>().spacing = dotSpacing;
             }
             // The book opens on the live pet's generation. ChangeTabPocketBook(1) then sets the
             // same page again.
@@ -780,8 +780,8 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         //タブ表示変更処理
         for (int i = 1; i <= 3; i++)
         {
-            int boundScale = (i == _no) ? 15 : 0;
-            iTween.MoveTo(Tab_PocketBook[i], iTween.Hash("y", boundScale,
+            int tabY = (i == _no) ? 15 : 0;
+            iTween.MoveTo(Tab_PocketBook[i], iTween.Hash("y", tabY,
                 "easeType", iTween.EaseType.easeOutBack,
                 "Time", 0.4,
                 "islocal", true
@@ -849,27 +849,27 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
                 break;
             case 2:
                 //表彰状の獲得数をカウント
-                int tmpCount2 = 0;
+                int achievedCount = 0;
                 for (int i = 0; i < DataManager.Instance.getAchievement.Length; i++)
                 {
                     if (DataManager.Instance.getAchievement[i] >= 2)
                     {
-                        tmpCount2++;
+                        achievedCount++;
                     }
                 }
                 //あと何個で特別アイテムがもらえるかを計算
                 int restCount = 0;
                 // Below 30, a reward comes at every fifth certificate. For example, 12 earned
                 // gives 5 - 2, which is 3 more. From 30 onward, the next goal is all 37.
-                if (tmpCount2 < 30)
+                if (achievedCount < 30)
                 {
-                    restCount = (5 - (tmpCount2 % 5));
-                    getSpecialItemText.text = "現在" + tmpCount2 + "つ獲得" + "<color=red>" + "あと" + restCount + "つ" + "</color>" + "で特別アイテムゲット！";
+                    restCount = (5 - (achievedCount % 5));
+                    getSpecialItemText.text = "現在" + achievedCount + "つ獲得" + "<color=red>" + "あと" + restCount + "つ" + "</color>" + "で特別アイテムゲット！";
                 }
-                else if (tmpCount2 < 37)
+                else if (achievedCount < 37)
                 {
-                    restCount = 37 - tmpCount2;
-                    getSpecialItemText.text = "現在" + tmpCount2 + "つ獲得" + "<color=red>" + "あと" + restCount + "つ" + "</color>" + "で特別アイテムゲット！";
+                    restCount = 37 - achievedCount;
+                    getSpecialItemText.text = "現在" + achievedCount + "つ獲得" + "<color=red>" + "あと" + restCount + "つ" + "</color>" + "で特別アイテムゲット！";
                 }
                 else
                 {
@@ -878,16 +878,16 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
                 break;
             case 3:
                 //おじポケの獲得数をカウント
-                int tmpCount3 = 0;
+                int gotPockleCount = 0;
                 for (int i = 0; i < DataManager.Instance.getPockle.Length; i++)
                 {
                     if (DataManager.Instance.getPockle[i] != 0)
                     {
-                        tmpCount3++;
+                        gotPockleCount++;
                     }
                 }
                 //百分率
-                percentageText.text = (Mathf.FloorToInt(((float)tmpCount3 / (float)53) * 100)) + "%";
+                percentageText.text = (Mathf.FloorToInt(((float)gotPockleCount / 53f) * 100)) + "%";
                 break;
         }
 
@@ -1274,21 +1274,17 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
     //食事データをUIに伝達
     private void ChangeFoodUI(int _sweets, int _snack, int _vegetable)
     {
-        int tmp_sweets = _sweets;
-        int tmp_snack = _snack;
-        int tmp_vegetable = _vegetable;
-
         // If all three scores are 0, every ratio is NaN. The percent labels keep their old text,
         // the labels are not moved, and the vegetable bar is hidden.
-        int all = tmp_sweets + tmp_snack + tmp_vegetable;
-        float snack = (float)tmp_snack / (float)all;
-        float vege = (float)tmp_vegetable / (float)all;
-        float sweets = (float)tmp_sweets / (float)all;
-        if (tmp_snack != 0)
+        int all = _sweets + _snack + _vegetable;
+        float snack = (float)_snack / (float)all;
+        float vege = (float)_vegetable / (float)all;
+        float sweets = (float)_sweets / (float)all;
+        if (_snack != 0)
             snackPerText.text = Math.Floor(snack * 100) + "%";
-        if (tmp_vegetable != 0)
+        if (_vegetable != 0)
             vegetablePerText.text = Math.Floor(vege * 100) + "%";
-        if (tmp_sweets != 0)
+        if (_sweets != 0)
             sweetsPerText.text = Math.Floor(sweets * 100) + "%";
 
         //円グラフを各要素の割合に基づいて展開する
@@ -1345,19 +1341,19 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
             // During evolution, the certificate reward message is skipped.
             if (MainScript.Instance.isEvolutionTime) return;
             //獲得した表彰状カウント
-            int tmpCount3 = 0;
+            int achievedCount = 0;
             for (int i = 0; i < DataManager.Instance.getAchievement.Length; i++)
             {
                 if (DataManager.Instance.getAchievement[i] >= 2)
                 {
-                    tmpCount3++;
+                    achievedCount++;
                 }
             }
             // A reward is given at every multiple of five. With 37 certificates the first branch
             // does not match, so the full-complete message is shown instead.
-            if (tmpCount3 % 5 == 0)
+            if (achievedCount % 5 == 0)
             {
-                TextManager.Instance.DirectDeisplayText("神ぽっくる", "表彰状 " + tmpCount3 + "つ獲得おめでとのう！" + "\n" +
+                TextManager.Instance.DirectDeisplayText("神ぽっくる", "表彰状 " + achievedCount + "つ獲得おめでとのう！" + "\n" +
                                                                         "「おじレンジャーフィギュア」" + "\n" + "をプレゼントなのじゃ！");
                 // The text counters are pointed at entry 149 so that text continues from there
                 // after the message.
@@ -1365,7 +1361,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
                 TextManager.Instance.textNo = 149;
                 SoundManager.Instance.PlaySE(SoundManager.Instance.SE_coin);
             }
-            else if (tmpCount3 == 37)
+            else if (achievedCount == 37)
             {
                 TextManager.Instance.DirectDeisplayText("神ぽっくる", "表彰状フルコンプおめでとのう！" + "\n" +
                                                                         "「おじレンジャーフィギュア」" + "\n" + "をプレゼントなのじゃ！");
@@ -1463,21 +1459,21 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
             DebugManager.Log("配列データが存在していなかったため、配列を作成");
         }
 
-        int tmp0 = PlayerPrefs.GetInt("NOW_POCKLE_GENERATION");
-        int tmp1 = PlayerPrefs.GetInt("MY_POCKLE_NO");
-        string tmp2 = PlayerPrefs.GetString("MY_POCKLE_NICKNAME");
-        string tmp3 = PlayerPrefs.GetString("MY_POCKLE_BIRTHDAY");
-        int tmp4 = PlayerPrefs.GetInt("MY_POCKLE_AGE");
-        float tmp5 = PlayerPrefs.GetFloat("MY_POCKLE_SCALE");
-        int tmp6 = PlayerPrefs.GetInt("MY_SNACK_PT");
-        int tmp7 = PlayerPrefs.GetInt("MY_VEGETABLE_PT");
-        int tmp8 = PlayerPrefs.GetInt("MY_SWEETS_PT");
-        float tmp9 = PlayerPrefs.GetFloat("MY_LOVE_PT");
-        int tmp10 = PlayerPrefs.GetInt("SLEEP_POINT");
+        int generation = PlayerPrefs.GetInt("NOW_POCKLE_GENERATION");
+        int pockleNo = PlayerPrefs.GetInt("MY_POCKLE_NO");
+        string nickname = PlayerPrefs.GetString("MY_POCKLE_NICKNAME");
+        string birthDay = PlayerPrefs.GetString("MY_POCKLE_BIRTHDAY");
+        int age = PlayerPrefs.GetInt("MY_POCKLE_AGE");
+        float scale = PlayerPrefs.GetFloat("MY_POCKLE_SCALE");
+        int snackPt = PlayerPrefs.GetInt("MY_SNACK_PT");
+        int vegetablePt = PlayerPrefs.GetInt("MY_VEGETABLE_PT");
+        int sweetsPt = PlayerPrefs.GetInt("MY_SWEETS_PT");
+        float lovePt = PlayerPrefs.GetFloat("MY_LOVE_PT");
+        int sleepPoint = PlayerPrefs.GetInt("SLEEP_POINT");
 
         // The nickname is joined in unescaped; SplitPockleGeneration joins a nickname that holds
         // commas back together. The floats are written with a dot whatever the device's culture.
-        string str = tmp0 + "," + tmp1 + "," + tmp2 + "," + tmp3 + "," + tmp4 + "," + tmp5.ToString(CultureInfo.InvariantCulture) + "," + tmp6 + "," + tmp7 + "," + tmp8 + "," + tmp9.ToString(CultureInfo.InvariantCulture) + "," + tmp10;
+        string str = generation + "," + pockleNo + "," + nickname + "," + birthDay + "," + age + "," + scale.ToString(CultureInfo.InvariantCulture) + "," + snackPt + "," + vegetablePt + "," + sweetsPt + "," + lovePt.ToString(CultureInfo.InvariantCulture) + "," + sleepPoint;
 
         // Each generation's record sits at the index equal to its generation number, so index 0 is
         // never written and a fresh array has two slots (0 and 1) to hold generation 1. Fields are
@@ -1485,7 +1481,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         // scale, snack, vegetable, sweets, love, sleep. GetNewPockleData and ShowPage read them
         // back by the same positions, so any change to this order has to be made in all three
         // places.
-        arrayPockleGeneration[tmp0] = str;
+        arrayPockleGeneration[generation] = str;
         PlayerPrefsEx.SetStringArray("ARRAY_POCKLE_GENERATION", arrayPockleGeneration);
         DebugManager.Log("今のぽっくるのデータを保存：" + str);
 
