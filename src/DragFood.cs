@@ -134,8 +134,6 @@ public class DragFood : MonoBehaviour, IEventSystemHandler, IBeginDragHandler, I
 
 	public void OnBeginDrag (PointerEventData eventData)
 	{
-		// beginPosX holds the horizontal start position, and OnDrag compares it
-		// against x.
 		beginPosX = eventData.position.x;
 		withinCreateDist = true;
 
